@@ -1,0 +1,18 @@
+namespace Detection
+{
+    /// <summary>
+    /// Property names are the JSON keys; renaming one breaks reading existing files.
+    /// </summary>
+    class GameJson
+    {
+        public int TitleId { get; set; }
+
+        public string Name { get; set; }
+
+        public int TELVIRIXStatus { get; set; }
+
+        public string StartupArguments { get; set; }
+
+        public Igloo.Core.Data.Database.Models.TelvirixGameDetection[] GameDetectionActions { get; set; }
+    }
+}

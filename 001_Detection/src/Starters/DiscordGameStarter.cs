@@ -1,0 +1,32 @@
+using Detection.Exceptions;
+using System;
+using System.Diagnostics;
+using static Detection.Common;
+
+namespace Detection.Starters
+{
+	class DiscordGameStarter : GameStarter
+	{
+		public override IntPtr StartApp(int titleID, TitleStartupArguments args, Database.TelvirixGameDetection info)
+		{
+			try
+			{
+				// Start game
+				Process process = Process.Start(new ProcessStartInfo()
+				{
+					CreateNoWindow = true,
+					FileName = "discord:///library/" + args.Arguments + "/launch",
+					UseShellExecute = true
+				});
+
+				// Reading ExitCode on a process that is still running throws, and the catch turns
+				// that into GAME_START_FAIL.
+				return (process == null || process.ExitCode > 0 ? Common.Exit(ReturnCode.GAME_START_FAIL) : Common.Exit(ReturnCode.OK));
+			}
+			catch (Exception)
+			{
+				return Common.Exit(ReturnCode.GAME_START_FAIL);
+			}
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+
+namespace Igloo
+{
+    internal class Zip
+    {
+        internal static nint Extract(string archivePath, string destinationDirectoryPath, bool deleteZipFile = true)
+        {
+            try
+            {
+                using (var archive = ZipFile.OpenRead(archivePath))
+                {
+                    foreach (var entry in archive.Entries)
+                    {
+                        var destinationPath = Path.Combine(destinationDirectoryPath, entry.FullName);
+
+                        var parentDirPath = Path.GetDirectoryName(destinationPath);
+                        if (!Directory.Exists(parentDirPath))
+                            Directory.CreateDirectory(parentDirPath);
+
+                        if (entry.Name != "")
+                            entry.ExtractToFile(destinationPath, true);
+                    }
+                }
+
+                if (deleteZipFile) File.Delete(archivePath);
+                return IntPtr.Zero;
+            }
+            catch (Exception)
+            {
+                return new IntPtr(-1);
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace ML.CommonLibrary.Model.Bridge
+{
+    /// <summary>
+    /// Platform identifier as a string.
+    /// </summary>
+    [System.Serializable]
+    public class PlatformId : BaseBridgeModel
+    {
+        public string Id { get; set; }
+    }
+}

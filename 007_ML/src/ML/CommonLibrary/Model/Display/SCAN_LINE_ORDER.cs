@@ -1,0 +1,12 @@
+namespace ML.CommonLibrary.Model.Display
+{
+    public enum SCAN_LINE_ORDER
+    {
+        /// <summary>
+        /// Zero is the default value and stands for an unknown order.
+        /// </summary>
+        CUI_SCANORDER_UNKNOWN = 0x0,
+        CUI_PROGRESSIVE = 0x1,
+        CUI_INTERLACED = 0x2
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace ML.CommonLibrary.Model.Game
+{
+    public static partial class D3DModel
+    {
+        [Flags]
+        public enum AntiAliasing : int
+        {
+            AlwaysOff = 0,
+            AlwaysOn = 1,
+            ApplicationControlled = 2,
+            /// <summary>
+            /// Default is the same value as ApplicationControlled, which is 2.
+            /// </summary>
+            Default = ApplicationControlled
+        }
+    }
+}

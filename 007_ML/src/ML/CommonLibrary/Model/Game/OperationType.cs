@@ -1,0 +1,13 @@
+namespace ML.CommonLibrary.Model.Game
+{
+    public enum OperationType
+    {
+        /// <summary>
+        /// Detect is zero, so an unset operation reads as Detect.
+        /// </summary>
+        Detect = 0,
+        Wrapper,
+        LaunchGame,
+        LaunchExe
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace ML.CommonLibrary.Model.Game
+{
+    public static partial class D3DModel
+    {
+        [Flags]
+        public enum VerticalSync : int
+        {
+            AlwaysOff = 0,
+            AlwaysOn = 1,
+            ApplicationControlled = 2,
+            /// <summary>
+            /// Default equals ApplicationControlled (2), so it adds no separate value.
+            /// </summary>
+            Default = ApplicationControlled
+        }
+    }
+}

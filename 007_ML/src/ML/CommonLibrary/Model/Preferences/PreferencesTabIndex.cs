@@ -1,0 +1,11 @@
+namespace ML.CommonLibrary.Model.Preferences
+{
+    public enum PreferencesTabIndex
+    {
+        /// <summary>
+        /// The order sets the tab indexes 0 and 1.
+        /// </summary>
+        General,
+        Global,
+    }
+}
