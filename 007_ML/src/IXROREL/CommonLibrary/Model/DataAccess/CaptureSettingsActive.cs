@@ -1,4 +1,4 @@
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Active flag for one capture setting, stored as an int rather than a bool.

@@ -1,7 +1,7 @@
 using LiteDB;
 using System;
 
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Screen capture and streaming settings row. Flags are stored as ints, 0 or non-zero, matching

@@ -1,9 +1,9 @@
-using IXROREL.CommonLibrary.Model.Bridge;
-using IXROREL.CommonLibrary.Model.Game;
-using IXROREL.CommonLibrary.Model.Game.D3DModel;
-using IXROREL.CommonLibrary.Model.Settings;
+using ML.CommonLibrary.Model.Bridge;
+using ML.CommonLibrary.Model.Game;
+using ML.CommonLibrary.Model.Game.D3DModel;
+using ML.CommonLibrary.Model.Settings;
 
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Graphics profile defaults. It derives from BaseBridgeModel so it can pass across the bridge

@@ -1,6 +1,6 @@
 using LiteDB;
 
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Colour adjustments for each monitor. The float values are stored exactly as given, with no

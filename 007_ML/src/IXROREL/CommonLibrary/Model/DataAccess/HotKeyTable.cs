@@ -1,6 +1,6 @@
 using LiteDB;
 
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Hotkey binding row. The key can be held either as an int or as a string, depending on the

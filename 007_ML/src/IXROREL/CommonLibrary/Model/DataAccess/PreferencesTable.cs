@@ -1,6 +1,6 @@
 using LiteDB;
 
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// User preference row, a name paired with a string value.

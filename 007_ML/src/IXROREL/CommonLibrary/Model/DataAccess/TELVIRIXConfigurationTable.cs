@@ -1,6 +1,6 @@
 using LiteDB;
 
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Name/value configuration row; values are stored as strings and must be parsed by the reader.

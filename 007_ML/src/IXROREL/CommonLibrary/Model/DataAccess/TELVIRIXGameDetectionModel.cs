@@ -1,4 +1,4 @@
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Record of one detected game; TitleId links it to the other per-title records that share the

@@ -1,4 +1,4 @@
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Cached details for one title, keyed by TitleId.

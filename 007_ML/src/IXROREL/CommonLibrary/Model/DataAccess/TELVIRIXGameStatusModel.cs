@@ -1,4 +1,4 @@
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Optimization state per title; the nullable fields stay null when no value was ever stored.

@@ -1,6 +1,6 @@
 using LiteDB;
 
-namespace IXROREL.CommonLibrary.Model.DataAccess
+namespace ML.CommonLibrary.Model.DataAccess
 {
     /// <summary>
     /// Stored game launch record keyed by TitleId.

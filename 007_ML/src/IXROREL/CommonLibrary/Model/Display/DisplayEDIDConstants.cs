@@ -1,4 +1,4 @@
-namespace IXROREL.CommonLibrary.Model.Display
+namespace ML.CommonLibrary.Model.Display
 {
     /// <summary>
     /// Standard display mode tables used to match monitor capability data against known resolutions

@@ -1,5 +1,5 @@
 using ML.CommonLibrary.Model.Bridge.Display;
-using ML.CommonLibrary.Model.Bridge.Display.DisplayEDIDPayload;
+using static ML.CommonLibrary.Model.Bridge.Display.DisplayEDIDPayload;
 using System;
 
 namespace ML.CommonLibrary.Model.Bridge

@@ -3,7 +3,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// The parameterless constructor reports success by default.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class AppStatus
     {
 

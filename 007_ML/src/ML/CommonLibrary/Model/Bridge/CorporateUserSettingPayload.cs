@@ -3,7 +3,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// In spite of the Is prefix, this holds a UserModesEnum value and not a bool.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class CorporateUserSettingPayload : BaseBridgeModel
     {
         public UserModesEnum IsGamingEnabled { get; set; }

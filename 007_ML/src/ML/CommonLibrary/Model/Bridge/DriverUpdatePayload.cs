@@ -5,7 +5,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// Locale and data path sent with an update check.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class UpdateRequestPayload
     {
         public string Language { get; set; }
@@ -17,7 +17,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// Update check result. SessionId is used again in DriverInstallRequestPayload to install from
     /// the same session.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class DriverUpdateInfo : BaseBridgeModel
     {
         public ulong SessionId { get; set; }
@@ -32,7 +32,7 @@ namespace ML.CommonLibrary.Model.Bridge
         public bool NoDSA { get; set; }
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class SystemInventory
     {
         public string Category { get; set; }
@@ -41,7 +41,7 @@ namespace ML.CommonLibrary.Model.Bridge
         public string DriverDate { get; set; }
         public string ShortDescription { get; set; }
     }
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class Device
     {
         public int Id { get; set; }
@@ -54,7 +54,7 @@ namespace ML.CommonLibrary.Model.Bridge
         /// </summary>
         public AvailableUpdate AvailableUpdate { get; set; }
     }
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class AvailableUpdate
     {
         public int Id { get; set; }
@@ -75,7 +75,7 @@ namespace ML.CommonLibrary.Model.Bridge
         public int Id { get; set; }
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class DriverUpdateResult
     {
         public string Error { get; set; }

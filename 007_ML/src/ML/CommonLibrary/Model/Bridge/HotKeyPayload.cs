@@ -24,7 +24,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// One binding: an action plus up to three key parts and a key value.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class HotKeyPayload
     {
         public HotKeyPayload() { }
@@ -49,7 +49,7 @@ namespace ML.CommonLibrary.Model.Bridge
         public string HotKeyStrValue { get; set; }
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class HotKeyResult
     {
         public string Error { get; set; }

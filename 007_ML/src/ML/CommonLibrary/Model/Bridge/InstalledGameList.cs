@@ -5,13 +5,13 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// Wire name gameInfos is lower camel case, and receivers match it exactly.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class InstalledGamesPayload : BaseBridgeModel
     {
         public List<InstalledGameInfo> gameInfos { get; set; }
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class InstalledGameInfo
     {
         public string Name { get; set; }

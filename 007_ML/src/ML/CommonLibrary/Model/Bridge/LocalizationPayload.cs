@@ -3,7 +3,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// Strings for the tray menu. RightToLeft sets the layout direction.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class LocalizationPayload
     {
         public string LocalizedAppName { get; set; }
@@ -11,7 +11,7 @@ namespace ML.CommonLibrary.Model.Bridge
         public string MenuItemExit { get; set; }
         public bool RightToLeft { get; set; }
     }
-    [System.Serializable]
+    [global::System.Serializable]
     public class LocalizationResult
     {
         public bool Success { get; set; }

@@ -3,7 +3,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// Reports whether display lock is supported and whether it is enabled.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class LockDisplayPayload : BaseBridgeModel
     {
         public bool LockDisplaySupported { get; set; }

@@ -3,7 +3,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// Platform identifier as a string.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class PlatformId : BaseBridgeModel
     {
         public string Id { get; set; }

@@ -6,7 +6,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// Platform details gathered by the service. Most values are preformatted strings.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class PlatformInfo : BaseBridgeModel
     {
         public CoreFamily CoreFamily { get; set; }
@@ -54,7 +54,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// Carries only the core family.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class CoreFamilyInfo : BaseBridgeModel
     {
         public CoreFamily CoreFamily { get; set; }
@@ -63,7 +63,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// <summary>
     /// Per adapter details, all given as display strings.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public sealed class GraphicsPayloadInfo : BaseBridgeModel
     {
         public string GfxName { get; set; }

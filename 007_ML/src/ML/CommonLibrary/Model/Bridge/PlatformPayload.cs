@@ -4,7 +4,7 @@ namespace ML.CommonLibrary.Model.Bridge
     /// Unit labels and display name localized by the interface, used when formatting platform
     /// details.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class PlatformPayload
     {
         public string AppFolder { get; set; }

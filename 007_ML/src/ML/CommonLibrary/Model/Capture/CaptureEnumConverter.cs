@@ -1,4 +1,4 @@
-using MIVOVEX.Core.Util;
+using ML.CommonLibrary.Util;
 
 namespace ML.CommonLibrary.Model.Capture
 {

@@ -1,5 +1,5 @@
 using ML.CommonLibrary.Model.Settings;
-using D3DModel;
+using ML.CommonLibrary.Model.Game.D3DModel;
 using LiteDB;
 
 namespace ML.CommonLibrary.Model.Game

@@ -2,7 +2,7 @@ using System;
 
 namespace ML.CommonLibrary.Model.Game
 {
-    public static partial class D3DModel
+    namespace D3DModel
     {
         [Flags]
         public enum VerticalSync : int

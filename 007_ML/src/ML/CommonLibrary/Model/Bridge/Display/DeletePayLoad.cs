@@ -1,6 +1,6 @@
 namespace ML.CommonLibrary.Model.Bridge.Display
 {
-    [System.SerializableAttribute()]
+    [global::System.SerializableAttribute()]
     public sealed class DeletePayLoad : BaseDisplaySetMode
     {
         /// <summary>
