@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using TELVIRIX.Core.TELVIRIX;
+using Igloo.Core.TELVIRIX;
 
 namespace TELVIRIXRunner {
 	class Program {
 		internal static int Main(string[] args) {
 			var parsedArgs = new ArgsParser(args);
 			if(!parsedArgs.Parsed)
-				return -1;
+				return Exit(new IntPtr(-1));
 
 			var telvirixManager = new TELVIRIXManager();
 
@@ -50,6 +50,8 @@ namespace TELVIRIXRunner {
 		}
 
 		static int Exit(IntPtr result) {
+			// An exit code keeps only 8 bits on Linux, so the full value is printed for 006's Runner.
+			Console.WriteLine(result.ToInt32());
 			// Environment.Exit ends the process here, so the return below is not reached.
 			Environment.Exit(result.ToInt32());
 			return result.ToInt32();

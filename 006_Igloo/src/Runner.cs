@@ -36,7 +36,9 @@ namespace Igloo
                 FileName = _runnerPath,
                 UseShellExecute = false,
                 WindowStyle = ProcessWindowStyle.Hidden,
-                CreateNoWindow = true
+                CreateNoWindow = true,
+                // An exit code keeps only 8 bits on Linux, so there the runner's printed result is read.
+                RedirectStandardOutput = Environment.OSVersion.Platform == PlatformID.Unix
             };
 
             arguments = $"m:{method} ";
@@ -52,7 +54,10 @@ namespace Igloo
             if (platformProcess == null)
                 return new IntPtr(INVALID_VALUE);
 
+            var output = processStartInfo.RedirectStandardOutput ? platformProcess.StandardOutput.ReadToEnd() : "";
             platformProcess.WaitForExit();
+            if (int.TryParse(output.Split('\n').LastOrDefault(s => s.Trim() != "")?.Trim(), out var result))
+                return new IntPtr(result);
             return new IntPtr(platformProcess.ExitCode);
         }
 

@@ -638,7 +638,8 @@ namespace Igloo.Core.Data
             }
             else
             {
-                Logger.Info("MasterJson is old or missing");
+                Logger.Info("MasterJson is recent");
+                currentMasterJsonVersion = masterJsonDb.Version;
             }
 
             if (masterJsonDb != null && masterJsonDb != null && masterJsonDb.Version == currentMasterJsonVersion &&

@@ -6,13 +6,12 @@ namespace Igloo.Core.Extensions
     public static class IntPtrExtensions
     {
         /// <summary>
-        /// A code is an error when it is negative or its last three digits exceed 100, so 3300 is
-        /// an error.
+        /// A code is an error when it is negative or its last three digits reach 100, so 3300 and
+        /// 1100 are errors.
         /// </summary>
         public static bool IsError(this IntPtr value)
         {
-            // A remainder of exactly 100 counts as neither error nor ok.
-            return (int)value < 0 || (int)value % 1000 > 100;
+            return (int)value < 0 || (int)value % 1000 >= 100;
         }
 
         public static bool IsOk(this IntPtr value)

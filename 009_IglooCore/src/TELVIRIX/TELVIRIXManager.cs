@@ -7,11 +7,11 @@ using System.Management;
 using Igloo.Core.Common;
 using Igloo.Core.Data;
 using Igloo.Core.Data.Database;
-using Igloo.Core.Data.Database.Builders;
 using Igloo.Core.Data.Database.Models;
 using Igloo.Core.Extensions;
 using Igloo.Core.IO;
 using Igloo.Core.WIN32;
+using Storage = Igloo.Core.IO.Storage;
 using Newtonsoft.Json;
 
 namespace Igloo.Core.TELVIRIX

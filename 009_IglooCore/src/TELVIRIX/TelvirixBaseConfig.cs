@@ -256,7 +256,7 @@ namespace Igloo.Core.TELVIRIX
                 if (resultCode.Is(ReturnCode.NO_SETTINGS_TO_RESTORE))
                 {
                     SetTelvirixGameStatus(0);
-                    Storage.ClearDirectory(GetRestoreDirectoryPath(CacheLocation), removeAtTheEnd: true);
+                    Storage.ClearDirectory(GetRestoreDirectoryPath(CacheLocation), removeDir: true);
                     return resultCode;
                 }
 
@@ -269,7 +269,7 @@ namespace Igloo.Core.TELVIRIX
                     return resultCode;
 
                 resultCode = SetTelvirixGameStatus(0);
-                Storage.ClearDirectory(GetRestoreDirectoryPath(CacheLocation), removeAtTheEnd: true);
+                Storage.ClearDirectory(GetRestoreDirectoryPath(CacheLocation), removeDir: true);
                 return Exit(resultCode, clearTemp: true);
             }
             catch (Exception e)
@@ -494,13 +494,13 @@ namespace Igloo.Core.TELVIRIX
             }
         }
 
-        internal abstract ReturnCode SetUserSettingsDirectory();
+        protected internal abstract ReturnCode SetUserSettingsDirectory();
 
         /// <summary>
         /// The replacement is the profile's full matched text for the parameter, so the user's line
         /// becomes an exact copy of the profile's line.
         /// </summary>
-        internal virtual string ReplaceSetting(string input, Regex parameterRegex, string replacement)
+        protected internal virtual string ReplaceSetting(string input, Regex parameterRegex, string replacement)
         {
             // Only the pattern text of parameterRegex is used, so options set on that Regex object
             // do not apply here. Every match in the input is replaced.
@@ -508,7 +508,7 @@ namespace Igloo.Core.TELVIRIX
                 parameterRegex.ToString(), replacement);
         }
 
-        internal virtual string AppendSetting(Match sectionMatch, string value)
+        protected internal virtual string AppendSetting(Match sectionMatch, string value)
         {
             // Section regexes used with optional parameters must define three groups: a head, a
             // body and a tail. Trailing whitespace of the body is trimmed before the value is
@@ -518,14 +518,14 @@ namespace Igloo.Core.TELVIRIX
                    sectionMatch.Groups[3].Value;
         }
 
-        internal virtual string RemoveSetting(string input, Regex parameterRegex)
+        protected internal virtual string RemoveSetting(string input, Regex parameterRegex)
         {
             return Regex.Replace(input, parameterRegex.ToString(), string.Empty);
         }
 
-        internal virtual void AdditionalModification(string fileName, ref string userFileContent, ref bool regexReplacementError) { }
+        protected internal virtual void AdditionalModification(string fileName, ref string userFileContent, ref bool regexReplacementError) { }
 
-        internal abstract bool ReplaceResolution(string input, string profileContent, out string modified);
+        protected internal abstract bool ReplaceResolution(string input, string profileContent, out string modified);
         protected IntPtr DbConnectionConfigured()
         {
             if (CredentialManager == null)
@@ -1211,7 +1211,7 @@ namespace Igloo.Core.TELVIRIX
                 ProfileUsed = profileId
             };
             using var database = new IglooDatabase(CredentialManager);
-            return database.Games.UpdateTelvirixGameStatus(telvirixGameStatus: telvirixGameStatus, titleId: TitleId);
+            return database.Games.UpdateTelvirixGameStatus(status: telvirixGameStatus, titleId: TitleId);
         }
 
         protected IntPtr SetTelvirixGameStatus(int status)
@@ -1222,13 +1222,13 @@ namespace Igloo.Core.TELVIRIX
                 ProfileUsed = null
             };
             using var database = new IglooDatabase(CredentialManager);
-            return database.Games.UpdateTelvirixGameStatus(telvirixGameStatus: telvirixGameStatus, titleId: TitleId);
+            return database.Games.UpdateTelvirixGameStatus(status: telvirixGameStatus, titleId: TitleId);
         }
 
         protected IntPtr SetGameVersion(string version)
         {
             using var database = new IglooDatabase(CredentialManager);
-            return database.Games.UpdateGameVersion(gameVersion: version, titleId: TitleId);
+            return database.Games.UpdateGameVersion(version: version, titleId: TitleId);
         }
 
         protected IntPtr Exit(ReturnCode rc, bool clearTemp)
