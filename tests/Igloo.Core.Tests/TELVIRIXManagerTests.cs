@@ -11,6 +11,12 @@ namespace Igloo.Core.Tests
         // A closed port on this machine: every call to the game-data server fails as it does offline.
         private static readonly Uri NoServer = new Uri("http://127.0.0.1:9/api/");
 
+        public TELVIRIXManagerTests()
+        {
+            // The engine's log goes to the user's local data folder: a private one.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", IglooData.NewFolder());
+        }
+
         [Fact]
         public void ListSupportedGamesUsesTheMasterJsonStoredMinutesAgo()
         {
