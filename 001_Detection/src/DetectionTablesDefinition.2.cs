@@ -1,5 +1,4 @@
 using Detection.Exceptions;
-using Microsoft.Data.Sqlite;
 using System.Collections.Generic;
 using TelvirixGameDetection = Detection.Database.TelvirixGameDetection;
 

@@ -13,6 +13,6 @@ namespace Detection
 
         public string StartupArguments { get; set; }
 
-        public Igloo.Core.Data.Database.Models.TelvirixGameDetection[] GameDetectionActions { get; set; }
+        public DetectionAction[] GameDetectionActions { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace Detection.Database
 	public static class DataProtection
 	{
 		/// <summary>Key used for encryption / decryption</summary>
-		public const string DATA_PROTECTION_KEY = "YOUR_DATA_PROTECTION_KEY";
+		public const string DATA_PROTECTION_KEY = "<DATA_PROTECTION_KEY>";
 		/// <summary>
 		/// This method will use 192bit AES to encrypt the passed in string parameter. The string will then be
 		/// Base64 encoded.The Key used for the encryption is a constant of this class. The text cannot be null or

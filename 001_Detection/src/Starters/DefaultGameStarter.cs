@@ -27,7 +27,7 @@ namespace Detection.Starters
 					Arguments = args.Arguments
 				});
 
-				return process == null ? Common.Exit(process.ExitCode) : Common.Exit(ReturnCode.OK);
+				return process == null ? Common.Exit(ReturnCode.GAME_START_FAIL) : Common.Exit(ReturnCode.OK);
 			}
 			catch (Exception)
 			{

@@ -28,7 +28,7 @@ namespace Detection.Starters
 					FileName = epicLauncher,
 				});
 
-				return process == null ? Common.Exit(process.ExitCode) : Common.Exit(ReturnCode.OK);
+				return process == null ? Common.Exit(ReturnCode.GAME_START_FAIL) : Common.Exit(ReturnCode.OK);
 			}
 			catch (Exception)
 			{

@@ -38,7 +38,7 @@ namespace Detection.Starters
 					Arguments = $@"/StartClientMinimized origin://launchgame/" + args.Arguments
 				});
 
-				return process == null ? Common.Exit(process.ExitCode) : Common.Exit(ReturnCode.OK);
+				return process == null ? Common.Exit(ReturnCode.GAME_START_FAIL) : Common.Exit(ReturnCode.OK);
 			}
 			catch (Exception)
 			{
