@@ -214,8 +214,8 @@ namespace Detection
         }
 
         /// <summary>
-        /// Returns OK only when the detector no longer confirms the game and the status is set to
-        /// 0; every other outcome is reported as GAME_NOT_DETECTED.
+        /// Returns OK when the detector still confirms the game; otherwise the status is set to 0
+        /// (not detected) and GAME_NOT_DETECTED is returned.
         /// </summary>
         internal IntPtr ConfirmGameDetection(int titleId, TelvirixGameDetection detection)
         {
@@ -236,14 +236,12 @@ namespace Detection
             {
                 using (var dbContext = new DBContext(_connectionParametersProvided))
                 {
-                    if (dbContext.UpdateTelvirixGameDetectionStatus(titleId, 0))
-                    {
-                        return Common.Exit(ReturnCode.OK);
-                    }
+                    dbContext.UpdateTelvirixGameDetectionStatus(titleId, 0);
                 }
+                return Common.Exit(ReturnCode.GAME_NOT_DETECTED);
             }
 
-            return Common.Exit(ReturnCode.GAME_NOT_DETECTED);
+            return Common.Exit(ReturnCode.OK);
         }
 
         /// <summary>

@@ -80,16 +80,19 @@ namespace Detector.Tests
         }
 
         [Fact]
-        public void ConfirmGameDetectionMarksAGameThatIsNoLongerThereAsNotDetected()
+        public void ConfirmGameDetectionConfirmsAnInstalledGameAndMarksAGoneOneAsNotDetected()
         {
             var exe = Machine.NewGame(Machine.NewFolder());
             var store = Machine.NewStore(Machine.Game(105, "", (11, exe, 1)));
             var detector = Machine.Connect(store);
             Assert.Equal(0, detector.DetectGame(105).ToInt32());
-            File.Delete(exe);
 
             Assert.Equal(0, detector.ConfirmGameDetection(105).ToInt32());
+            Assert.True(Machine.Read(store, 105)["Detected"].AsBoolean);
 
+            File.Delete(exe);
+
+            Assert.Equal(GameNotDetected, detector.ConfirmGameDetection(105).ToInt32());
             var game = Machine.Read(store, 105);
             Assert.False(game["Detected"].AsBoolean);
             Assert.Equal(0, game["TelvirixGameDetectionStatus"]["State"].AsInt32);
