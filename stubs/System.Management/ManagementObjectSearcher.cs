@@ -46,7 +46,7 @@ namespace System.Management
             var objects = new List<ManagementBaseObject>();
             foreach (Dictionary<string, object> instance in Win32Classes.GetInstances(query.Groups["cls"].Value))
             {
-                if (selected != null && selected.Concat(conditions.Select(c => c.Groups["prop"].Value)).Any(p => !instance.ContainsKey(p)))
+                if ((selected ?? new string[0]).Concat(conditions.Select(c => c.Groups["prop"].Value)).Any(p => !instance.ContainsKey(p)))
                     throw new ManagementException("Invalid query");
                 // WQL compares strings without regard to case.
                 if (!conditions.All(c => string.Equals(Convert.ToString(instance[c.Groups["prop"].Value], CultureInfo.InvariantCulture), c.Groups["value"].Value, StringComparison.OrdinalIgnoreCase)))
