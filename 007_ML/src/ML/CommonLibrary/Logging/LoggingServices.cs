@@ -48,6 +48,16 @@ namespace ML.CommonLibrary.Logging
 
         public static LoggingServices Instance { get; }
 
+        /// <summary>
+        /// For callers that name no type; the type argument of WriteLine&lt;T&gt; changes nothing.
+        /// </summary>
+        public void WriteLine(string message,
+            LogLevel logLevel = LogLevel.Verbose,
+            Exception exception = null)
+        {
+            WriteLine<LoggingServices>(message, logLevel, exception);
+        }
+
         
         public void WriteLine<T>(string message,
             LogLevel logLevel = LogLevel.Verbose,

@@ -2,7 +2,8 @@ namespace ML.CommonLibrary.Util
 {
     /// <summary>
     /// A pair of values. Callers read the two items under the names that fit them: Width and
-    /// Height for a resolution, Messages and FailedIndices for a list of results.
+    /// Height for a resolution, Messages and FailedIndices for a list of results, FilePath and
+    /// FileStream for a picked file.
     /// </summary>
     public class CustomTuple<T1, T2>
     {
@@ -23,5 +24,9 @@ namespace ML.CommonLibrary.Util
         public T1 Messages => Item1;
 
         public T2 FailedIndices => Item2;
+
+        public T1 FilePath => Item1;
+
+        public T2 FileStream => Item2;
     }
 }

@@ -23,4 +23,22 @@ namespace ML.CommonLibrary.Model.Bridge
         Dll,
         Payload
     }
+
+    /// <summary>
+    /// The parts of the initial load data the front end asks for one at a time.
+    /// </summary>
+    public enum AllComponents
+    {
+        POWER
+    }
+
+    /// <summary>
+    /// What a capture request asks the tray to do with the capture library: LoadTitan starts a
+    /// recording, any other command stops it.
+    /// </summary>
+    public enum CaptureSDKCommand
+    {
+        TITAN_CMDID_INVALID = 0,
+        LoadTitan
+    }
 }

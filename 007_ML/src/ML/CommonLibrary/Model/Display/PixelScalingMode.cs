@@ -16,6 +16,8 @@ namespace ML.CommonLibrary.Model.Display
         /// <summary>
         /// Nearest neighbor enabled
         /// </summary>
-        NearestNeighbor = 2
+        NearestNeighbor = 2,
+        None = Disable,
+        off = Disable
     }
 }

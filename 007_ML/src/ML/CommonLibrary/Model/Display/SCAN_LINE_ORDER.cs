@@ -7,6 +7,9 @@ namespace ML.CommonLibrary.Model.Display
         /// </summary>
         CUI_SCANORDER_UNKNOWN = 0x0,
         CUI_PROGRESSIVE = 0x1,
-        CUI_INTERLACED = 0x2
+        CUI_INTERLACED = 0x2,
+        UNSPECIFIED = CUI_SCANORDER_UNKNOWN,
+        PROGRESSIVE = CUI_PROGRESSIVE,
+        INTERLACED = CUI_INTERLACED
     }
 }

@@ -17,7 +17,14 @@ namespace ML.CommonLibrary.Model.Game
             /// Default aliases ApplicationControlled (2), so both names parse and print the same
             /// value.
             /// </summary>
-            Default = ApplicationControlled // Used for disabling AF
+            Default = ApplicationControlled, // Used for disabling AF
+            // Names the tray, the store and the front end use.
+            AnisotropicDisable = AlwaysOff,
+            AnisotropicEnable = AlwaysOn,
+            ForceOn = AlwaysOn,
+            AnisotropicApplicationSetting = ApplicationControlled,
+            Enhance = 3,
+            Unspecified = 4
         }
     }
 }

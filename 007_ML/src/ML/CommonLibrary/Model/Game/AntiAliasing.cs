@@ -13,7 +13,14 @@ namespace ML.CommonLibrary.Model.Game
             /// <summary>
             /// Default is the same value as ApplicationControlled, which is 2.
             /// </summary>
-            Default = ApplicationControlled
+            Default = ApplicationControlled,
+            // Names the tray, the store and the front end use.
+            AntiAliasingDisable = AlwaysOff,
+            AntiAliasingEnable = AlwaysOn,
+            ForceOn = AlwaysOn,
+            AntiAliasingApplicationSetting = ApplicationControlled,
+            Supersample = 3,
+            Unspecified = 4
         }
     }
 }

@@ -8,6 +8,9 @@ namespace ML.CommonLibrary.Model.Game
         Detect = 0,
         Wrapper,
         LaunchGame,
-        LaunchExe
+        LaunchExe,
+        // Names the tray uses.
+        Detection = Detect,
+        GameLaunch = LaunchGame
     }
 }

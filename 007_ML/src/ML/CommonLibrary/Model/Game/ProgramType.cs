@@ -8,5 +8,7 @@ namespace ML.CommonLibrary.Model.Game
         Program = 0,
         Game,
         Default,
+        // Programs reached through a shortcut; the front end's default when it asks for available programs.
+        Shortcut = 3
     }
 }

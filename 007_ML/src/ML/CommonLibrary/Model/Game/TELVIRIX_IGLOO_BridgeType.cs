@@ -16,6 +16,14 @@ namespace ML.CommonLibrary.Model.Game
         OptimizationActive = 4,
         StartGame = 5,
         RunExecutable = 6,
-        ReScan = 7
+        ReScan = 7,
+        // Names the tray uses.
+        GetGames = Detect,
+        ApplySetting = ApplySettings,
+        RestoreSetting = RestoreSettings,
+        ProfileActive = OptimizationActive,
+        GameStart = StartGame,
+        RunExternalExe = RunExecutable,
+        GetGamesForRescan = ReScan
     }
 }

@@ -13,7 +13,12 @@ namespace ML.CommonLibrary.Model.Game
             /// <summary>
             /// Default equals ApplicationControlled (2), so it adds no separate value.
             /// </summary>
-            Default = ApplicationControlled
+            Default = ApplicationControlled,
+            // Names the tray and the store use.
+            VerticalSyncOff = AlwaysOff,
+            VerticalSyncOn = AlwaysOn,
+            VerticalSyncApplicationSetting = ApplicationControlled,
+            Use3DApplicationSetting = ApplicationControlled
         }
     }
 }

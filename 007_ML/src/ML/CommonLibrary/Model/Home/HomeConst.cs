@@ -9,7 +9,9 @@ namespace ML.CommonLibrary.Model.Home
         public enum HomeTabIndex
         {
             GamesPrograms,
-            Capture
+            Capture,
+            Games = GamesPrograms,
+            Display = Capture
         }
     }
 }

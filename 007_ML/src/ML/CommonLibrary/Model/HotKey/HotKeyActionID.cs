@@ -43,6 +43,23 @@ namespace ML.CommonLibrary.Model.HotKey
         /// <summary>
         /// Maximum value.
         /// </summary>
-        MAX_ACTION_ID
+        MAX_ACTION_ID,
+        // Names the tray and the front end use; the tray registers ids 0 to MaxActionID - 1.
+        Open_IGCC = OpenMIVOVEX,
+        Launch = OpenMIVOVEX,
+        RotateUp = Rotate0,
+        Up = Rotate0,
+        RotateRight = Rotate90,
+        Right = Rotate90,
+        RotateDown = Rotate180,
+        Down = Rotate180,
+        RotateLeft = Rotate270,
+        Left = Rotate270,
+        Capture = StartRecording,
+        Select = StartRecording,
+        // Every action but Capture stops the current recording.
+        Stream = StopRecording,
+        Back = StopRecording,
+        MaxActionID = MAX_ACTION_ID
     }
 }

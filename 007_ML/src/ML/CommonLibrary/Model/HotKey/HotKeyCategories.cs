@@ -9,5 +9,9 @@ namespace ML.CommonLibrary.Model.HotKey
         GeneralShortuts = 1,
         Rotation = 2,
         CaptureRecord = 3,
+        // Names the front end parses from the tray's hot key type.
+        GENERAL = GeneralShortuts,
+        ROTATION = Rotation,
+        CAPTURE = CaptureRecord
     }
 }

@@ -33,5 +33,14 @@ namespace ML.CommonLibrary.Model.HotKey
         /// </summary>
         CTRL_ALT = CTRL | ALT,
         CTRL_SHIFT = CTRL | SHIFT,
+        // Names the tray uses.
+        KeyDownAlt = ALT,
+        KeyDownCtrl = CTRL,
+        KeyDownShift = SHIFT,
+        KeyDownCtrlAlt = CTRL_ALT,
+        KeyDownCtrlShift = CTRL_SHIFT,
+        // The front end shows these as Ctrl+Alt and Ctrl+Shift.
+        Win_Alt = CTRL_ALT,
+        Win_Ctrl = CTRL_SHIFT
     }
 }

@@ -19,6 +19,14 @@ namespace ML.CommonLibrary.Model.HotKey
         /// </summary>
         CtrlAltKey = 3,
         CtrlShiftKey = 6,
-        AltShiftKey = 5
+        AltShiftKey = 5,
+        // Names the tray uses; the values are the RegisterHotKey modifier masks.
+        MOD_ALT = AltKey,
+        MOD_CONTROL = CtrlKey,
+        Alt = AltKey,
+        Ctrl = CtrlKey,
+        Shift = ShiftKey,
+        CtrlAlt = CtrlAltKey,
+        CtrlShift = CtrlShiftKey
     }
 }

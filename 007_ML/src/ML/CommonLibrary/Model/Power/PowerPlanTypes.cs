@@ -13,6 +13,14 @@ namespace ML.CommonLibrary.Model.Power
         /// </summary>
         MaximumPerformance = 0,
         Balanced,
-        MaximumBatteryLife
+        MaximumBatteryLife,
+        // Names the tray uses: Modest saves least power (0), Maximum most (2).
+        Modest = MaximumPerformance,
+        DISABLE_POWER_SAVINGS = MaximumPerformance,
+        Medium = Balanced,
+        BETTER_POWER_SAVINGS = Balanced,
+        Maximum = MaximumBatteryLife,
+        BEST_POWER_SAVINGS = MaximumBatteryLife,
+        MaximumBatterTime = MaximumBatteryLife
     }
 }

@@ -7,5 +7,7 @@ namespace ML.CommonLibrary.Model.Preferences
         /// </summary>
         General,
         Global,
+        Tab0 = General,
+        Tab1 = Global
     }
 }

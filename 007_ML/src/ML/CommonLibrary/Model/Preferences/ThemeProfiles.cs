@@ -6,6 +6,8 @@ namespace ML.CommonLibrary.Model.Preferences
         /// The order fixes the numbers 0 to 6, so append new themes at the end.
         /// </summary>
         Nebula, Acrylic, IceLake,
-        Gamer, Creator, Waves, Outrun
+        Gamer, Creator, Waves, Outrun,
+        // The front end's starting theme.
+        UnschoolingTheme = Nebula
     }
 }

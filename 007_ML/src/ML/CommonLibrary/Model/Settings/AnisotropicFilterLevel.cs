@@ -13,6 +13,12 @@ namespace ML.CommonLibrary.Model.Settings
         Four = 4,
         Eight = 8,
         Sixteen = 16,
-        Default = Two
+        Default = Two,
+        // Names the tray and the store use.
+        x2 = Two,
+        AnisotropicFilterLevel2xAf = Two,
+        AnisotropicFilterLevel4xAf = Four,
+        AnisotropicFilterLevel8xAf = Eight,
+        AnisotropicFilterLevel16xAf = Sixteen
     }
 }

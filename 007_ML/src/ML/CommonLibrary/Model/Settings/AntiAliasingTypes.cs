@@ -15,6 +15,9 @@ namespace ML.CommonLibrary.Model.Settings
         MSAA_x4 = 2,
         MSAA_x8 = 3,
         MSAA_x16 = 4,
-        Default = 0
+        Default = 0,
+        // Names the tray and the store use for multisampling.
+        MultiSample = MSAA_x2,
+        AntiAliasingTypeMsaa = MSAA_x2
     }
 }

@@ -11,6 +11,10 @@ namespace ML.CommonLibrary.Model.Settings
         /// </summary>
         Performance = 0,
         Quality,
-        Default = Performance
+        Default = Performance,
+        // Names the tray and the store use.
+        Off = Performance,
+        TextureFilterModePerformance = Performance,
+        TextureFilterModeQuality = Quality
     }
 }

@@ -7,6 +7,11 @@ namespace ML.CommonLibrary.Model.Settings
         /// </summary>
         Disable = 0,
         Limited = 1,
-        Full = 2
+        Full = 2,
+        // Stored input range 2 in the video settings table.
+        FullBlackAndWhite = 3,
+        // Names the tray's video features use: PC is the full range, video the limited one.
+        InputRangeVideo = Limited,
+        InputRangePC = Full
     }
 }

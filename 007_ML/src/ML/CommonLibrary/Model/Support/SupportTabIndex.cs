@@ -10,6 +10,9 @@ namespace ML.CommonLibrary.Model.Support
         /// </summary>
         Resources,
         SysDiagnostic,
-        License
+        License,
+        Tab0 = Resources,
+        Tab1 = SysDiagnostic,
+        Tab2 = License
     }
 }

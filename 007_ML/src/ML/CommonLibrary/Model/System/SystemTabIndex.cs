@@ -8,6 +8,7 @@ namespace ML.CommonLibrary.Model.System
         HotKeys,
         Driver,
         Hardware,
-        Power
+        Power,
+        HotKey = HotKeys
     }
 }

@@ -188,7 +188,29 @@ namespace ML.CommonLibrary.Model.Telemetry
         Error_Updates = 520,
         Error_HotKey = 525,
         Error_Preferences = 530,
-
+        // Kinds of event the front end names.
+        NAVIGATION = Navigation,
+        NavigationEvents = Navigation,
+        Page = Navigation,
+        UI = Navigation,
+        INTERACTION = Default,
+        ButtonClick = Default,
+        ButtonClicked = Default,
+        Click = Default,
+        UserAction = Default,
+        UserInterface = Default,
+        Selector = Default,
+        Dialog = Default,
+        Event = Default,
+        Events = Default,
+        Hypothesis = Default,
+        ControlPanelCustom = Default,
+        InternalTelemetry = Default,
+        GeneralInformation = Default,
+        Display_Canvas_Gear_RestoreColorSettings = Display_Canvas,
+        Display_General_Tab_Clicked = Display_General,
+        Display_Color_Tab_Clicked = Display_Color,
+        Display_Information_Tab_Clicked = Display_Information
     }
 
     /// <summary>

@@ -12,6 +12,7 @@ namespace ML.CommonLibrary.Model.Settings.Display
         Rotate90 = 2,
         Rotate180 = 3,
         Rotate270 = 4,
-        ForceUint32 = 0xFFFFFFFF
+        ForceUint32 = 0xFFFFFFFF,
+        Rotate0 = Identity
     }
 }

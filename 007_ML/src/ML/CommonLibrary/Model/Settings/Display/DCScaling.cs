@@ -15,6 +15,14 @@ namespace ML.CommonLibrary.Model.Settings.Display
         Custom = 5,
 
         Preferred = 128,
-        ForceUint32 = 0xFFFFFFFF
+        ForceUint32 = 0xFFFFFFFF,
+        // Names the tray uses, with the DISPLAYCONFIG_SCALING values; UNKNOWN is none of them.
+        UNKNOWN = 0,
+        NATIVE = Identity,
+        CENTER = Centered,
+        STRETCH = Stretched,
+        ASPECTSCALE = Aspectratiocenteredmax,
+        CUSTOM = Custom,
+        PREFERRED = Preferred
     };
 }

@@ -8,6 +8,11 @@ namespace ML.CommonLibrary.Model.Settings.Display
         Default = 0,
         Clockwise90,
         Clockwise180,
-        Clockwise270
+        Clockwise270,
+        // The DEVMODE dmDisplayOrientation names.
+        DMDO_DEFAULT = Default,
+        DMDO_90 = Clockwise90,
+        DMDO_180 = Clockwise180,
+        DMDO_270 = Clockwise270
     }
 }

@@ -16,6 +16,13 @@ namespace ML.CommonLibrary.Model.Settings.Display
         CustomizeAspectRatio = 8,
 
         //This is used by a workaround in ESCTL for the case where frame buffer mismatches with Desired timing
-        MaintainDisplayScaling = 64
+        MaintainDisplayScaling = 64,
+        // The driver's compensation names, as the tray pairs them with DCScaling (CENTER, STRETCH,
+        // ASPECTSCALE, CUSTOM, NATIVE).
+        ADJSCALE = CenterImage,
+        NOSCALE = ScaleFullScreen,
+        TDSCALE = MaintainAspectRatio,
+        UISCALE = CustomizeAspectRatio,
+        OVRCLK = MaintainDisplayScaling
     };
 }
