@@ -1,13 +1,13 @@
-using MIVOVEX.Core.Service.Common;
+using MIVOVEX.DataAccessLibrary.Util;
 using LiteDB;
 using Microsoft.Data.Sqlite;
-using ML.CommonLibrary.Interface.DataManager;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.DataAccess;
 using ML.CommonLibrary.Model.DataAccess.Interface;
 using ML.CommonLibrary.Model.Game;
 using ML.CommonLibrary.Util;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace MIVOVEX.DataAccessLibrary
@@ -75,6 +75,12 @@ namespace MIVOVEX.DataAccessLibrary
                 if (!string.IsNullOrEmpty(strDBPath))
                 {
                     _strDBName = strDBPath;
+                }
+
+                using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
+                {
+                    database.GetCollection<TELVIRIXGameInfoModel>("TELVIRIXGameInfoModel").Upsert(model.TitleId, model);
+                    retVal = model.TitleId;
                 }
             }
             catch (Exception ex)
@@ -144,6 +150,12 @@ namespace MIVOVEX.DataAccessLibrary
             bool success = false;
             try
             {
+                // Keyed by the configuration name, like the legacy TelvirixVersion table.
+                using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
+                {
+                    database.GetCollection<TELVIRIXVersionModel>("TELVIRIXVersionModel").Upsert(model.Configuration, model);
+                    success = true;
+                }
             }
             catch (Exception ex)
             {
@@ -175,7 +187,7 @@ namespace MIVOVEX.DataAccessLibrary
                 ProgramValuesToProcess.IconSourcePath = (string.IsNullOrEmpty(programValues.IconSourcePath)) ? null : DataProtection.Encrypt(programValues.IconSourcePath);
                 ProgramValuesToProcess.ExecutablePath = (string.IsNullOrEmpty(programValues.ExecutablePath)) ? null : DataProtection.Encrypt(programValues.ExecutablePath);
 
-                string dateTimeStamp = DateUtil.Datetime(DateTime.Now);
+                string dateTimeStamp = DateTimeUtil.Datetime(DateTime.Now);
 
                 using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
                 {
@@ -193,9 +205,9 @@ namespace MIVOVEX.DataAccessLibrary
 
                         if (!string.IsNullOrEmpty(exePath))
                         {
-                            // The predicate decrypts every stored path, so matching depends on how
-                            // LiteDB evaluates a lambda it has to run per document.
-                            nRecord = collection.FindOne(x => DataProtection.Decrypt(x.ExecutablePath) == exePath);
+                            // LiteDB cannot translate a predicate that decrypts, so every stored path
+                            // is decrypted and compared here.
+                            nRecord = collection.FindAll().FirstOrDefault(x => DataProtection.Decrypt(x.ExecutablePath) == exePath);
                         }
                     }
 
@@ -248,7 +260,7 @@ namespace MIVOVEX.DataAccessLibrary
                 {
                     throw new ArgumentNullException();
                 }
-                string dateTimeStamp = DateUtil.Datetime(DateTime.Now);
+                string dateTimeStamp = DateTimeUtil.Datetime(DateTime.Now);
 
                 using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
                 {
@@ -291,7 +303,7 @@ namespace MIVOVEX.DataAccessLibrary
                 {
                     throw new ArgumentNullException();
                 }
-                string dateTimeStamp = DateUtil.Datetime(DateTime.Now);
+                string dateTimeStamp = DateTimeUtil.Datetime(DateTime.Now);
 
                 using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
                 {
@@ -335,7 +347,7 @@ namespace MIVOVEX.DataAccessLibrary
 
             try
             {
-                string dateTimeStamp = DateUtil.Datetime(DateTime.Now);
+                string dateTimeStamp = DateTimeUtil.Datetime(DateTime.Now);
 
                 using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
                 {
@@ -367,7 +379,7 @@ namespace MIVOVEX.DataAccessLibrary
             ProgramProfileIds programProfileIds = new ProgramProfileIds();
             try
             {
-                string dateTimeStamp = DateUtil.Datetime(DateTime.Now);
+                string dateTimeStamp = DateTimeUtil.Datetime(DateTime.Now);
 
                 using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
                 {
@@ -431,7 +443,7 @@ namespace MIVOVEX.DataAccessLibrary
 
             try
             {
-                string dateTimeStamp = DateUtil.Datetime(DateTime.Now);
+                string dateTimeStamp = DateTimeUtil.Datetime(DateTime.Now);
 
                 using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
                 {
@@ -445,7 +457,7 @@ namespace MIVOVEX.DataAccessLibrary
                         {
                             // Every profile of the program is cleared before the chosen one is
                             // set, so at most one profile per program has IsActive = 1.
-                            var recordsToRemoveActiveStatus = collectionProfiles.Find(x => x.ProgramId == programId);
+                            var recordsToRemoveActiveStatus = collectionProfiles.Find(x => x.ProgramId == programId).ToList();
                             foreach (var record in recordsToRemoveActiveStatus)
                             {
                                 record.ModifiedDate = dateTimeStamp;
@@ -496,7 +508,7 @@ namespace MIVOVEX.DataAccessLibrary
             {
                 using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
                 {
-                    var dateTimeStamp = DateUtil.Datetime(DateTime.Now);
+                    var dateTimeStamp = DateTimeUtil.Datetime(DateTime.Now);
 
                     var collectionPrograms = database.GetCollection<ProgramTable>("ProgramTable");
                     var recordProgram = collectionPrograms.FindOne(x => x.Id == programId);
@@ -525,7 +537,7 @@ namespace MIVOVEX.DataAccessLibrary
             {
                 using (LiteDatabase database = new LiteDatabase(await GetConnectionStringAsync()))
                 {
-                    var dateTimeStamp = DateUtil.Datetime(DateTime.Now);
+                    var dateTimeStamp = DateTimeUtil.Datetime(DateTime.Now);
 
                     var collectionProfiles = database.GetCollection<ProgramProfileTable>("ProgramProfileTable");
                     var recordProfile = collectionProfiles.FindOne(x => x.Id == profileId);
@@ -619,7 +631,7 @@ namespace MIVOVEX.DataAccessLibrary
                     {
                         // Every capture setting is cleared, not just related ones, so at most one
                         // setting in the whole collection is active.
-                        var nRecordForResettingActive = collection.FindAll();
+                        var nRecordForResettingActive = collection.FindAll().ToList();
 
                         foreach (var nRecord in nRecordForResettingActive)
                         {

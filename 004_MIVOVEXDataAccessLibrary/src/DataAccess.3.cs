@@ -5,7 +5,7 @@ using ML.CommonLibrary.Util;
 using System.Diagnostics;
 using Microsoft.Data.Sqlite;
 using System.Collections.Generic;
-using ML.CommonLibrary.AppLogger;
+using System.Linq;
 using LiteDB;
 using Windows.Storage;
 using ML.CommonLibrary.Logging;
@@ -115,7 +115,7 @@ namespace MIVOVEX.DataAccessLibrary
                 var result = col.FindOne(x => x.Id == Id);
                 if (result != null && result.Id > 0)
                 {
-                    var table = col.FindAll();
+                    var table = col.FindAll().ToList();
                     foreach (VideoSettingsTable item in table)
                     {
                         item.isActive = 0;
@@ -252,6 +252,24 @@ namespace MIVOVEX.DataAccessLibrary
 
         #region HotKey database table
         /// <summary>
+        /// The row named name, or a new row with Id 0 when there is none or the read fails.
+        /// dbPathName is not read.
+        /// </summary>
+        public async Task<HotKeyTable> GetHotKeySettingAsync(string dbPathName, string name)
+        {
+            try
+            {
+                using var db = new LiteDatabase(await GetConnectionStringAsync());
+                return db.GetCollection<HotKeyTable>("HotKeyTable").FindOne(x => x.Name == name) ?? new HotKeyTable();
+            }
+            catch (Exception ex)
+            {
+                LoggingServices.Instance.WriteLine<HotKeyTable>(@"GetHotKeySetting. Exception:" + ex.Message + ex.InnerException, LogLevel.Error);
+                return new HotKeyTable();
+            }
+        }
+
+        /// <summary>
         /// Upserts by Name; errors are logged and swallowed so the caller is not told the save
         /// failed. dbPathName is not read.
         /// </summary>
@@ -293,6 +311,24 @@ namespace MIVOVEX.DataAccessLibrary
         #endregion
 
         #region Preferences Database Table
+        /// <summary>
+        /// The row named name, or a new row with Id 0 when there is none or the read fails. dbPath
+        /// is not read.
+        /// </summary>
+        public async Task<PreferencesTable> GetPreferencesSettingAsync(string name, string dbPath = null)
+        {
+            try
+            {
+                using var db = new LiteDatabase(await GetConnectionStringAsync());
+                return db.GetCollection<PreferencesTable>("PreferencesTable").FindOne(x => x.Name == name) ?? new PreferencesTable();
+            }
+            catch (Exception ex)
+            {
+                LoggingServices.Instance.WriteLine<PreferencesTable>(@"GetPreferencesSetting. Exception:" + ex.Message + ex.InnerException, LogLevel.Error);
+                return new PreferencesTable();
+            }
+        }
+
         /// <summary>
         /// Upserts by Name; errors are logged and swallowed. dbPath is defaulted but the connection
         /// string does not use it.
@@ -373,7 +409,7 @@ namespace MIVOVEX.DataAccessLibrary
             }
             catch (Exception ex)
             {
-                LoggingServices.Instance.WriteLine<MIVOVEX.Core.Service.BaseService>(@"SaveUpdateModel. Exception:" + ex.Message + ex.InnerException, LogLevel.Error);
+                LoggingServices.Instance.WriteLine<DataAccess>(@"SaveUpdateModel. Exception:" + ex.Message + ex.InnerException, LogLevel.Error);
             }
         }
 

@@ -1,4 +1,3 @@
-using MIVOVEX.Core.Service;
 using LiteDB;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.DataAccess;
@@ -8,8 +7,9 @@ using ML.CommonLibrary.Util;
 using Microsoft.Data.Sqlite;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
-using MIVOVEX.Core.Service.Common;
+using MIVOVEX.DataAccessLibrary.Util;
 
 namespace MIVOVEX.DataAccessLibrary
 {
@@ -262,7 +262,7 @@ namespace MIVOVEX.DataAccessLibrary
                         }
                         catch (Exception ex)
                         {
-                            LoggingServices.Instance.WriteLine<BaseService>("MigrationGameGraphicsAssetsInfoModelsAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
+                            LoggingServices.Instance.WriteLine<DataAccess>("MigrationGameGraphicsAssetsInfoModelsAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
                         }
                         finally
                         {
@@ -273,7 +273,7 @@ namespace MIVOVEX.DataAccessLibrary
             }
             catch (Exception ex)
             {
-                LoggingServices.Instance.WriteLine<BaseService>("MigrationGameGraphicsAssetsInfoModelsAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
+                LoggingServices.Instance.WriteLine<DataAccess>("MigrationGameGraphicsAssetsInfoModelsAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
             }
 
             return await Task.FromResult(settings);
@@ -316,7 +316,7 @@ namespace MIVOVEX.DataAccessLibrary
             }
             catch (Exception ex)
             {
-                LoggingServices.Instance.WriteLine<BaseService>("GetProgramGameAssetInfoAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
+                LoggingServices.Instance.WriteLine<DataAccess>("GetProgramGameAssetInfoAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
             }
 
             return settings;
@@ -325,6 +325,11 @@ namespace MIVOVEX.DataAccessLibrary
         public async Task<TELVIRIXVersionModel> GetTELVIRIXVersionAsync(string configurationName)
         {
             TELVIRIXVersionModel inOutTELVIRIXVersion = new TELVIRIXVersionModel();
+
+            using (var db = new LiteDatabase(await GetConnectionStringAsync()))
+            {
+                inOutTELVIRIXVersion = db.GetCollection<TELVIRIXVersionModel>("TELVIRIXVersionModel").FindById(configurationName) ?? inOutTELVIRIXVersion;
+            }
 
             return inOutTELVIRIXVersion;
         }
@@ -362,7 +367,7 @@ namespace MIVOVEX.DataAccessLibrary
             }
             catch (Exception ex)
             {
-                LoggingServices.Instance.WriteLine<BaseService>("GetTELVIRIXConfigurationName. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
+                LoggingServices.Instance.WriteLine<DataAccess>("GetTELVIRIXConfigurationName. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
             }
 
             return configValue;
@@ -403,7 +408,7 @@ namespace MIVOVEX.DataAccessLibrary
                     }
                     catch (Exception ex)
                     {
-                        LoggingServices.Instance.WriteLine<BaseService>("GetAllTELVIRIXConfigurationAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
+                        LoggingServices.Instance.WriteLine<DataAccess>("GetAllTELVIRIXConfigurationAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
                     }
                     finally
                     {
@@ -413,7 +418,7 @@ namespace MIVOVEX.DataAccessLibrary
             }
             catch (Exception ex)
             {
-                LoggingServices.Instance.WriteLine<BaseService>("GetAllTELVIRIXConfigurationAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
+                LoggingServices.Instance.WriteLine<DataAccess>("GetAllTELVIRIXConfigurationAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
             }
 
             return lstTelvirixConfigs;
@@ -456,7 +461,7 @@ namespace MIVOVEX.DataAccessLibrary
             }
             catch (Exception ex)
             {
-                LoggingServices.Instance.WriteLine<BaseService>("GetProgramGameAssetInfoAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
+                LoggingServices.Instance.WriteLine<DataAccess>("GetProgramGameAssetInfoAsync. Exception:" + ex.Message + ex.InnerException, ML.CommonLibrary.Logging.LogLevel.Error);
             }
 
             // When no record is found or an error occurs, an empty ProgramGraphicsAssetsTable is
@@ -488,7 +493,7 @@ namespace MIVOVEX.DataAccessLibrary
                 programValuesToProcess.IconSourcePath = String.IsNullOrEmpty(programValues.IconSourcePath) ? null : DataProtection.Encrypt(programValues.IconSourcePath);
                 programValuesToProcess.ExecutablePath = String.IsNullOrEmpty(programValues.ExecutablePath) ? null : DataProtection.Encrypt(programValues.ExecutablePath);
 
-                var currentUTCTimeStamp = DateUtil.Datetime(DateTime.Now);
+                var currentUTCTimeStamp = DateTimeUtil.Datetime(DateTime.Now);
 
                 using (var db = new LiteDatabase(await GetConnectionStringAsync()))
                 {
@@ -502,7 +507,7 @@ namespace MIVOVEX.DataAccessLibrary
                         // ExecutablePath was encrypted above, so both sides are decrypted before
                         // comparing. Equal plaintexts can be stored under different ciphertexts,
                         // so comparing the encrypted strings could miss a match.
-                        result = Program.FindOne(x => DataProtection.Decrypt(x.ExecutablePath) == DataProtection.Decrypt(programValuesToProcess.ExecutablePath));
+                        result = Program.FindAll().FirstOrDefault(x => DataProtection.Decrypt(x.ExecutablePath) == DataProtection.Decrypt(programValuesToProcess.ExecutablePath));
                     }
                     // Both zero and negative Ids count as not found, so callers get 0 in every
                     // not-found case.
@@ -534,7 +539,7 @@ namespace MIVOVEX.DataAccessLibrary
                     {
                         // Unlike GetProgramInfoAsync, executablePath is compared as given, so the
                         // caller must pass plaintext.
-                        result = Program.FindOne(x => DataProtection.Decrypt(x.ExecutablePath) == executablePath);
+                        result = Program.FindAll().FirstOrDefault(x => DataProtection.Decrypt(x.ExecutablePath) == executablePath);
                     }
 
                     if (result != null && result.Id > 0)

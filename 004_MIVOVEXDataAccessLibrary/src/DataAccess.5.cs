@@ -5,6 +5,7 @@ using ML.CommonLibrary.Model.DataAccess;
 using ML.CommonLibrary.Model.DataAccess.Interface;
 using ML.CommonLibrary.Model.Game;
 using ML.CommonLibrary.Util;
+using MIVOVEX.DataAccessLibrary.Util;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -126,7 +127,7 @@ namespace MIVOVEX.DataAccessLibrary
 									// The legacy table stores the profile type as text; it is
 									// turned into the typed value here, so unrecognised strings
 									// get whatever GetSettingType returns for them.
-									table.ProfileType = MIVOVEX.Core.Util.SettingProfileTypeToString.GetSettingType(query.GetString(14));
+									table.ProfileType = Util.SettingProfileTypeToString.GetSettingType(query.GetString(14));
 									table.ProgramId = query.GetInt32(15);
 									lstTable.Add(table);
 								}

@@ -521,5 +521,88 @@ namespace MIVOVEX.DataAccessLibrary
             return settings;
         }
         #endregion Display
+
+        #region HotKey & Preferences
+
+        /// <summary>
+        /// Get the hotkey settings from the older SQLite database for migration
+        /// </summary>
+        /// <returns>List of hotkey settings</returns>
+        public async Task<List<HotKeyTable>> MigrationGetHotKeySettingsAsync()
+        {
+            var settings = new List<HotKeyTable>();
+            try
+            {
+                using (SqliteConnection db = new SqliteConnection($"{_strDBFName}{_strDBName}"))
+                {
+                    await db.OpenAsync();
+
+                    using (SqliteCommand selectCommand = new SqliteCommand
+                    {
+                        Connection = db,
+                        CommandText = "SELECT Id, Name, KeyboardModifier, IntValue, StrValue FROM HotKeySettings;"
+                    })
+                    using (SqliteDataReader query = await selectCommand.ExecuteReaderAsync())
+                    {
+                        while (query.Read())
+                        {
+                            settings.Add(new HotKeyTable
+                            {
+                                Id = query.GetInt32(0),
+                                Name = query.GetString(1),
+                                KeyboardModifier = query.IsDBNull(2) ? 0 : query.GetInt32(2),
+                                IntValue = query.IsDBNull(3) ? 0 : query.GetInt32(3),
+                                StrValue = query.IsDBNull(4) ? null : query.GetString(4)
+                            });
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LoggingServices.Instance.WriteLine<string>("MigrationGetHotKeySettingsAsync. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+            }
+            return settings;
+        }
+
+        /// <summary>
+        /// Get the preferences from the older SQLite database for migration
+        /// </summary>
+        /// <returns>List of preferences</returns>
+        public async Task<List<PreferencesTable>> MigrationGetPreferencesSettingAsync()
+        {
+            var settings = new List<PreferencesTable>();
+            try
+            {
+                using (SqliteConnection db = new SqliteConnection($"{_strDBFName}{_strDBName}"))
+                {
+                    await db.OpenAsync();
+
+                    using (SqliteCommand selectCommand = new SqliteCommand
+                    {
+                        Connection = db,
+                        CommandText = "SELECT Id, Name, Value FROM PreferencesSettings;"
+                    })
+                    using (SqliteDataReader query = await selectCommand.ExecuteReaderAsync())
+                    {
+                        while (query.Read())
+                        {
+                            settings.Add(new PreferencesTable
+                            {
+                                Id = query.GetInt32(0),
+                                Name = query.GetString(1),
+                                Value = query.IsDBNull(2) ? null : query.GetString(2)
+                            });
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LoggingServices.Instance.WriteLine<string>("MigrationGetPreferencesSettingAsync. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+            }
+            return settings;
+        }
+        #endregion HotKey & Preferences
     }
 }

@@ -1,8 +1,10 @@
 using LiteDB;
 using Microsoft.Data.Sqlite;
+using ML.CommonLibrary.Constants;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Util;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Windows.Storage;
 
@@ -18,12 +20,12 @@ namespace MIVOVEX.DataAccessLibrary
             string _strApplicationLocalDataLocation, _strDatabaseLocation;
             try
             {
-                _objConnectionString.Password = DataProtection.Decrypt(String.Empty);
+                _objConnectionString.Password = DBConstants.DBPwd;
                 _strApplicationLocalDataLocation = ApplicationData.Current.LocalFolder.Path;
 
                 _strDatabaseLocation = System.IO.Path.Combine(_strApplicationLocalDataLocation, "IGCCApp.db");
                 _objConnectionString.Filename = _strDatabaseLocation;
-                _objConnectionString.Mode = FileMode.Shared;
+                _objConnectionString.Connection = ConnectionType.Shared;
 
 
             }
@@ -52,6 +54,55 @@ namespace MIVOVEX.DataAccessLibrary
                 throw new Exception(ex.Message + ex.InnerException);
             }
 
+        }
+
+        /// <summary>
+        /// Points the legacy SQLite name at MIVOVEXApp.db in the local folder; when that file exists
+        /// its tables are checked and any missing one is created, so that the migration into the
+        /// LiteDB store can read every table. Then runs the migration.
+        /// </summary>
+        public async Task CheckForDatabaseIntegrity()
+        {
+            _strDBName = System.IO.Path.Combine(ApplicationData.Current.LocalFolder.Path, DBConstants.SQLLiteDBName);
+            if (System.IO.File.Exists(_strDBName))
+            {
+                await InitializeDB(_strDBFName, _strDBName);
+            }
+
+            await InitializeDatabaseAsync();
+        }
+
+        /// <summary>
+        /// Puts a store that was written without the database key under it: a store that opens
+        /// with the key is left as it is, any other is opened without one and rebuilt with it.
+        /// </summary>
+        public async Task DoKeyMigrationAsync()
+        {
+            ConnectionString connectionString = await GetConnectionStringAsync();
+            if (!System.IO.File.Exists(connectionString.Filename))
+            {
+                return;
+            }
+
+            try
+            {
+                using (LiteDatabase database = new LiteDatabase(connectionString))
+                {
+                    database.GetCollectionNames().ToList();
+                    return;
+                }
+            }
+            catch (LiteException)
+            {
+                // Not under the key yet.
+            }
+
+            string password = connectionString.Password;
+            connectionString.Password = null;
+            using (LiteDatabase database = new LiteDatabase(connectionString))
+            {
+                database.Rebuild(new LiteDB.Engine.RebuildOptions { Password = password });
+            }
         }
 
         public async Task<bool> DoesColumnExistAsync(string table, string column)

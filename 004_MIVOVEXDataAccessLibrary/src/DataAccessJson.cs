@@ -1,18 +1,14 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using MIVOVEX.Core.Interface;
-using MIVOVEX.Core.Service;
 using LiteDB;
 using Microsoft.Data.Sqlite;
 using ML.CommonLibrary.Constants;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.DataAccess;
 using ML.CommonLibrary.Model.Game;
-using ML.CommonLibrary.Model.Setting;
-using ML.CommonLibrary.Model.Setting.StartUpPreferences;
-using ML.CommonLibrary.Model.Streaming;
 
 namespace MIVOVEX.DataAccessLibrary
 {
@@ -135,7 +131,7 @@ namespace MIVOVEX.DataAccessLibrary
                 var col1 = db.GetCollection<ProgramGraphicsAssetsTable>(nameof(ProgramGraphicsAssetsTable));
                 // Find yields a sequence, so a title with no assets still reaches the true result
                 // after deleting nothing.
-                var foundRecordGroup = col1.Find(x => (x.TitleId == titleId));
+                var foundRecordGroup = col1.Find(x => (x.TitleId == titleId)).ToList();
                 if (foundRecordGroup != null)
                 {
                     foreach (var record in foundRecordGroup)
@@ -183,7 +179,7 @@ namespace MIVOVEX.DataAccessLibrary
                     // The program row goes first. The profile cleanup below runs only once the
                     // program was found.
                     bool delRec = col1.Delete(foundRecord.Id);
-                    var foundRecordGroup = col2.Find(x => (x.ProgramId == programId));
+                    var foundRecordGroup = col2.Find(x => (x.ProgramId == programId)).ToList();
                     foreach (var record in foundRecordGroup)
                     {
                         bool delRecGroup = col2.Delete(record.Id);
@@ -284,7 +280,7 @@ namespace MIVOVEX.DataAccessLibrary
             {
                 using var db = new LiteDatabase(await GetConnectionStringAsync());
                 var col1 = db.GetCollection<CaptureSettingsTable>(nameof(CaptureSettingsTable));
-                var foundRecordGroup = col1.Find(x => (x.Type == "Custom"));
+                var foundRecordGroup = col1.Find(x => (x.Type == "Custom")).ToList();
                 if (foundRecordGroup != null)
                 {
                     foreach (var record in foundRecordGroup)
@@ -352,7 +348,7 @@ namespace MIVOVEX.DataAccessLibrary
             {
                 using var db = new LiteDatabase(await GetConnectionStringAsync());
                 var col1 = db.GetCollection<VideoSettingsTable>(nameof(VideoSettingsTable));
-                var foundRecordGroup = col1.Find(x => (x.IsIntelOptimized == 0));
+                var foundRecordGroup = col1.Find(x => (x.IsIntelOptimized == 0)).ToList();
                 if (foundRecordGroup != null)
                 {
                     foreach (var record in foundRecordGroup)
@@ -392,7 +388,7 @@ namespace MIVOVEX.DataAccessLibrary
             }
             catch (Exception exception)
             {
-                LoggingServices.Instance.WriteLine<BaseService>(
+                LoggingServices.Instance.WriteLine<DataAccess>(
                     "SetupTables. Exception:" + exception.Message + exception.InnerException, LogLevel.Error);
             }
         }
@@ -415,7 +411,7 @@ namespace MIVOVEX.DataAccessLibrary
             }
             catch (Exception exception)
             {
-                LoggingServices.Instance.WriteLine<BaseService>(
+                LoggingServices.Instance.WriteLine<DataAccess>(
                     "VerifyTables. Exception:" + exception.Message + exception.InnerException, LogLevel.Error);
             }
 
@@ -540,7 +536,7 @@ namespace MIVOVEX.DataAccessLibrary
                 catch (Exception exception)
                 {
                     // Insert failures are only logged. The method still returns true.
-                    LoggingServices.Instance.WriteLine<BaseService>(
+                    LoggingServices.Instance.WriteLine<DataAccess>(
                         "InsertRecord. Exception:" + exception.Message + exception.InnerException, LogLevel.Error);
                 }
             }
@@ -573,7 +569,7 @@ namespace MIVOVEX.DataAccessLibrary
                     if (tableDBVersion == 0)
                     {
                         retStatus.DBTablesStates = DBTablesStates.TableVersionNotAvailable;
-                        LoggingServices.Instance.WriteLine<BaseService>(
+                        LoggingServices.Instance.WriteLine<DataAccess>(
                             "TableVersionStates. The table " + tableName +
                             " does not exists in the versioning system",
                             LogLevel.Error);
@@ -587,7 +583,7 @@ namespace MIVOVEX.DataAccessLibrary
                             // A mismatch is only logged. No migration or table change happens
                             // here.
                             retStatus.DBTablesStates = DBTablesStates.TableVersionMisMatch;
-                            LoggingServices.Instance.WriteLine<BaseService>(
+                            LoggingServices.Instance.WriteLine<DataAccess>(
                                 "TableVersionStates. The table " + tableName +
                                 " version mismatch. table schmema change",
                                 LogLevel.Error);

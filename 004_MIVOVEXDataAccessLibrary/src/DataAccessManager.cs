@@ -1,4 +1,4 @@
-using MIVOVEX.DataAccessLibrary.Interface;
+using ML.CommonLibrary.Model.DataAccess.Interface;
 using MIVOVEX.DataAccessLibrary.Model;
 using System;
 using System.Threading.Tasks;

@@ -1,7 +1,7 @@
 using MIVOVEX.DataAccessLibrary.Model;
 using Microsoft.Data.Sqlite;
 using ML.CommonLibrary.Logging;
-using MIVOVEX.Core.Service;
+using ML.CommonLibrary.Model.DataAccess;
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
@@ -139,7 +139,7 @@ namespace MIVOVEX.DataAccessLibrary
                 }
                 catch (System.Exception ex)
                 {
-                    LoggingServices.Instance.WriteLine<BaseService>("SaveUpdateModel. Exception:" + ex.Message + ex.InnerException?.ToString(), LogLevel.Error);
+                    LoggingServices.Instance.WriteLine<DataAccess>("SaveUpdateModel. Exception:" + ex.Message + ex.InnerException?.ToString(), LogLevel.Error);
                 }
                 finally
                 {
@@ -183,7 +183,7 @@ namespace MIVOVEX.DataAccessLibrary
                 }
                 catch (System.Exception ex)
                 {
-                    LoggingServices.Instance.WriteLine<BaseService>("SaveUpdateNotificationAsync. Exception:" + ex.Message + ex.InnerException?.ToString(), LogLevel.Error);
+                    LoggingServices.Instance.WriteLine<DataAccess>("SaveUpdateNotificationAsync. Exception:" + ex.Message + ex.InnerException?.ToString(), LogLevel.Error);
                 }
                 finally
                 {
@@ -211,7 +211,7 @@ namespace MIVOVEX.DataAccessLibrary
                         {
                             if (query == null)
                             {
-                                LoggingServices.Instance.WriteLine<BaseService>("GetUpdateModelAsync. query null", LogLevel.Information);
+                                LoggingServices.Instance.WriteLine<DataAccess>("GetUpdateModelAsync. query null", LogLevel.Information);
                                 return await Task.FromResult(setting);
                             }
 
@@ -237,11 +237,11 @@ namespace MIVOVEX.DataAccessLibrary
                     }
                     catch (SqliteException e)
                     {
-                        LoggingServices.Instance.WriteLine<BaseService>("GetUpdateModelAsync. Exception:" + e.Message + e.InnerException?.ToString() + e.SqliteErrorCode.ToString(), LogLevel.Error);
+                        LoggingServices.Instance.WriteLine<DataAccess>("GetUpdateModelAsync. Exception:" + e.Message + e.InnerException?.ToString() + e.SqliteErrorCode.ToString(), LogLevel.Error);
                     }
                     catch (System.Exception ex)
                     {
-                        LoggingServices.Instance.WriteLine<BaseService>("GetUpdateModelAsync. Exception:" + ex.Message + ex.InnerException?.ToString(), LogLevel.Error);
+                        LoggingServices.Instance.WriteLine<DataAccess>("GetUpdateModelAsync. Exception:" + ex.Message + ex.InnerException?.ToString(), LogLevel.Error);
                     }
                     finally
                     {
@@ -277,7 +277,7 @@ namespace MIVOVEX.DataAccessLibrary
                         {
                             if (query == null)
                             {
-                                LoggingServices.Instance.WriteLine<BaseService>("GetUpdateShowNotificationAsync. query null", LogLevel.Information);
+                                LoggingServices.Instance.WriteLine<DataAccess>("GetUpdateShowNotificationAsync. query null", LogLevel.Information);
                                 return await Task.FromResult(iShowNotification);
                             }
 
@@ -290,11 +290,11 @@ namespace MIVOVEX.DataAccessLibrary
                 }
                 catch (SqliteException e)
                 {
-                    LoggingServices.Instance.WriteLine<BaseService>("GetUpdateShowNotificationAsync. Exception:" + e.Message + e.InnerException?.ToString() + e.SqliteErrorCode.ToString(), LogLevel.Error);
+                    LoggingServices.Instance.WriteLine<DataAccess>("GetUpdateShowNotificationAsync. Exception:" + e.Message + e.InnerException?.ToString() + e.SqliteErrorCode.ToString(), LogLevel.Error);
                 }
                 catch (System.Exception ex)
                 {
-                    LoggingServices.Instance.WriteLine<BaseService>("GetUpdateShowNotificationAsync. Exception:" + ex.Message + ex.InnerException?.ToString(), LogLevel.Error);
+                    LoggingServices.Instance.WriteLine<DataAccess>("GetUpdateShowNotificationAsync. Exception:" + ex.Message + ex.InnerException?.ToString(), LogLevel.Error);
                 }
                 finally
                 {

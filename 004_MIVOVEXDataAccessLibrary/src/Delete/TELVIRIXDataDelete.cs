@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Microsoft.Data.Sqlite;
 using MIVOVEX.DataAccessLibrary.Delete;
-using ML.CommonLibrary.Service;
 using ML.CommonLibrary.Logging;
 using System.Data.Common;
 

@@ -1,7 +1,6 @@
 using Microsoft.Data.Sqlite;
-using ML.CommonLibrary.Service;
 using ML.CommonLibrary.Logging;
-using MIVOVEX.Core.Service.Program;
+using ML.CommonLibrary.Model.Game;
 using ML.CommonLibrary.Model.Game.D3DModel;
 using ML.CommonLibrary.Model.Settings;
 using System.Data.Common;

@@ -7,7 +7,7 @@ namespace MIVOVEX.DataAccessLibrary.Util
         /// <summary>
         /// Numbers not defined in T return defaultValue rather than an undefined enum value.
         /// </summary>
-        public static T GetValueOrDefault<T>(int value, T defaultValue)
+        public static T GetValueOrDefault<T>(this int value, T defaultValue)
         {
             if (Enum.IsDefined(typeof(T), value))
             {

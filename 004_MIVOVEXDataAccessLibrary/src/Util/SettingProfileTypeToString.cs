@@ -1,4 +1,4 @@
-using ML.CommonLibrary.Model.Enums;
+using ML.CommonLibrary.Model.Game;
 using System;
 
 namespace MIVOVEX.DataAccessLibrary.Util

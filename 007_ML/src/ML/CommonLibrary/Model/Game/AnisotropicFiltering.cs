@@ -17,7 +17,8 @@ namespace ML.CommonLibrary.Model.Game
             /// Default aliases ApplicationControlled (2), so both names parse and print the same
             /// value.
             /// </summary>
-            Default = ApplicationControlled // Used for disabling AF
+            Default = ApplicationControlled, // Used for disabling AF
+            ForceOn = AlwaysOn
         }
     }
 }

@@ -13,7 +13,8 @@ namespace ML.CommonLibrary.Model.Game
             /// <summary>
             /// Default is the same value as ApplicationControlled, which is 2.
             /// </summary>
-            Default = ApplicationControlled
+            Default = ApplicationControlled,
+            ForceOn = AlwaysOn
         }
     }
 }

@@ -8,5 +8,6 @@ namespace ML.CommonLibrary.Model.Game
         IntelOptimized = 0,
         Custom,
         DefaultSetting,
+        ProgramUnknown,
     }
 }

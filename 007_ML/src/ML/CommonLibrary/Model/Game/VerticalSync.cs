@@ -13,7 +13,8 @@ namespace ML.CommonLibrary.Model.Game
             /// <summary>
             /// Default equals ApplicationControlled (2), so it adds no separate value.
             /// </summary>
-            Default = ApplicationControlled
+            Default = ApplicationControlled,
+            Use3DApplicationSetting = ApplicationControlled
         }
     }
 }

@@ -13,6 +13,7 @@ namespace ML.CommonLibrary.Model.Settings
         Four = 4,
         Eight = 8,
         Sixteen = 16,
-        Default = Two
+        Default = Two,
+        x2 = Two
     }
 }

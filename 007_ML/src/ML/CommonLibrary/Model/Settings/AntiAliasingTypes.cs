@@ -15,6 +15,7 @@ namespace ML.CommonLibrary.Model.Settings
         MSAA_x4 = 2,
         MSAA_x8 = 3,
         MSAA_x16 = 4,
-        Default = 0
+        Default = 0,
+        MultiSample = MSAA_x2
     }
 }

@@ -11,6 +11,7 @@ namespace ML.CommonLibrary.Model.Settings
         /// </summary>
         Performance = 0,
         Quality,
-        Default = Performance
+        Default = Performance,
+        Off = Performance
     }
 }
