@@ -74,7 +74,9 @@ namespace MIVOVEX.DataAccessLibrary
 
         /// <summary>
         /// Puts a store that was written without the database key under it: a store that opens
-        /// with the key is left as it is, any other is opened without one and rebuilt with it.
+        /// with the key is left as it is; any other is read without one, set aside with its log
+        /// as -backup, and written anew under the key. (LiteDB 5.0.21's Rebuild, which would do
+        /// this, fails its checkpoint under Mono.)
         /// </summary>
         public async Task DoKeyMigrationAsync()
         {
@@ -99,9 +101,33 @@ namespace MIVOVEX.DataAccessLibrary
 
             string password = connectionString.Password;
             connectionString.Password = null;
+            var collections = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<BsonDocument>>();
             using (LiteDatabase database = new LiteDatabase(connectionString))
             {
-                database.Rebuild(new LiteDB.Engine.RebuildOptions { Password = password });
+                foreach (string name in database.GetCollectionNames().ToList())
+                {
+                    collections[name] = database.GetCollection(name).FindAll().ToList();
+                }
+            }
+
+            foreach (string suffix in new[] { "-log", string.Empty })
+            {
+                string file = System.IO.Path.ChangeExtension(connectionString.Filename, null) + suffix + ".db";
+                string backup = System.IO.Path.ChangeExtension(connectionString.Filename, null) + "-backup" + suffix + ".db";
+                if (System.IO.File.Exists(file))
+                {
+                    System.IO.File.Delete(backup);
+                    System.IO.File.Move(file, backup);
+                }
+            }
+
+            connectionString.Password = password;
+            using (LiteDatabase database = new LiteDatabase(connectionString))
+            {
+                foreach (var collection in collections)
+                {
+                    database.GetCollection(collection.Key).InsertBulk(collection.Value);
+                }
             }
         }
 
