@@ -73,6 +73,26 @@ namespace MIVOVEX.DataAccessLibrary.Tests
         }
 
         [Fact]
+        public async Task MigrationRunsOnceSoLaterChangesStay()
+        {
+            using (var db = new SqliteConnection("Filename=" + Path.Combine(LocalFolder, "MIVOVEXApp.db")))
+            {
+                db.Open();
+                Execute(db, "CREATE TABLE PreferencesSettings (Id INTEGER NOT NULL, Name TEXT NOT NULL, Value TEXT, Column1 TEXT, Column2 TEXT, CreatedDate TEXT, ModifiedDate TEXT, PRIMARY KEY(Id));");
+                Execute(db, "INSERT INTO PreferencesSettings (Id, Name, Value) VALUES (@p0, @p1, @p2);", 1, "AppTheme", "Light");
+            }
+            SqliteConnection.ClearAllPools();
+            var database = new DataAccess();
+
+            await database.CheckForDatabaseIntegrity();
+            Assert.Equal("Light", (await database.GetPreferencesSettingAsync("AppTheme")).Value);
+            await database.SavePreferencesAsync(new PreferencesTable { Name = "AppTheme", Value = "Dark" });
+            await database.CheckForDatabaseIntegrity();
+
+            Assert.Equal("Dark", (await database.GetPreferencesSettingAsync("AppTheme")).Value);
+        }
+
+        [Fact]
         public async Task StoreWrittenWithoutTheKeyIsRebuiltUnderIt()
         {
             var database = new DataAccess();
