@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Compression;
 using Igloo.Core.Protection;
 using LiteDB;
+using Newtonsoft.Json;
 
 namespace Igloo.Core.Tests
 {
@@ -23,15 +24,28 @@ namespace Igloo.Core.Tests
             return dir;
         }
 
+        /// <summary>
+        /// A master JSON entry of a game found by one detection action and started with "--fullscreen".
+        /// </summary>
+        internal static string DetectableGame(int titleId, int actionId, string arguments) =>
+            JsonConvert.SerializeObject(new
+            {
+                TitleId = titleId,
+                Name = "Game " + titleId,
+                TELVIRIXStatus = 0,
+                DetectionActions = new[] { new { ActionId = actionId, Arguments = arguments, Priority = 1 } },
+                StartupArguments = new[] { new { StarterId = 0, Arguments = "--fullscreen", Priority = 1 } }
+            });
+
         /// <summary>Master JSON only, stored at the given time with the given version.</summary>
-        internal static void SeedMasterJson(string storageDir, DateTime downloadDate, int version)
+        internal static void SeedMasterJson(string storageDir, DateTime downloadDate, int version, string content = MasterJson)
         {
             using (var db = Open(storageDir))
             {
                 db.GetCollection("JsonStorage").Upsert(new BsonDocument
                 {
                     ["_id"] = "MasterJson",
-                    ["Content"] = MasterJson,
+                    ["Content"] = content,
                     ["DownloadDate"] = downloadDate,
                     ["Version"] = version
                 });
@@ -62,7 +76,7 @@ namespace Igloo.Core.Tests
             }
         }
 
-        /// <summary>An offline package: igloo.igdb (SeedGames) and Detector.dll at its root.</summary>
+        /// <summary>An offline package: igloo.igdb (SeedGames) and the real Detector.dll at its root.</summary>
         internal static string OfflinePackage()
         {
             string content = NewFolder();
@@ -72,7 +86,7 @@ namespace Igloo.Core.Tests
             using (var db = Open(content))
                 db.Checkpoint();
             File.Delete(Path.Combine(content, "igloo-log.igdb"));
-            File.WriteAllText(Path.Combine(content, "Detector.dll"), "detector placeholder");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Detector.dll"), Path.Combine(content, "Detector.dll"));
             string zip = Path.Combine(NewFolder(), "offline package.zip");
             ZipFile.CreateFromDirectory(content, zip);
             return zip;

@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Detector.Tests;
+using Microsoft.Win32;
 using Newtonsoft.Json;
 using TELVIRIXRunner;
 using Xunit;
@@ -16,6 +18,11 @@ namespace Igloo.Core.Tests
     /// </summary>
     public class RunnerTests
     {
+        // Without the game-data server, detection answers with its offline codes.
+        private const int GameDetectedOffline = 2030;
+        private const int GameNotDetectedOffline = 2031;
+        private const int GameDetectionRecordIsMissing = 3118;
+
         private readonly string _home = IglooData.NewFolder();
         private string Storage => Path.Combine(_home, "data", "Intel", "Igloo");
 
@@ -96,8 +103,87 @@ namespace Igloo.Core.Tests
             string marker = Path.Combine(_home, "started");
 
             Assert.Equal(0, Run("RunExternalExecutable", null, "/bin/sh", $"-c \"echo ok > '{marker}'\""));
-            for (int i = 0; i < 50 && !File.Exists(marker); i++) Thread.Sleep(100);
-            Assert.True(File.Exists(marker));
+            Assert.Equal("ok", ReadWhenWritten(marker));
+        }
+
+        [Fact]
+        public void DetectGameFindsAGameAtItsInstallPathAndNotOneThatIsMissing()
+        {
+            InstallDetectionGames();
+
+            Assert.Equal(GameDetectedOffline, Run("DetectGame", null, "201"));
+            Assert.Equal(GameNotDetectedOffline, Run("DetectGame", null, "203"));
+        }
+
+        [Fact]
+        public void DetectGamesListsTheGamesFoundByPathAndByRegistryKey()
+        {
+            InstallDetectionGames();
+
+            Assert.Equal(GameDetectedOffline, Run("DetectGames", out List<Dictionary<string, object>> games));
+            Assert.Equal(new long[] { 201, 202 }, games.Select(g => (long) g["TitleId"]).OrderBy(id => id));
+        }
+
+        [Fact]
+        public void ConfirmGameDetectionConfirmsADetectedGameOnly()
+        {
+            InstallDetectionGames();
+            Run("DetectGame", null, "201");
+
+            Assert.Equal(GameDetectedOffline, Run("ConfirmGameDetection", null, "201"));
+            Assert.Equal(GameDetectionRecordIsMissing, Run("ConfirmGameDetection", null, "203"));
+        }
+
+        /// <summary>The listing rates each game for this machine's processor (WMI, issue #4).</summary>
+        [Fact]
+        public void ListDetectedGamesReadsBackTheStoredDetectionWithItsStatus()
+        {
+            InstallDetectionGames();
+            Run("DetectGame", null, "201");
+
+            Assert.Equal(0, Run("ListDetectedGames", out List<Dictionary<string, object>> games));
+            Assert.Equal(201L, Assert.Single(games)["TitleId"]);
+            Assert.Equal(1L, games[0]["TelvirixStatus"]); // not optimizable: no profile for it
+        }
+
+        [Fact]
+        public void StartGameStartsADetectedGameWithItsArguments()
+        {
+            string folder = InstallDetectionGames();
+            Run("DetectGame", null, "201");
+
+            Assert.Equal(0, Run("StartGame", null, "201"));
+            Assert.Equal("--fullscreen", ReadWhenWritten(Path.Combine(folder, "marker")));
+        }
+
+        /// <summary>
+        /// The offline package, then a master JSON just downloaded (read without asking the server)
+        /// of three games: 201 at its default install path (action 11), 202 under a folder that a
+        /// registry key names (action 4), 203 not installed.
+        /// Returns the folder of 201, whose program writes its arguments to "marker" there.
+        /// </summary>
+        private string InstallDetectionGames()
+        {
+            Run("InitializeOfflinePackage", null, IglooData.OfflinePackage());
+            string alpha = Machine.NewFolder(), beta = Machine.NewFolder();
+            string key = @"SOFTWARE\MivovexTests\" + Path.GetFileName(beta);
+            using (var installKey = Registry.LocalMachine.CreateSubKey(key))
+            {
+                installKey.SetValue("InstallPath", beta);
+                installKey.Flush(); // Mono writes its registry to disk later unless told: the runner reads it now
+            }
+            Machine.NewGame(beta);
+            IglooData.SeedMasterJson(Storage, DateTime.Now, 3, "[" + string.Join(",",
+                IglooData.DetectableGame(201, 11, Machine.NewGame(alpha)),
+                IglooData.DetectableGame(202, 4, $@"\HKEY_LOCAL_MACHINE\{key};InstallPath;game.exe"),
+                IglooData.DetectableGame(203, 11, Path.Combine(beta, "missing.exe"))) + "]");
+            return alpha;
+        }
+
+        private static string ReadWhenWritten(string file)
+        {
+            for (int i = 0; i < 50 && !(File.Exists(file) && new FileInfo(file).Length > 0); i++) Thread.Sleep(100);
+            return File.ReadAllText(file).Trim();
         }
 
         private int Run<T>(string method, out T cached, params string[] args)
@@ -122,7 +208,8 @@ namespace Igloo.Core.Tests
                 WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
             };
             startInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
-            startInfo.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(_home, "registry");
+            // The registry that the tests' Machine writes in.
+            startInfo.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(Machine.Root, "registry");
             startInfo.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(_home, "data");
             startInfo.EnvironmentVariables["HOME"] = _home;
 
