@@ -119,7 +119,9 @@ namespace Igloo
             if (cacheFile == null) return new IntPtr(-1);
 
             var response = Start(method, cacheFile, args);
-            outValue = System.IO.File.ReadAllText(cacheFile);
+            // The cache holds the name as JSON (null where none was found); Mono's serializer reads a
+            // bare null only inside a list.
+            outValue = new JavaScriptSerializer().Deserialize<List<string>>($"[{System.IO.File.ReadAllText(cacheFile)}]").FirstOrDefault();
             File.Delete(cacheFile);
             return response;
         }

@@ -103,6 +103,11 @@ namespace Igloo.Core.TELVIRIX
             Windows.RunExternalExecutable(executablePath, arguments);
 
         /// <summary>
+        /// Exposes method to run an external exe with no arguments (the runner drops a blank one)
+        /// </summary>
+        public IntPtr RunExternalExecutable(string executablePath) => RunExternalExecutable(executablePath, null);
+
+        /// <summary>
         /// Exposes method to initialize offline package to external process
         /// </summary>
         /// <param name="offlinePackageZipPath">Offline package zip file path</param>
@@ -756,7 +761,7 @@ namespace Igloo.Core.TELVIRIX
                 IntPtr prepareResult = PrepareWrapper(out var wrapperLibLoader, titleId, true, profileId);
                 if (prepareResult.IsError()) return prepareResult;
 
-                return LibLoader.InvokeMethod(wrapperLibLoader, "IsProfileApplicable", profileId);
+                return LibLoader.InvokeMethod(wrapperLibLoader, "CheckIfProfileApplicable", profileId);
             }
             catch (Exception ex)
             {
