@@ -14,7 +14,8 @@ namespace Igloo.Tests
     /// </summary>
     public class TELVIRIXManagerJobsTests : IClassFixture<GameplayMachine>
     {
-        private const int Ok = 0, SettingsNotOptimized = 4108, GameDetectedUsingOfflineData = 2030;
+        private const int Ok = 0, SettingsNotOptimized = 4108, GameDetectedUsingOfflineData = 2030,
+            ApiNoContent = 2400, GameNotDetected = 3030;
         private readonly GameplayMachine _machine;
 
         public TELVIRIXManagerJobsTests(GameplayMachine machine)
@@ -120,6 +121,9 @@ namespace Igloo.Tests
             string name = null;
             Assert.Equal(Ok, Call(m => m.GetGameName(out name, 1001)));
             Assert.Equal("Sample Game", name);
+
+            Assert.Equal(ApiNoContent, Call(m => m.GetGameName(out name, 9999)));
+            Assert.Null(name);
         }
 
         [Fact]
@@ -135,6 +139,7 @@ namespace Igloo.Tests
         [Fact]
         public void ApplySettingsWritesTheProfileIntoTheGamesSettings()
         {
+            Assert.Equal(GameNotDetected, Call(m => m.ApplySettings(1002, 1)));
             Assert.Equal(Ok, Call(m => m.ApplySettings(1001, 1)));
             Assert.Equal(GameplayMachine.ProfileSettings, SettingsIni);
         }
