@@ -13,8 +13,6 @@ namespace Igloo.Core.TELVIRIX
     /// </summary>
     public class LibLoader
     {
-        private const string ReturnTokenValue = "GCPVALUE";
-
         private object Instance { get; }
 
         public bool Loaded { get; }
@@ -36,7 +34,7 @@ namespace Igloo.Core.TELVIRIX
                 Instance = Activator.CreateInstance(type);
                 CredentialManager credentialManager = telvirixConfiguration.CredentialManager;
                 var reply = ((string) type.GetMethod("Handshake").Invoke(Instance, new object[] { credentialManager.HandshakeToken })).Decrypt();
-                if (!reply.StartsWith($"{ReturnTokenValue}_"))
+                if (!reply.StartsWith($"{TelvirixBaseConfig.ReturnTokenValue}_"))
                 {
                     Logger.Error("Handshake with library failed");
                     return;
