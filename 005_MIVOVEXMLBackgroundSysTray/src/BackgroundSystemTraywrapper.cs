@@ -8,13 +8,10 @@ using ML.CommonLibrary.Util;
 using Newtonsoft.Json;
 using Windows.Foundation.Collections;
 using OneApp.ZALSAREL.CoreLibrary.D3D;
-using OneApp.ZALSAREL.CoreLibrary.Driver.Native;
-using OneApp.ZALSAREL.CoreLibrary.Overlay;
 using MIVOVEX.ML.BackgroundSysTray.RequestHandlers;
 using MIVOVEX.ML.BackgroundSysTray.SystemInformationHandler;
 using ML.CommonLibrary.Logging;
-using ML.CommonLibrary.Model.Bridge.Display.DisplayEDIDPayload;
-using OneApp.ZALSAREL.CoreLibrary.D3D.EDID;
+using static ML.CommonLibrary.Model.Bridge.Display.DisplayEDIDPayload;
 
 namespace MIVOVEX.ML.BackgroundSysTray
 {

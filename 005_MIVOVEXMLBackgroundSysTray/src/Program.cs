@@ -1,7 +1,6 @@
 using MIVOVEX.ML.BackgroundSysTray.Startup;
 using System;
 using System.Windows.Forms;
-using ML.CommonLibrary.IPC.AppService;
 
 namespace MIVOVEX.ML.BackgroundSysTray
 {

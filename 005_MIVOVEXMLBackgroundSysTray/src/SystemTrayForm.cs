@@ -5,8 +5,6 @@ using Microsoft.Win32;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.Power;
-using OneApp.ZALSAREL.CoreLibrary.Driver.Native;
-using OneApp.ZALSAREL.CoreLibrary.Driver.Native.Model;
 using System;
 using System.ComponentModel;
 using System.IO;

@@ -1,6 +1,5 @@
 using Windows.ApplicationModel;
 using Windows.ApplicationModel.AppService;
-using Windows.ApplicationModel.Core;
 using Windows.Foundation.Collections;
 using Windows.Storage;
 using ML.CommonLibrary.Logging;
@@ -123,7 +122,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         {
             await OpenMIVOVEXApp();
         }
-        public async Task SendDataToMIVOVEXApp(string action, object data)
+        public async Task SendDataToMIVOVEXApp(string action, object data = null)
         {
             try
             {
@@ -358,6 +357,20 @@ namespace MIVOVEX.ML.BackgroundSysTray
                     $"{nameof(TerminateApp)}: {e.Message}{e.InnerException?.ToString()}",
                     LogLevel.Error);
             }
+        }
+
+        /// <summary>
+        /// The app closed the service: the connection is dropped, so the next send or a second
+        /// launch opens a new one.
+        /// </summary>
+        private void Connection_ServiceClosed(AppServiceConnection sender, AppServiceClosedEventArgs args)
+        {
+            LoggingServices.Instance.WriteLine<SystrayAppContext>($"{nameof(Connection_ServiceClosed)}: {args.Status}");
+            if (_connection == sender)
+            {
+                _connection = null;
+            }
+            sender.Dispose();
         }
 
         private async void Connection_RequestReceived(AppServiceConnection sender, AppServiceRequestReceivedEventArgs args)

@@ -27,7 +27,7 @@ namespace Windows.Storage
         public ApplicationDataContainer LocalSettings => new ApplicationDataContainer(Path.Combine(LocalFolder.Path, "settings.dat"));
     }
 
-    public sealed class StorageFolder
+    public sealed partial class StorageFolder
     {
         internal StorageFolder(string path) { Path = path; }
 

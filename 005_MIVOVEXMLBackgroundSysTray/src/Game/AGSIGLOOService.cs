@@ -1,7 +1,7 @@
-using TELVIRIX;
+using Igloo;
 using TELVIRIX.CommonLib;
-using TELVIRIX.CommonLib.Extensions;
-using TELVIRIX.CommonLib.Models;
+using Igloo.Core.Extensions;
+using Igloo.Models;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge.Game;
 using ML.CommonLibrary.Model.Game;

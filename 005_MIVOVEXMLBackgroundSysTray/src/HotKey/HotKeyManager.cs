@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.HotKey;
-using OneApp.ZALSAREL.CoreLibrary.Display.Manager;
+using MIVOVEX.ML.BackgroundSysTray.Display;
 using ML.CommonLibrary.Model.DataAccess;
 using ML.CommonLibrary.Model.Capture;
 using MIVOVEX.ML.BackgroundSysTray.RequestHandlers;
@@ -429,7 +429,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.HotKey
             // The enumeration is asynchronous and is not awaited, so the lookup below may run
             // before the adapters are listed.
             if (AllDisplayAdapters == null || AllDisplayAdapters.Count <= 0)
-                DisplayManager.EnumAllDevicesAsync(true);
+                DisplayManager.EnumAllDisplayDevices(true);
 
             //get the primary monitor
             string pMonitorTargetID = DisplayManager.GetPrimaryDisplayID().ToString(System.Globalization.CultureInfo.InvariantCulture);

@@ -1,0 +1,72 @@
+// Stand-in for Windows.ApplicationModel.Package and AppListEntry (WinRT): the package is the
+// folder the program runs from; its identity and its apps are read from the AppxManifest.xml
+// there (Identity Name; Applications/Application Executable), as Windows reads them when it
+// installs the package. Without a manifest the family name is "MIVOVEX" and the package lists no app.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Windows.Storage;
+
+namespace Windows.ApplicationModel
+{
+    public sealed class Package
+    {
+        private static Package _current;
+        private readonly XElement _manifest;
+
+        private Package(string folder)
+        {
+            InstalledLocation = new StorageFolder(folder);
+            var manifest = Path.Combine(folder, "AppxManifest.xml");
+            _manifest = File.Exists(manifest) ? XDocument.Load(manifest).Root : null;
+            var name = _manifest?.Descendants().FirstOrDefault(e => e.Name.LocalName == "Identity")?.Attribute("Name")?.Value;
+            Id = new PackageId(name ?? "MIVOVEX");
+        }
+
+        public static Package Current => _current ?? (_current = new Package(AppDomain.CurrentDomain.BaseDirectory));
+
+        public PackageId Id { get; }
+
+        public StorageFolder InstalledLocation { get; }
+
+        public Task<IReadOnlyList<AppListEntry>> GetAppListEntriesAsync()
+        {
+            IReadOnlyList<AppListEntry> entries = (_manifest?.Descendants().Where(e => e.Name.LocalName == "Application") ?? Enumerable.Empty<XElement>())
+                .Select(e => new AppListEntry(Path.Combine(InstalledLocation.Path, e.Attribute("Executable")?.Value ?? string.Empty)))
+                .ToList();
+            return Task.FromResult(entries);
+        }
+    }
+
+    public sealed class PackageId
+    {
+        internal PackageId(string familyName) { FamilyName = familyName; }
+
+        public string FamilyName { get; }
+    }
+
+    public sealed class AppListEntry
+    {
+        private readonly string _executable;
+
+        internal AppListEntry(string executable) { _executable = executable; }
+
+        /// <summary>Starts the app's program; false when it cannot be started.</summary>
+        public Task<bool> LaunchAsync()
+        {
+            try
+            {
+                // Mono starts a managed program by its file as Windows does.
+                return Task.FromResult(Process.Start(new ProcessStartInfo(_executable) { UseShellExecute = false }) != null);
+            }
+            catch (Exception)
+            {
+                return Task.FromResult(false);
+            }
+        }
+    }
+}
