@@ -198,8 +198,10 @@ namespace MIVOVEX.ML.BackgroundSysTray
             // add that pipe access rule to PipeSecurity object
             pipeSecurity.AddAccessRule(pipeAccessRule);
 
-            // create the current user Identity
-            var currentUserSid = WindowsIdentity.GetCurrent().Owner;
+            // create the current user Identity. Pipe access control is Windows' own: Mono has no token
+            // owner and takes no PipeSecurity, and there the pipe keeps its socket's file permissions.
+            var isWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+            var currentUserSid = isWindows ? WindowsIdentity.GetCurrent().Owner : null;
 
             if (currentUserSid != null)
             {
@@ -210,7 +212,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 pipeSecurity.AddAccessRule(pipeAccessRule);
             }
 
-            _namedPipeServerStream = new NamedPipeServerStream(PipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, pipeSecurity);
+            _namedPipeServerStream = new NamedPipeServerStream(PipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, isWindows ? pipeSecurity : null);
             _namedPipeServerStream.BeginWaitForConnection(NamedPipeServerConnectionCallback, _namedPipeServerStream);
         }
     }
