@@ -214,8 +214,9 @@ namespace Detection
         }
 
         /// <summary>
-        /// Returns OK when the detector still confirms the game; otherwise the status is set to 0
-        /// (not detected) and GAME_NOT_DETECTED is returned.
+        /// Returns OK when the detector still confirms the game, whose status is set to 1 (detected,
+        /// so a game that came back is listed again); otherwise the status is set to 0 (not
+        /// detected) and GAME_NOT_DETECTED is returned.
         /// </summary>
         internal IntPtr ConfirmGameDetection(int titleId, TelvirixGameDetection detection)
         {
@@ -241,6 +242,10 @@ namespace Detection
                 return Common.Exit(ReturnCode.GAME_NOT_DETECTED);
             }
 
+            using (var dbContext = new DBContext(_connectionParametersProvided))
+            {
+                dbContext.UpdateTelvirixGameDetectionStatus(titleId, 1);
+            }
             return Common.Exit(ReturnCode.OK);
         }
 

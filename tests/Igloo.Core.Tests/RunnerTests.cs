@@ -134,6 +134,20 @@ namespace Igloo.Core.Tests
             Assert.Equal(GameDetectionRecordIsMissing, Run("ConfirmGameDetection", null, "203"));
         }
 
+        [Fact]
+        public void AGameThatComesBackIsListedAgain()
+        {
+            string exe = Path.Combine(InstallDetectionGames(), "game.exe");
+            Run("DetectGame", null, "201");
+            File.Move(exe, exe + ".away");
+            Assert.Equal(GameNotDetectedOffline, Run("ConfirmGameDetection", null, "201"));
+            File.Move(exe + ".away", exe);
+
+            Assert.Equal(GameDetectedOffline, Run("DetectGame", null, "201"));
+            Assert.Equal(0, Run("ListDetectedGames", out List<Dictionary<string, object>> games));
+            Assert.Equal(201L, Assert.Single(games)["TitleId"]);
+        }
+
         /// <summary>The listing rates each game for this machine's processor (WMI, issue #4).</summary>
         [Fact]
         public void ListDetectedGamesReadsBackTheStoredDetectionWithItsStatus()

@@ -162,6 +162,18 @@ namespace Igloo.Tests
         }
 
         [Fact]
+        public void FirstUseDownloadsEachFileOnce()
+        {
+            int before = _machine.Requests.Count;
+            Detect();
+            Call(m => m.IsProfileApplicable(1001, 1));
+            Detect();
+            Call(m => m.IsProfileApplicable(1001, 1));
+            var downloads = _machine.Requests.Skip(before).Where(r => r != null && r.Contains("/download") && !r.Contains("/downloadcore "));
+            Assert.Equal(3, downloads.Count()); // detector, wrapper, profile
+        }
+
+        [Fact]
         public void RestoreSettingsPutsTheUsersSettingsBack()
         {
             Call(m => m.ApplySettings(1001, 1));

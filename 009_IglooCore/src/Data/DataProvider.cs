@@ -89,6 +89,10 @@ namespace Igloo.Core.Data
                 Logger.Info("Wrapper is missing");
             }
 
+            if (currentVersion == 0) // not read above for a missing or forced download: stored with the file
+                Retry.OnExpectedValue(() => Api.GetWrapperVersion(out currentVersion, titleId),
+                    (IntPtr)(int)ReturnCode.API_TOO_MANY_REQUESTS, 3, 3);
+
             var tempDir = Path.Combine(TelvirixConfiguration.TempDirPath, Guid.NewGuid().ToString());
             var tempZipPath = Path.Combine(tempDir, $"{titleId}.zip");
             Logger.Info($"Downloading wrapper to {tempZipPath}");
@@ -200,6 +204,10 @@ namespace Igloo.Core.Data
 
                 Logger.Info("Profile is missing");
             }
+
+            if (currentVersion == 0) // not read above for a missing or forced download: stored with the file
+                Retry.OnExpectedValue(() => Api.GetGameProfileVersion(out currentVersion, platformId, titleId, profileId),
+                    (IntPtr)(int)ReturnCode.API_TOO_MANY_REQUESTS, 3, 3);
 
             var tempProfilePath = Path.Combine(TelvirixConfiguration.TempDirPath, Guid.NewGuid().ToString(), profileName);
             var returnCodee = DownloadProfile(titleId, platformId, profileId, profilePath, tempProfilePath);
@@ -439,6 +447,10 @@ namespace Igloo.Core.Data
             {
                 Logger.Info("Detector is missing");
             }
+
+            if (currentVersion == 0) // not read above for a missing or forced download: stored with the file
+                Retry.OnExpectedValue(() => Api.GetDetectorVersion(out currentVersion),
+                    (IntPtr)(int)ReturnCode.API_TOO_MANY_REQUESTS, 3, 3);
 
             var tempDir = Path.Combine(TelvirixConfiguration.TempDirPath, Guid.NewGuid().ToString());
             var tempZipLocation = Path.Combine(tempDir, "Detector.zip");
