@@ -585,9 +585,8 @@ namespace MIVOVEX.DataAccessLibrary
                     // An empty stream URL is stored as an empty string, not encrypted.
                     nCaptureProfile.StreamURL = (String.IsNullOrEmpty(captureTable.StreamURL)) ? String.Empty : DataProtection.Encrypt(captureTable.StreamURL);
 
-                    // By this point captureTable.Name already holds the encrypted name, so the
-                    // lookup compares encrypted values.
-                    var nRecord = collection.FindOne(x => x.Name == captureTable.Name);
+                    // An existing profile is found by the Id it is saved under.
+                    var nRecord = collection.FindOne(x => x.Id == incomingId);
 
                     // With no positive incomingId a new record is always inserted, even if a
                     // record with the same name exists.
@@ -598,8 +597,7 @@ namespace MIVOVEX.DataAccessLibrary
                     }
                     else
                     {
-                        // The update is keyed by the Id already on captureTable, not by the Id of
-                        // the record found by name.
+                        // The update is keyed by the Id already on captureTable.
                         var nResult = collection.Update(nCaptureProfile);
 
                         collection.EnsureIndex(x => x.Name);

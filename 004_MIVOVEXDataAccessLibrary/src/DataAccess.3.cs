@@ -82,9 +82,9 @@ namespace MIVOVEX.DataAccessLibrary
                 VideoSettingsTable model = new VideoSettingsTable();
                 model = videoTable;
 
-                // The lookup compares the name as given, while stored names are encrypted, so a
-                // match depends on videoTable.Name already being in stored form.
-                var result = col.FindOne(x => x.Name == videoTable.Name);
+                // Stored names are encrypted, so each is decrypted and compared with the name as
+                // given.
+                var result = col.FindAll().FirstOrDefault(x => DataProtection.Decrypt(x.Name) == videoTable.Name);
                 if (result == null || result.Id <= 0)
                 {
                     model.Id = 0;

@@ -500,9 +500,10 @@ namespace MIVOVEX.DataAccessLibrary
                     var Program = db.GetCollection<ProgramTable>("ProgramTable");
 
                     // The name is matched first. The decrypted executable path is only tried when
-                    // no record has this name, so a name match wins even if its path differs.
+                    // no record has this name and a path is given, so a name match wins even if its
+                    // path differs.
                     var result = Program.FindOne(x => x.Name == programValuesToProcess.Name);
-                    if (result == null)
+                    if (result == null && programValuesToProcess.ExecutablePath != null)
                     {
                         // ExecutablePath was encrypted above, so both sides are decrypted before
                         // comparing. Equal plaintexts can be stored under different ciphertexts,
@@ -533,9 +534,9 @@ namespace MIVOVEX.DataAccessLibrary
                     var Program = db.GetCollection<ProgramTable>("ProgramTable");
 
                     // The name lookup comes first. The path is the fallback only when no record
-                    // has this name.
+                    // has this name and a path is given.
                     var result = Program.FindOne(x => x.Name == programName);
-                    if (result == null)
+                    if (result == null && !string.IsNullOrEmpty(executablePath))
                     {
                         // Unlike GetProgramInfoAsync, executablePath is compared as given, so the
                         // caller must pass plaintext.

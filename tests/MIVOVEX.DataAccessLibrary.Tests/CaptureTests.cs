@@ -30,5 +30,16 @@ namespace MIVOVEX.DataAccessLibrary.Tests
             Assert.True(await database.DeleteCaptureProfileAsync(local));
             Assert.Empty(await database.GetAllCaptureSettingsAsync());
         }
+
+        [Fact]
+        public async Task SavedCaptureProfileIsChangedUnderItsId()
+        {
+            var database = new DataAccess();
+            int id = await database.SaveCaptureSettingsAsync(new CaptureSettingsTable { Name = "Local", Type = "Default", FPS = 30 });
+
+            Assert.Equal(id, await database.SaveCaptureSettingsAsync(new CaptureSettingsTable { Id = id, Name = "Recordings", Type = "Default", FPS = 60 }, id));
+            var saved = (await database.GetAllCaptureSettingsAsync()).Single();
+            Assert.Equal(("Recordings", 60), (saved.Name, saved.FPS));
+        }
     }
 }

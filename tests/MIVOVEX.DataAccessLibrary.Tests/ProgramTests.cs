@@ -33,5 +33,15 @@ namespace MIVOVEX.DataAccessLibrary.Tests
             Assert.Empty(await database.GetProgramsDataAsync(id));
             Assert.Empty(await database.GetAllProgramsDataAsync(ProgramType.Game));
         }
+
+        [Fact]
+        public async Task UnknownNameWithoutPathFindsNoProgram()
+        {
+            var database = new DataAccess();
+            await database.SaveProgramInfoAsync(new ProgramTable { Name = "Notes", ProgramType = ProgramType.Program });
+
+            Assert.Equal(0, await database.GetProgramIdAsync("Racer", null));
+            Assert.Equal(0, await database.GetProgramInfoAsync(new ProgramTable { Id = 1, Name = "Racer" }));
+        }
     }
 }

@@ -32,5 +32,15 @@ namespace MIVOVEX.DataAccessLibrary.Tests
             Assert.True(await database.DeleteVideoProfileAsync(intel));
             Assert.Equal(0, await database.GetVideoSettingsCountAsync());
         }
+
+        [Fact]
+        public async Task BuiltInVideoProfileSavedTwiceIsStoredOnce()
+        {
+            var database = new DataAccess();
+            Assert.True(await database.SaveIntelVideoSettingAsync(new VideoSettingsTable { Name = "Brighten", Type = "Intel" }) > 0);
+
+            Assert.Equal(-1, await database.SaveIntelVideoSettingAsync(new VideoSettingsTable { Name = "Brighten", Type = "Intel" }));
+            Assert.Equal(1, await database.GetVideoSettingsCountAsync());
+        }
     }
 }
