@@ -1,7 +1,5 @@
 using GalaSoft.MvvmLight;
 using ML.CommonLibrary.Model.Preferences;
-using Windows.Foundation.Collections;
-using Windows.UI.Xaml.Media.Animation;
 using Windows.Storage;
 using MIVOVEX.Core.ViewModel;
 using Windows.UI.Xaml.Media;

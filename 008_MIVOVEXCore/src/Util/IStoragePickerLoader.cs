@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ML.CommonLibrary.Util;
 using Windows.Storage.Streams;
 using Windows.UI.Xaml.Controls;
 

@@ -9,6 +9,7 @@ using MIVOVEX.Core.ViewModel.Home;
 using MIVOVEX.Core.ViewModel.Landing;
 using MIVOVEX.Core.ViewModel.Support;
 using MIVOVEX.Core.ViewModel.Update;
+using ML.CommonLibrary.Util;
 using Windows.Foundation.Metadata;
 
 namespace MIVOVEX.Core.Util
@@ -50,7 +51,7 @@ namespace MIVOVEX.Core.Util
         /// <param name="buttonText"></param>
         /// <param name="afterHideCallback"></param>
         /// <returns></returns>
-        Task ShowMessage(TranslatedText message, TranslatedText title, TranslatedText buttonText, Action afterHideCallback);
+        Task ShowMessage(TranslatedText message, TranslatedText title, TranslatedText buttonText, Action afterHideCallback = null);
 
 
         /// <summary>

@@ -86,13 +86,13 @@ namespace MIVOVEX.Core.ViewModel
         }
 
     }
-    public class LazyAsyncViewModel<T>: System.Lazy<T> where T: AsyncBaseViewModel, new()
+    public class LazyAsyncViewModel<T>: global::System.Lazy<T> where T: AsyncBaseViewModel, new()
     {
         /// <summary>
         /// ExecutionAndPublication makes sure only one instance is built and initialized, however
         /// many threads read Value.
         /// </summary>
-        public LazyAsyncViewModel():base(AsyncViewModelLoader.CreateAndInitialize<T>, System.Threading.LazyThreadSafetyMode.ExecutionAndPublication )
+        public LazyAsyncViewModel():base(AsyncViewModelLoader.CreateAndInitialize<T>, global::System.Threading.LazyThreadSafetyMode.ExecutionAndPublication )
         {
 
         }

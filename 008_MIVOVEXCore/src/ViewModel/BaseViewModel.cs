@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight;
 using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Util;
 using System;
+using System.Linq.Expressions;
 
 namespace MIVOVEX.Core.ViewModel
 {
@@ -16,6 +17,11 @@ namespace MIVOVEX.Core.ViewModel
             if (null == propertyName) return;
             _dispatchHelper.Value.InvokeOnUi(() => RaisePropertyChanged(propertyName)); 
             
+        }
+
+        public void SafeRaisePropertyChanged<T>(Expression<Func<T>> propertyExpression)
+        {
+            SafeRaisePropertyChanged(GetPropertyName(propertyExpression));
         }
 
         public virtual void SafeDelayedRaisePropertyChanged([CallerMemberName]string propertyName = null)

@@ -21,7 +21,7 @@ namespace MIVOVEX.Core.Service.DesktopBridge
         /// <param name="payload">The payload.</param>
         /// <param name="bWait">if set to <c>true</c> [b wait].</param>
         /// <returns></returns>
-        public async static Task<DesktopBridgeResponse<T>> Call<T>(BridgeCommand comand, object payload = null, bool bWait = true) where T : new()
+        public async static Task<DesktopBridgeResponse<T>> Call<T>(BridgeCommand comand, object payload = null, bool bWait = true, bool exitApp = false) where T : new()
         {
             DesktopBridgeRequest request = new DesktopBridgeRequest(comand, payload);
             try
@@ -79,6 +79,12 @@ namespace MIVOVEX.Core.Service.DesktopBridge
                 LoggingServices.Instance.WriteLine<DesktopBridgeRequest>($"Exception. Call {comand.ToString()}. desktop bridge connection exception " +
                     $"Exception:{e.Message}{e.InnerException}",LogLevel.Error);
                 return DesktopBridgeResponse<T>.CreateFailedResponse(request, e);
+            }
+            finally
+            {
+                // The app ends once the request has been answered, as the caller asked.
+                if (exitApp)
+                    Windows.UI.Xaml.Application.Current?.Exit();
             }
         }
     }

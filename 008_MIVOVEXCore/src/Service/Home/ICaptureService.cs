@@ -1,8 +1,6 @@
 using MIVOVEX.Core.Model;
-using MIVOVEX.Core.ViewModel.Localization;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Windows.System.Display;
 
 namespace MIVOVEX.Core.Service.Home
 {

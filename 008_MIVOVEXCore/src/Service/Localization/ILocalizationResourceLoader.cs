@@ -1,4 +1,3 @@
-using MIVOVEX.Core.ViewModel.Localization;
 using System;
 using System.Collections.Generic;
 

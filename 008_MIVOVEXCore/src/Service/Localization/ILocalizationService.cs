@@ -1,4 +1,3 @@
-using MIVOVEX.Core.ViewModel.Localization;
 using System.Collections.Generic;
 
 namespace MIVOVEX.Core.Service.Localization

@@ -1,4 +1,3 @@
-using MIVOVEX.Core.Service.Support;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.Report;
 using ML.CommonLibrary.Model.Support;

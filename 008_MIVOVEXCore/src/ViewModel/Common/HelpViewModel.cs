@@ -2,7 +2,6 @@ using MIVOVEX.Core.Model;
 using MIVOVEX.Core.Service.Common;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Setting;
-using MIVOVEX.Core.ViewModel.Microservices;
 using MIVOVEX.Core.ViewModel.Preferences;
 using Nito.Mvvm;
 using System;

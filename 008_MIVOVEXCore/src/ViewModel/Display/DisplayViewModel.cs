@@ -8,7 +8,6 @@ using GalaSoft.MvvmLight.Messaging;
 using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Service.Display;
 using MIVOVEX.Core.Service.Initializer;
-using MIVOVEX.Core.Service.Launcher;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.SystemInfomation;
 using MIVOVEX.Core.Service.Telemetry;
@@ -22,7 +21,6 @@ using ML.CommonLibrary.Model.Display;
 using ML.CommonLibrary.Model.Settings.Display;
 using ML.CommonLibrary.Model.System;
 using ML.CommonLibrary.Model.Telemetry;
-using ML.CommonLibrary.Model.UI;
 using Newtonsoft.Json;
 using Windows.UI.Xaml;
 
@@ -88,6 +86,35 @@ namespace MIVOVEX.Core.ViewModel.Display
         private bool _isDetectEnabled;
         private bool _waitingVisible;
 
+        public DisplayViewModel()
+        {
+            _profiles = new CustomObservableCollection<DisplayProfileViewModel>();
+            _displays = new Dictionary<string, List<DisplayProfileViewModel>>();
+            _displaysColor = new Dictionary<string, List<DisplayProfileColorViewModel>>();
+            _currentColorProfile = new CustomObservableCollection<DisplayProfileColorViewModel>();
+            _clonesOfCurrent = new List<DisplayProfileViewModel>();
+            VMMath = new DisplayMath(this);
+            SettingHelpViewModel = new SettingHelpViewModel(new DisplayPanelSetting());
+            _isDetectEnabled = true;
+
+            SelectDisplayCommand = new GalaSoft.MvvmLight.Command.RelayCommand<DisplayProfileViewModel>(OnSelectDisplay);
+            SelectCloneCommand = new Nito.Mvvm.AsyncCommand(OnSelectCloneAsync);
+            IdentifyDisplays = new Nito.Mvvm.AsyncCommand(IdentifyDisplaysAsync);
+            DetectDisplays = new Nito.Mvvm.AsyncCommand(DetectDisplaysAsync);
+            OpenMicrosoftSystemPanelCommand = new Nito.Mvvm.AsyncCommand(OpenMicrosoftSystemPanelAsync);
+            RestoreToDefaultColorsCommand = new Nito.Mvvm.AsyncCommand(RestoreToDefaultsColorAsync);
+            ApplySettings = new Nito.Mvvm.AsyncCommand(ApplySettingsAsync);
+
+            // The messenger keeps this instance for as long as the page model lives.
+            var messenger = GetService<IMessenger>();
+            messenger.Register<DisplayChangedMessage>(this, OnNotifyDisplaySettingChangedMessage);
+            messenger.Register<DisplayColorChangedMessage>(this, OnNotifyDisplayColorChanged);
+            messenger.Register<RefreshDisplays>(this, OnNotifyRefreshDisplay);
+            messenger.Register<UpdateTransforms>(this, OnNotifyUpdateTransform);
+            messenger.Register<AutoLayoutDisplays>(this, OnNotifyAutoLayoutDisplays);
+            messenger.Register<DisplaysInvisible>(this, OnNotifyMakeDisplaysInvisible);
+        }
+
         public string Display_System_Connected_Displays
         {
             get { return TranslatedText.FromId(TranslationId.Display_System_Connected_Displays).Text; }
@@ -150,7 +177,7 @@ namespace MIVOVEX.Core.ViewModel.Display
 
         // Clone Button
         //
-        public System.Windows.Input.ICommand SelectCloneCommand { get; }
+        public global::System.Windows.Input.ICommand SelectCloneCommand { get; }
         public bool IsDetectEnabled
         {
             get { return _isDetectEnabled; }
@@ -215,23 +242,23 @@ namespace MIVOVEX.Core.ViewModel.Display
 
         // identify displays button and command
         //
-        public System.Windows.Input.ICommand IdentifyDisplays { get; }
+        public global::System.Windows.Input.ICommand IdentifyDisplays { get; }
 
         // detect displays button and command
         //
-        public System.Windows.Input.ICommand DetectDisplays { get; }
+        public global::System.Windows.Input.ICommand DetectDisplays { get; }
 
         // open ms system icon
         //
-        public System.Windows.Input.ICommand OpenMicrosoftSystemPanelCommand { get; }
+        public global::System.Windows.Input.ICommand OpenMicrosoftSystemPanelCommand { get; }
 
         // restore to default color command
         //
-        public System.Windows.Input.ICommand RestoreToDefaultColorsCommand { get; }
+        public global::System.Windows.Input.ICommand RestoreToDefaultColorsCommand { get; }
 
         // apply settings command
         //
-        public System.Windows.Input.ICommand ApplySettings { get; }
+        public global::System.Windows.Input.ICommand ApplySettings { get; }
 
         public bool ColorSettingsAvailable
         {
@@ -316,7 +343,7 @@ namespace MIVOVEX.Core.ViewModel.Display
 
         public ObservableCollection<DisplayProfileViewModel> Displays => _profiles;
 
-        public System.Windows.Input.ICommand SelectDisplayCommand { get; private set; }
+        public global::System.Windows.Input.ICommand SelectDisplayCommand { get; private set; }
 
         public bool IsApplyEnabled
         {

@@ -1,7 +1,7 @@
 using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.SystemInfomation;
-using MIVOVEX.Core.Service.Support;
+using ML.CommonLibrary.Util;
 using MIVOVEX.Core.Util;
 using MIVOVEX.Core.ViewModel.Main;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Service.Localization;
-using MIVOVEX.Core.Service.Memory;
-using MIVOVEX.Core.Service.Performance.Telemetry;
 using MIVOVEX.Core.Service.Program;
 using MIVOVEX.Core.Util;
 using MIVOVEX.Core.ViewModel.Common;

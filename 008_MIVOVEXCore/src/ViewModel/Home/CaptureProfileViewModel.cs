@@ -10,11 +10,8 @@ using System.Threading.Tasks;
 using System.Reactive.Subjects;
 using System.Windows.Input;
 using ML.CommonLibrary;
-using MIVOVEX.Core.Model.Hardware;
 using Windows.UI.Popups;
-using ML.CommonLibrary.Native;
 using System.Collections.Concurrent;
-using MIVOVEX.Core.QueryModel.Hardware;
 using ML.CommonLibrary.Model.Game;
 using Windows.UI.Xaml.Controls;
 

@@ -324,7 +324,7 @@ namespace MIVOVEX.Core.ViewModel.Home
                     // The target is LocalFolder\Games2\<Identifier>\Assets, with the identifier
                     // formatted invariantly so the folder name does not depend on the user's
                     // culture.
-                    string targetFileDir = Path.Combine(path, "Games2", Data.Identifier.ToString(System.Globalization.CultureInfo.InvariantCulture), "Assets");
+                    string targetFileDir = Path.Combine(path, "Games2", Data.Identifier.ToString(global::System.Globalization.CultureInfo.InvariantCulture), "Assets");
                     // DirectoryInfo.Name gives the last path segment, so the copied file keeps the
                     // picked file's name.
                     string targetFile = new DirectoryInfo(ImagePath).Name;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using MIVOVEX.Core.Model;
 using MIVOVEX.Core.Service.Display;
-using MIVOVEX.Core.Service.GDK;
 using MIVOVEX.Core.Service.Home;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Program;

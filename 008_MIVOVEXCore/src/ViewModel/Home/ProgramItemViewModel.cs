@@ -1,13 +1,13 @@
 namespace MIVOVEX.Core.ViewModel.Home
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Diagnostics.CodeAnalysis;
-    using System.Globalization;
-    using System.Linq;
-    using System.Threading.Tasks;
-    using System.Windows.Input;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Collections.ObjectModel;
+    using global::System.Diagnostics.CodeAnalysis;
+    using global::System.Globalization;
+    using global::System.Linq;
+    using global::System.Threading.Tasks;
+    using global::System.Windows.Input;
     using GalaSoft.MvvmLight.Command;
     using GalaSoft.MvvmLight.Messaging;
     using GalaSoft.MvvmLight.Views;
@@ -20,16 +20,11 @@ namespace MIVOVEX.Core.ViewModel.Home
     using MIVOVEX.Core.Service.Telemetry;
     using MIVOVEX.Core.Util;
     using MIVOVEX.Core.ViewModel.Common;
-    using MIVOVEX.Core.ViewModel.GameNotifications;
     using MIVOVEX.Core.ViewModel.Main;
     using ML.CommonLibrary.Logging;
-    using ML.CommonLibrary.Model.Browsers.Hub;
     using ML.CommonLibrary.Model.Bridge;
-    using ML.CommonLibrary.Model.Database;
     using ML.CommonLibrary.Model.Game;
     using ML.CommonLibrary.Model.Telemetry;
-    using ML.CommonLibrary.Service.AmdGpu;
-    using ML.CommonLibrary.Service.Overwolf;
     using Nito.Mvvm;
     using Windows.UI.Popups;
 

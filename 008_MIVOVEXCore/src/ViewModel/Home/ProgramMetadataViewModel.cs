@@ -6,8 +6,8 @@ namespace MIVOVEX.Core.ViewModel.Home
     using MIVOVEX.Core.ViewModel.Common;
     using ML.CommonLibrary.Logging;
     using GalaSoft.MvvmLight.Ioc;
-    using System;
-    using System.Windows.Input;
+    using global::System;
+    using global::System.Windows.Input;
 
     /// <summary>
     /// A workaround to wrap IProgramMetadata service.

@@ -1,6 +1,5 @@
 namespace MIVOVEX.Core.ViewModel.Home
 {
-    using MIVOVEX.Core.Controller.Helper;
     using MIVOVEX.Core.Model;
     using MIVOVEX.Core.Service.Localization;
     using MIVOVEX.Core.Service.Program;
@@ -8,13 +7,13 @@ namespace MIVOVEX.Core.ViewModel.Home
     using GalaSoft.MvvmLight.Command;
     using GalaSoft.MvvmLight.Ioc;
     using ML.CommonLibrary.Logging;
-    using System;
-    using System.ComponentModel;
-    using System.Threading.Tasks;
-    using System.Windows.Input;
+    using global::System;
+    using global::System.ComponentModel;
+    using global::System.Threading.Tasks;
+    using global::System.Windows.Input;
     using Windows.UI.Xaml.Media;
     using Nito.Mvvm;
-    using System.Linq;
+    using global::System.Linq;
     using ML.CommonLibrary.Model.Game;
     using ML.CommonLibrary.Model.Game.D3DModel;
 

@@ -1,9 +1,9 @@
 namespace MIVOVEX.Core.ViewModel.Home
 {
     using ML.CommonLibrary.Logging;
-    using System;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
 
     /// <summary>
     /// Acts as locker of resource using semaphore across multiple threads using async/await pattern.

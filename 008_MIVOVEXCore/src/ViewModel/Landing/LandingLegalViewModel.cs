@@ -4,7 +4,6 @@ namespace MIVOVEX.Core.ViewModel.Landing
     using global::System.Threading.Tasks;
     using Core.Message;
     using Core.Service.Localization;
-    using Core.Service.Shell;
     using GalaSoft.MvvmLight.Messaging;
 	using ML.CommonLibrary.Logging;
     using Windows.Storage;

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Service.BackgroundTasks;
 using MIVOVEX.Core.Service.SystemInfomation;
-using MIVOVEX.Core.Service.Support;
+using ML.CommonLibrary.Util;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.ViewModel.Landing;
 using System.Collections.Generic;

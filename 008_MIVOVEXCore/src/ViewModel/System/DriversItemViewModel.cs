@@ -6,7 +6,6 @@ using MIVOVEX.Core.Service.Localization;
 using Nito.Mvvm;
 using Windows.UI.Xaml.Media;
 
-using MIVOVEX.Core.ViewModel.Interfaces;
 
 namespace MIVOVEX.Core.ViewModel.System
 {

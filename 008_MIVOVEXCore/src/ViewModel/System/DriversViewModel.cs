@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Messaging;
-using MIVOVEX.Core.Interface;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.SystemInfomation;
 using MIVOVEX.Core.ViewModel;

@@ -1,4 +1,3 @@
-using MIVOVEX.Core.Interface;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.ViewModel.Common;
 using ML.CommonLibrary.Model.HotKey;

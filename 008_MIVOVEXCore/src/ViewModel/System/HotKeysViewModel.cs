@@ -431,7 +431,7 @@ namespace MIVOVEX.Core.ViewModel.System
 
 
                     List<HotKeysSettingContainer> type = new List<HotKeysSettingContainer>();
-                    string test = await TranslatedText.FromId(TranslationId.SettingInfo_HotKey_Capture_Title).GetTextAsync();
+                    string test = await TranslatedText.FromId(TranslationId.SettingInfo_HotKey_Capture).GetTextAsync();
 
                     // Both branches add the same two groups, so the result does not depend on this
                     // text; capture keys are mapped for selection but never shown as a group.

@@ -15,9 +15,7 @@ using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Power;
 using MIVOVEX.Core.Service.Power.PowerContainerChangeMessage;
 using MIVOVEX.Core.ViewModel.Common;
-using MIVOVEX.Core.ViewModel.Interfaces;
 using MIVOVEX.Core.ViewModel.Main;
-using MIVOVEX.Core.ViewModel.NavigationEvents;
 
 namespace MIVOVEX.Core.ViewModel.System
 {

@@ -1,10 +1,9 @@
 namespace MIVOVEX.Core.ViewModel.Update
 {
-    using System.Text;
-    using System.Threading.Tasks;
-    using System.Windows.Input;
+    using global::System.Text;
+    using global::System.Threading.Tasks;
+    using global::System.Windows.Input;
 
-    using MIVOVEX.Core.Localization;
     using MIVOVEX.Core.Service;
     using MIVOVEX.Core.Service.Localization;
     using MIVOVEX.Core.Service.Telemetry;
@@ -17,7 +16,7 @@ namespace MIVOVEX.Core.ViewModel.Update
 
     using ViewModel;
 
-    using DateTimeOffset = System.DateTimeOffset;
+    using DateTimeOffset = global::System.DateTimeOffset;
 
     /// <summary>
     /// View model for one driver update entry, shown in the available list or in the history list;

@@ -1,16 +1,15 @@
 namespace MIVOVEX.Core.ViewModel.Update
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Threading.Tasks;
-    using System.Windows.Input;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Collections.ObjectModel;
+    using global::System.Threading.Tasks;
+    using global::System.Windows.Input;
 
     using MIVOVEX.Core.Service;
     using MIVOVEX.Core.Service.Localization;
     using MIVOVEX.Core.Service.Telemetry;
     using MIVOVEX.Core.Service.Update;
-    using MIVOVEX.Core.Localization;
     using MIVOVEX.Core.Util;
     using MIVOVEX.Core.ViewModel.Common;
 

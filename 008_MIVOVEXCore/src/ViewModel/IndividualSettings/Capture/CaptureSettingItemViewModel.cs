@@ -6,6 +6,7 @@ using MIVOVEX.Core.Util;
 using MIVOVEX.Core.ViewModel.Common;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Capture;
+using ML.CommonLibrary.Util;
 using Nito.Mvvm;
 using System;
 using System.ComponentModel;
