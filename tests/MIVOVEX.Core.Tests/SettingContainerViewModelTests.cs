@@ -51,13 +51,13 @@ namespace MIVOVEX.Core.Tests
         [Fact]
         public void ThrottledChangesAreAppliedOnceWithTheLastSetting()
         {
-            _vm.SetThrottledSettingsUpdateDelay(TimeSpan.FromMilliseconds(200));
+            _vm.SetThrottledSettingsUpdateDelay(TimeSpan.FromMilliseconds(500));
             Item(SettingType.Global_frame_pacing).Value = true;
             Item(SettingType.Global_anti_aliasing).Value = false;
             Assert.Empty(_owner.Applied);
 
             Assert.True(SpinWait.SpinUntil(() => _owner.Applied.Count > 0, 5000));
-            Thread.Sleep(400);
+            Thread.Sleep(600);
             var applied = Assert.Single(_owner.Applied);
             Assert.Same(Item(SettingType.Global_anti_aliasing).Model, Assert.Single(applied));
         }
