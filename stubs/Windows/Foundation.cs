@@ -56,3 +56,20 @@ namespace Windows.Foundation.Collections
     {
     }
 }
+
+namespace Windows.Foundation.Metadata
+{
+    public enum DeprecationType
+    {
+        Deprecate = 0,
+        Remove = 1
+    }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+    public sealed class DeprecatedAttribute : Attribute
+    {
+        public DeprecatedAttribute(string message, DeprecationType type, uint version)
+        {
+        }
+    }
+}
