@@ -1,11 +1,13 @@
 using System;
 using System.Management;
+using System.Threading.Tasks;
 using MIVOVEX.DataAccessLibrary.Model;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Util;
 using Microsoft.Win32;
 using OneApp.ZALSAREL.CoreLibrary.Registry;
 using ML.CommonLibrary.Model.Bridge;
+using Newtonsoft.Json;
 
 namespace MIVOVEX.ML.BackgroundSysTray
 {
@@ -119,6 +121,23 @@ namespace MIVOVEX.ML.BackgroundSysTray
 
             returnPayload.Status = sucess;
             return returnPayload;
+        }
+
+        /// <summary>
+        /// JSON form of SetD3DDriverProfile: a profile table in, the D3DDriverPayload out.
+        /// </summary>
+        public Task<string> SetD3DDriverProfile(string profileTable)
+        {
+            var returnPayload = SetD3DDriverProfile(JsonConvert.DeserializeObject<ProfileTable>(profileTable));
+            return Task.FromResult(JsonConvert.SerializeObject(returnPayload));
+        }
+
+        /// <summary>
+        /// Applies the global settings read at construction (the driver's, or the defaults) at start-up.
+        /// </summary>
+        public void ProcessD3DStartupGlobal()
+        {
+            SetD3DGlobalSettings();
         }
 
         /// <summary>

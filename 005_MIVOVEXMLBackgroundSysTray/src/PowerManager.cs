@@ -62,7 +62,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
             LoggingServices.Instance.WriteLine<SystrayAppContext>($"Power Change - Status Change", LogLevel.Information);
         }
 
-		public static PowerResultPayload SetPanelSelfRefresh(bool enable, ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, ML.CommonLibrary.Model.Power.PowerCharge chargeType)
+		public static PowerResultPayload SetPanelSelfRefresh(bool enable, global::ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, global::ML.CommonLibrary.Model.Power.PowerCharge chargeType)
         {
             PowerResultPayload powerResult = new PowerResultPayload();
             powerResult.Success = true;
@@ -151,7 +151,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// </summary>
         /// <param name="powerPlan">power plan type</param>
         /// <returns>PowerResultPayload</returns>
-        public static PowerResultPayload SetPowerPlan(ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, ML.CommonLibrary.Model.Power.PowerCharge chargeType)
+        public static PowerResultPayload SetPowerPlan(global::ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, global::ML.CommonLibrary.Model.Power.PowerCharge chargeType)
         {
             PowerResultPayload powerResult = new PowerResultPayload();
             try
@@ -178,7 +178,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// <param name="powerPlan">power plan type</param>
         /// <param name="chargeType">charge type</param>
         /// <returns></returns>
-        public static PowerResultPayload SetDPST(bool enable, ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, ML.CommonLibrary.Model.Power.PowerCharge chargeType)
+        public static PowerResultPayload SetDPST(bool enable, global::ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, global::ML.CommonLibrary.Model.Power.PowerCharge chargeType)
         {
             PowerResultPayload powerResult = new PowerResultPayload();
             powerResult.Success = true;
@@ -208,7 +208,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// <param name="powerPlan">power plan type</param>
         /// <param name="chargeType">charge type</param>
         /// <returns></returns>
-		public static PowerResultPayload SetDPSTLevel(int level, ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, ML.CommonLibrary.Model.Power.PowerCharge chargeType)
+		public static PowerResultPayload SetDPSTLevel(int level, global::ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, global::ML.CommonLibrary.Model.Power.PowerCharge chargeType)
         {
             PowerResultPayload powerResult = new PowerResultPayload();
             powerResult.Success = true;
@@ -238,7 +238,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// <param name="powerPlan">power plan type</param>
         /// <param name="chargeType">charge type</param>
         /// <returns></returns>
-        public static PowerResultPayload SetEPSM(bool enable, ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, ML.CommonLibrary.Model.Power.PowerCharge chargeType)
+        public static PowerResultPayload SetEPSM(bool enable, global::ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, global::ML.CommonLibrary.Model.Power.PowerCharge chargeType)
         {
             PowerResultPayload powerResult = new PowerResultPayload();
             powerResult.Success = true;
@@ -267,7 +267,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// <param name="powerPlan">power plan type</param>
         /// <param name="powerCharge">charge type</param>
         /// <returns></returns>
-        public static PowerResultPayload SetAdaptiveBrightness(bool enable, ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, ML.CommonLibrary.Model.Power.PowerCharge powerCharge)
+        public static PowerResultPayload SetAdaptiveBrightness(bool enable, global::ML.CommonLibrary.Model.Power.PowerPlanTypes powerPlan, global::ML.CommonLibrary.Model.Power.PowerCharge powerCharge)
         {
             PowerResultPayload powerResult = new PowerResultPayload();
             try
@@ -342,7 +342,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                         if (btempappsuspendvalue && setValues == true)
                         {
                             int uiExitVal = 0;
-                            var keyValue = OneApp.ZALSAREL.CoreLibrary.Registry.RegistryService.ReadHKCU("Software\\Microsoft\\Windows NT\\CurrentVersion\\WinLogon", "RestartApps", false, true);
+                            var keyValue = RegistryService.ReadHKCU("Software\\Microsoft\\Windows NT\\CurrentVersion\\WinLogon", "RestartApps", false, true);
                             if (keyValue != null)
                             {
                                 uiExitVal = (int)keyValue;

@@ -290,6 +290,49 @@ namespace MIVOVEX.ML.BackgroundSysTray
         }
 
         /// <summary>
+        /// Reads one value from the adapter's driver key (the key GetHKRHandle finds): a String
+        /// value as string, a DWord value as int. Throws when the value cannot be read, so callers
+        /// keep their own default.
+        /// </summary>
+        public static T GetRegDriverInfo<T>(string valueName, RegistryValueKind kind)
+        {
+            IntPtr keyInstallInfo = GetHKRHandle(false);
+            IntPtr pBuffer = IntPtr.Zero;
+            try
+            {
+                int dataType = (int)kind;
+                bool bRead;
+                object value;
+                if (kind == RegistryValueKind.DWord)
+                {
+                    int nSize = 4;
+                    pBuffer = Marshal.AllocHGlobal(nSize);
+                    bRead = NativeMethods.RegQueryValueEx(keyInstallInfo, valueName, 0, ref dataType, pBuffer, ref nSize) == NativeMethods.WinError.ERROR_SUCCESS;
+                    value = Marshal.ReadInt32(pBuffer);
+                }
+                else
+                {
+                    StringBuilder RxBuff = new StringBuilder(2048);
+                    int nSize = RxBuff.Capacity;
+                    bRead = NativeMethods.RegQueryValueEx(keyInstallInfo, valueName, 0, ref dataType, RxBuff, ref nSize) == NativeMethods.WinError.ERROR_SUCCESS;
+                    value = RxBuff.ToString();
+                }
+                if (!bRead)
+                {
+                    throw new InvalidOperationException("GetRegDriverInfo. Cannot read " + valueName);
+                }
+                return (T)value;
+            }
+            finally
+            {
+                if (keyInstallInfo != IntPtr.Zero)
+                    NativeMethods.RegCloseKey(keyInstallInfo);
+                if (pBuffer != IntPtr.Zero)
+                    Marshal.FreeHGlobal(pBuffer);
+            }
+        }
+
+        /// <summary>
         /// Works out which control panel variant is installed from registry values alone, so it
         /// also runs when no driver is present. Every flag stays at its default unless it is set
         /// below.
@@ -506,15 +549,15 @@ namespace MIVOVEX.ML.BackgroundSysTray
         }
 
         /// <summary>
-        /// The path is relative to REGPATH, or to REGPATH_CUI when cuiRoot is true. Returns null
-        /// when the key or the value is missing, or on error.
+        /// The path is relative to REGPATH, or to REGPATH_CUI when cuiRoot is true; with bFullPath
+        /// it is a full path under HKCU. Returns null when the key or the value is missing, or on error.
         /// </summary>
-        public static object ReadHKCU(string subFolder, string keyName, bool cuiRoot = false)
+        public static object ReadHKCU(string subFolder, string keyName, bool cuiRoot = false, bool bFullPath = false)
         {
             object value = null;
             try
             {
-                value = ReadRegistry(RegistryHive.CurrentUser, subFolder, keyName, cuiRoot);
+                value = ReadRegistry(RegistryHive.CurrentUser, subFolder, keyName, cuiRoot, bFullPath);
             }
             catch (Exception e)
             {

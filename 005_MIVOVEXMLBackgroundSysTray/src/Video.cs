@@ -7,7 +7,6 @@ using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.Settings;
 using ML.CommonLibrary.Model.Game;
 using Microsoft.Win32;
-using OneApp.ZALSAREL.CoreLibrary.Registry;
 
 namespace MIVOVEX.ML.BackgroundSysTray
 {

@@ -3509,6 +3509,61 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
             return status;
         }
 
+        #region Overloads for the request handlers
+        // The request handlers pass JSON and plain integers; these forward to the typed calls above.
+
+        public static string GetDisplayAdapterList()
+        {
+            return Newtonsoft.Json.JsonConvert.SerializeObject(new DisplayAdpaterList { DisplayAdapters = _displayAdapters });
+        }
+
+        public static string ApplyNewPositions(string newPositionsJson)
+        {
+            var payload = Newtonsoft.Json.JsonConvert.DeserializeObject<DisplaySetNewPositionPayload>(newPositionsJson);
+            return Newtonsoft.Json.JsonConvert.SerializeObject(ApplyNewPositions(payload.NewPositions));
+        }
+
+        public static bool SetDisplayOrientation(string displayUID, int orientation)
+        {
+            return SetDisplayOrientation(displayUID, (DCRotation)orientation) == DispModeError.SUCCESS;
+        }
+
+        public static DispModeError SetScaling(string displayUID, int scaling)
+        {
+            return SetScaling(displayUID, (DCScaling)scaling);
+        }
+
+        public static DispModeError SetAdaptiveSync(string displayUID, global::ML.CommonLibrary.Model.Display.AdaptiveSync values)
+        {
+            return SetAdaptiveSync(displayUID, values.VRREnable);
+        }
+
+        public static DispModeError SetAdaptiveSyncHighFPS(string displayUID, global::ML.CommonLibrary.Model.Display.AdaptiveSync values)
+        {
+            return SetAdaptiveSyncHighFPS(displayUID, values.VRREnable);
+        }
+
+        public static DispModeError SetAdaptiveSyncLowFPS(string displayUID, global::ML.CommonLibrary.Model.Display.AdaptiveSync values)
+        {
+            return SetAdaptiveSyncLowFPS(displayUID, values.VRREnable);
+        }
+
+        public static NativeMethods.NTStatus SetDisplayProcessing(string displayUID, int itContent)
+        {
+            return SetDisplayProcessing(displayUID, (ITContent)itContent);
+        }
+
+        public static NativeMethods.NTStatus SetQuantizationRange(string displayUID, int qRange)
+        {
+            return SetQuantizationRange(displayUID, (QRange)qRange);
+        }
+
+        public static NativeMethods.NTStatus SetAspectRatio(string displayUID, int ratio)
+        {
+            return SetAspectRatio(displayUID, (AspectRatioFlags)ratio);
+        }
+        #endregion
+
         /// <summary>
         /// Detects the new displays..
         /// </summary>

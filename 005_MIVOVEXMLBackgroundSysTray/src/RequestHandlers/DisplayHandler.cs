@@ -1,18 +1,14 @@
-using ML.CommonLibrary.CommonUtilities;
 using System;
 using System.Linq;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge.Display;
 using ML.CommonLibrary.Model.Bridge;
-using OneApp.ZALSAREL.CoreLibrary.Display.Manager;
 using Newtonsoft.Json;
 using MIVOVEX.ML.BackgroundSysTray.Display;
 using ML.CommonLibrary.Model.Display;
 using OneApp.ZALSAREL.CoreLibrary.Display.Color;
 using ML.CommonLibrary.Model.Settings.Display;
-using OneApp.ZALSAREL.CoreLibrary.Util;
 using System.Threading.Tasks;
-using OneApp.ZALSAREL.CoreLibrary.Display;
 using static ML.CommonLibrary.Model.Bridge.Display.DisplayEDIDPayload;
 
 namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers

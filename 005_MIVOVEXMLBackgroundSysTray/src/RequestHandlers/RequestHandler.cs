@@ -3,7 +3,6 @@
 
 #region using
 
-using ML.CommonLibrary.Configuration;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.System;
 using Newtonsoft.Json;
@@ -13,28 +12,22 @@ using System.Collections.Generic;
 
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using OneApp.ZALSAREL.CoreLibrary.Registry;
 using OneApp.ZALSAREL.CoreLibrary;
-using OneApp.ZALSAREL.CoreLibrary.Display.Manager;
 using ML.CommonLibrary.Model;
 
 using Windows.Foundation.Collections;
 
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Game;
-using OneApp.ZALSAREL.CoreLibrary.D3D.Manager;
 using ML.CommonLibrary.Model.Bridge.Game;
 using MIVOVEX.ML.BackgroundSysTray.Game;
 using ML.CommonLibrary.Model.Display;
 using MIVOVEX.ML.BackgroundSysTray.Display;
 using ML.CommonLibrary.Model.Bridge.Display;
-using ML.CommonLibrary.Model.Splash;
 using MIVOVEX.ML.BackgroundSysTray.Preferences;
 using MIVOVEX.ML.BackgroundSysTray.SystemInformationHandler;
 using MIVOVEX.ML.BackgroundSysTray.Support;
 using MIVOVEX.ML.BackgroundSysTray.ServiceModel.D3D;
-using MIVOVEX.ML.BackgroundSysTray.Background.Applications;
-using MIVOVEX.ML.BackgroundSysTray.Service.Titan;
 
 #endregion
 
@@ -66,7 +59,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                         {
                             var finalValue = new InitialLoadDataPayload()
                             {
-                                DriverCUIInfo = JsonConvert.DeserializeObject<DriverCUIInfo>(RegistryService.Driver_CUI_Info()),
+                                DriverCUIInfo = RegistryService.Driver_CUI_Info(),
                                 CorporateUserSetting = new SystemInformationHandler.PlatformInformation().GetCorporateUserSetting(),
                             };
                             responseValue = finalValue;

@@ -1,13 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
-using MIVOVEX.ML.BackgroundSysTray.Managers;
 using Microsoft.Win32;
 using ML.CommonLibrary.Model.Bridge;
-using OneApp.ZALSAREL.CoreLibrary.Common;
-using OneApp.ZALSAREL.CoreLibrary.Driver.Native;
-using OneApp.ZALSAREL.CoreLibrary.IGCCTelemetryProvider;
-using OneApp.ZALSAREL.CoreLibrary.Registry;
 
 namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
 {

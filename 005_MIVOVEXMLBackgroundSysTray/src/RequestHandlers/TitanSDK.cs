@@ -10,7 +10,6 @@ using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.DataAccess;
 using ML.CommonLibrary.Util;
-using OneApp.ZALSAREL.CoreLibrary.Driver.Native;
 
 namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
 {

@@ -1,12 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using MIVOVEX.ML.BackgroundSysTray.Managers;
 using ML.CommonLibrary.Model.Bridge;
 using Newtonsoft.Json;
-using OneApp.ZALSAREL.CoreLibrary.Common;
-using OneApp.ZALSAREL.CoreLibrary.Driver;
-using OneApp.ZALSAREL.CoreLibrary.Registry;
-using OneApp.ZALSAREL.CoreLibrary.SystemInformation;
+using MIVOVEX.ML.BackgroundSysTray.SystemInformationHandler;
 using OneApp.ZALSAREL.CoreLibrary.Video;
 using Windows.Storage;
 using ML.CommonLibrary.Logging;

@@ -1,6 +1,5 @@
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.DataAccess;
-using OneApp.ZALSAREL.CoreLibrary.Driver;
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
@@ -52,7 +51,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Startup
                     Value = true.ToString(CultureInfo.InvariantCulture),
                 };
                 await SystrayAppContext.Database.SavePreferencesAsync(record, _appdataDBPath);
-                DriverInterface.EscapeCall escape = DriverInterface.EscapeCall.GetEscapeInterface();
+                EscapeCall escape = EscapeCall.GetEscapeInterface();
                 if (escape.IsLaceSupported())
                 {
                     PowerManager.SetLace(true);

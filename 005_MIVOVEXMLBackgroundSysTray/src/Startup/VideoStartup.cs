@@ -4,7 +4,6 @@ using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.DataAccess;
 using ML.CommonLibrary.Model.Settings;
 using Newtonsoft.Json;
-using OneApp.ZALSAREL.CoreLibrary.Registry;
 using OneApp.ZALSAREL.CoreLibrary.Video;
 using System;
 using System.Collections.Generic;

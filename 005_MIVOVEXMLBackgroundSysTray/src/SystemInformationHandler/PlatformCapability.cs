@@ -3,10 +3,8 @@ using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Display;
 using ML.CommonLibrary.Model.System;
 using Newtonsoft.Json;
-using OneApp.ZALSAREL.CoreLibrary.Driver.DriverInterface;
-using OneApp.ZALSAREL.CoreLibrary.Driver.Native;
 using OneApp.ZALSAREL.CoreLibrary.Display.Color;
-using OneApp.ZALSAREL.CoreLibrary.Display.Manager;
+using MIVOVEX.ML.BackgroundSysTray.Display;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -77,6 +75,24 @@ namespace MIVOVEX.ML.BackgroundSysTray.SystemInformationHandler
             }
             // If the query throws, 1024 MB is reported.
             return 1024;
+        }
+
+        /// <summary>
+        /// Video features the platform supports, as the driver reports them in its system
+        /// information; 0 when they cannot be read.
+        /// </summary>
+        public static uint GetSupportedVideoFeatures()
+        {
+            GetSystemInformation();
+            return _systemInformation.FeatureList;
+        }
+
+        /// <summary>
+        /// Media capability of the platform as JSON.
+        /// </summary>
+        public static string GetMediaCapability()
+        {
+            return JsonConvert.SerializeObject(new MediaFeatures());
         }
 
         /// <summary>

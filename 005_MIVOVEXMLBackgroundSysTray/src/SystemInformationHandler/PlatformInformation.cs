@@ -9,9 +9,7 @@ using ML.CommonLibrary.Model.Bridge;
 
 using MIVOVEX.ML.BackgroundSysTray.ServiceModel.PlatformInfo;
 
-using OneApp.ZALSAREL.CoreLibrary.Display.Manager;
-using OneApp.ZALSAREL.CoreLibrary.Driver.DriverInterface;
-using OneApp.ZALSAREL.CoreLibrary.Registry;
+using MIVOVEX.ML.BackgroundSysTray.Display;
 
 namespace MIVOVEX.ML.BackgroundSysTray.SystemInformationHandler
 {
@@ -114,9 +112,9 @@ namespace MIVOVEX.ML.BackgroundSysTray.SystemInformationHandler
                             // SetGFXDeviceVars matches case-sensitively.
                             if (kvp.Key.ToUpperInvariant().Contains("INTEL"))
                             {
-                                _platformInfo.GraphicsInfo[kvp.Key].GfxDirectXVersion = OneApp.ZALSAREL.CoreLibrary.SystemInformation.DirectX.GetVersion(appFolder);
-                                _platformInfo.GraphicsInfo[kvp.Key].GfxShaderVersion = OneApp.ZALSAREL.CoreLibrary.SystemInformation.DirectX.GetShaderVersion();
-                                _platformInfo.GraphicsInfo[kvp.Key].GfxOpenGLVersion = OneApp.ZALSAREL.CoreLibrary.SystemInformation.OpenGL.GetVersion();
+                                _platformInfo.GraphicsInfo[kvp.Key].GfxDirectXVersion = DirectX.GetVersion(appFolder);
+                                _platformInfo.GraphicsInfo[kvp.Key].GfxShaderVersion = DirectX.GetShaderVersion();
+                                _platformInfo.GraphicsInfo[kvp.Key].GfxOpenGLVersion = OpenGL.GetVersion();
                                 _platformInfo.GraphicsInfo[kvp.Key].GfxOpenCLVersion = OneApp.ZALSAREL.CoreLibrary.SystemInformation.OpenCL.GetVersion();
                                 _platformInfo.GraphicsInfo[kvp.Key].GfxVulkanVersion = OneApp.ZALSAREL.CoreLibrary.SystemInformation.Vulkan.GetVersion();
                                 LoggingServices.Instance.WriteLine<PlatformInformation>("DX:      " + _platformInfo.GraphicsInfo[kvp.Key].GfxDirectXVersion, LogLevel.Debug, null);

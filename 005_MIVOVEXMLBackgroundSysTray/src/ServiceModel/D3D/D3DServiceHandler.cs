@@ -114,7 +114,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.ServiceModel.D3D
 
                 if (!bSvcCall)
                 {
-                    string d3dResult = await new D3DDriverInterface().DeleteD3DDriverProfile(profileTable);
+                    string d3dResult = JsonConvert.SerializeObject(new D3DDriverInterface().DeleteD3DDriverProfile(profileTable));
                     // A result string that does not parse as a delete payload is caught below, and
                     // the default Status false result is returned.
                     return JsonConvert.DeserializeObject<D3DDeleteDriverPayload>(d3dResult);
