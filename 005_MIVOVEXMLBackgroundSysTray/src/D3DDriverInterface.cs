@@ -1,13 +1,11 @@
 using System;
 using System.Management;
-using System.Threading.Tasks;
 using MIVOVEX.DataAccessLibrary.Model;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Util;
 using Microsoft.Win32;
 using OneApp.ZALSAREL.CoreLibrary.Registry;
 using ML.CommonLibrary.Model.Bridge;
-using Newtonsoft.Json;
 
 namespace MIVOVEX.ML.BackgroundSysTray
 {
@@ -126,10 +124,10 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// <summary>
         /// JSON form of SetD3DDriverProfile: a profile table in, the D3DDriverPayload out.
         /// </summary>
-        public Task<string> SetD3DDriverProfile(string profileTable)
+        public System.Threading.Tasks.Task<string> SetD3DDriverProfile(string profileTable)
         {
-            var returnPayload = SetD3DDriverProfile(JsonConvert.DeserializeObject<ProfileTable>(profileTable));
-            return Task.FromResult(JsonConvert.SerializeObject(returnPayload));
+            var returnPayload = SetD3DDriverProfile(Newtonsoft.Json.JsonConvert.DeserializeObject<ProfileTable>(profileTable));
+            return System.Threading.Tasks.Task.FromResult(Newtonsoft.Json.JsonConvert.SerializeObject(returnPayload));
         }
 
         /// <summary>
