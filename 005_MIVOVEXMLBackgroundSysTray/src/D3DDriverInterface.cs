@@ -122,6 +122,23 @@ namespace MIVOVEX.ML.BackgroundSysTray
         }
 
         /// <summary>
+        /// JSON form of SetD3DDriverProfile: a profile table in, the D3DDriverPayload out.
+        /// </summary>
+        public System.Threading.Tasks.Task<string> SetD3DDriverProfile(string profileTable)
+        {
+            var returnPayload = SetD3DDriverProfile(Newtonsoft.Json.JsonConvert.DeserializeObject<ProfileTable>(profileTable));
+            return System.Threading.Tasks.Task.FromResult(Newtonsoft.Json.JsonConvert.SerializeObject(returnPayload));
+        }
+
+        /// <summary>
+        /// Applies the global settings read at construction (the driver's, or the defaults) at start-up.
+        /// </summary>
+        public void ProcessD3DStartupGlobal()
+        {
+            SetD3DGlobalSettings();
+        }
+
+        /// <summary>
         /// Get vertical syncronization type.
         /// </summary>
         /// <param name="type">Given type.</param>
