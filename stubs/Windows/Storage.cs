@@ -19,7 +19,7 @@ namespace Windows.Storage
             {
                 throw new FileNotFoundException("No such folder.", path);
             }
-            return Task.FromResult(new StorageFolder(System.IO.Path.GetFullPath(path)));
+            return Task.FromResult(new StorageFolder(global::System.IO.Path.GetFullPath(path)));
         }
     }
 
@@ -29,7 +29,7 @@ namespace Windows.Storage
 
         private StorageFile(string path) { _path = path; }
 
-        public string Name => System.IO.Path.GetFileName(_path);
+        public string Name => global::System.IO.Path.GetFileName(_path);
 
         /// <summary>Throws FileNotFoundException when there is no such file.</summary>
         public static Task<StorageFile> GetFileFromPathAsync(string path)
@@ -38,13 +38,13 @@ namespace Windows.Storage
             {
                 throw new FileNotFoundException("No such file.", path);
             }
-            return Task.FromResult(new StorageFile(System.IO.Path.GetFullPath(path)));
+            return Task.FromResult(new StorageFile(global::System.IO.Path.GetFullPath(path)));
         }
 
         /// <summary>Copies the file into the folder; an existing file of that name is replaced only with ReplaceExisting.</summary>
         public Task<StorageFile> CopyAsync(StorageFolder destinationFolder, string desiredNewName, NameCollisionOption option)
         {
-            var target = System.IO.Path.Combine(destinationFolder.Path, desiredNewName);
+            var target = global::System.IO.Path.Combine(destinationFolder.Path, desiredNewName);
             File.Copy(_path, target, option == NameCollisionOption.ReplaceExisting);
             return Task.FromResult(new StorageFile(target));
         }
