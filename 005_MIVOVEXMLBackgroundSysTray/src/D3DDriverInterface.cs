@@ -4,8 +4,8 @@ using MIVOVEX.DataAccessLibrary.Model;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Util;
 using Microsoft.Win32;
-using OneApp.ZALSAREL.CoreLibrary.Registry;
 using ML.CommonLibrary.Model.Bridge;
+using ML.CommonLibrary.Model.DataAccess;
 
 namespace MIVOVEX.ML.BackgroundSysTray
 {

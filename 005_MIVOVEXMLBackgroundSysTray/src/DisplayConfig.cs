@@ -122,7 +122,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         public Int32 width;
         public Int32 height;
         public DCPixelFormat pixelFormat;
-        public PointL position;
+        public POINTL position;
     };
 
     [Flags]

@@ -1,11 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-using MIVOVEX.DataAccessLibrary.DriverEscape;
 using MIVOVEX.DataAccessLibrary;
-using MIVOVEX.DataAccessLibrary.Ramp;
-using MIVOVEX.DataAccessLibrary.Utility;
-using MIVOVEX.DataAccessLibrary.DriverEscape.Gen9;
 using ML.CommonLibrary.Logging;
 using MIVOVEX.ML.BackgroundSysTray.Display;
 

@@ -466,7 +466,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
             return error;
         }
 
-        public override DispModeError AddCustomResolution(Display.EscapeCustomMode escapeCustomMode)
+        public override DispModeError AddCustomResolution(EscapeCustomMode escapeCustomMode)
         {
             DispModeError clientErrorCode = DispModeError.ESC_ERROR_UNKNOWN;
             NativeMethods.NTStatus ntStatus = NativeMethods.NTStatus.Success;
@@ -475,7 +475,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
 
             // Only the two Gen9 mode types are accepted. Any other type returns ESC_BAD_PARAMETER
             // without calling the driver.
-            if (escapeCustomMode.modeType == Display.CustomModeType.Gen9_BasicCustomMode)
+            if (escapeCustomMode.modeType == CustomModeType.Gen9_BasicCustomMode)
             {
                 CUI_ESC_STANDARD_CUSTOM_MODE basicMode = default(CUI_ESC_STANDARD_CUSTOM_MODE);
                 basicMode.Set(escapeCustomMode.gen9BasicMode);
@@ -483,7 +483,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 customModeArgs.stCustomMode.SetStandardMode(basicMode);
 
             }
-            else if (escapeCustomMode.modeType == Display.CustomModeType.Gen9_AdvanceCustomMode)
+            else if (escapeCustomMode.modeType == CustomModeType.Gen9_AdvanceCustomMode)
             {
                 CUI_ESC_DETAILED_CUSTOM_MODE advMode = default(CUI_ESC_DETAILED_CUSTOM_MODE);
                 advMode.Set(escapeCustomMode.gen9AdvancedMode);

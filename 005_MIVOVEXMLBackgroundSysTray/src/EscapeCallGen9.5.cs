@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using ML.CommonLibrary.Model.Display;
 using ML.CommonLibrary.Logging;
 using MIVOVEX.ML.BackgroundSysTray.Display;
-using DriverAccess;
 using OneApp.ZALSAREL.CoreLibrary;
 using ML.CommonLibrary.Model.Power;
-using OneApp.ZALSAREL.CoreLibrary.Registry;
 
 namespace MIVOVEX.ML.BackgroundSysTray
 {
@@ -86,7 +84,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 if (final.eReturnValue != CUI_ESC_RETURN_VALUES.CUI_ESC_RETURN_SUCCESS)
                 {
                     LoggingServices.Instance.WriteLine<SystrayAppContext>("RemoveCustomResolution. Error Code = " + final.eReturnValue.ToString(), LogLevel.Error);
-                    error = GetDisplayError(final.eReturnValue);
+                    error = GetDisplayError((CUI_ESC_CUSTOMMODE_ERRORCODES)final.eReturnValue);
                 }
                 else
                 {

@@ -1,11 +1,8 @@
 using ML.CommonLibrary;
 using ML.CommonLibrary.Logging;
-using ML.CommonLibrary.Model.Ale;
 using ML.CommonLibrary.Model.Bridge.Display;
-using ML.CommonLibrary.Model.Color;
 using ML.CommonLibrary.Model.Display;
 using ML.CommonLibrary.Model.Power;
-using ML.CommonLibrary.PipeClient;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -140,7 +137,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                     this.supportedFeatures = ParsePowerFeatures(supportedFeatures);
                     // DPS is reported as supported only when the driver also says static DRRS is
                     // supported, whatever the feature mask says.
-                    if (outBuff.OpParameters.FeatureSettingsParam.DpsParams.IsSupportForStaticDRRS == 0)
+                    if (!outBuff.OpParameters.FeatureSettingsParam.DpsParams.IsSupportForStaticDRRS)
                     {
                         this.supportedFeatures.DPS = false;
                     }

@@ -10,7 +10,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
     /// Wraps the core library's collage calls. The payload is sent as JSON and the JSON reply is
     /// parsed back into a DisplayResultPayload.
     /// </summary>
-    public static class DisplayCollageMode
+    public static partial class DisplayCollageMode
     {
         public static DisplayResultPayload SetCollageModeLegacy(CollageModePayload payload)
         {

@@ -13,7 +13,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
     /// DisplayResultPayload. On any exception the default payload built at the start is returned
     /// and the error is logged, so callers get a result object instead of an exception.
     /// </summary>
-    public static class DisplayCustomMode
+    public static partial class DisplayCustomMode
     {
         //Call RemoveCustomResolution from CoreLibrary
         public static async Task<DisplayResultPayload> RemoveCustomResolution(string displayUID, UInt16 width, UInt16 height)

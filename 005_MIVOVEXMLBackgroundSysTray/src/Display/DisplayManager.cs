@@ -1,11 +1,7 @@
 using MIVOVEX.ML.BackgroundSysTray.Customization;
-using MIVOVEX.ML.BackgroundSysTray.Display.DisplayColor;
 using MIVOVEX.ML.BackgroundSysTray.Display.EDID;
-using ML.CommonLibrary.Configuration;
 using ML.CommonLibrary.Constants;
-using ML.CommonLibrary.Helpers.Application;
 using ML.CommonLibrary.Model.Bridge.Display;
-using ML.CommonLibrary.Model.Customization;
 using ML.CommonLibrary.Model.Display;
 using ML.CommonLibrary.Model.Settings.Display;
 using ML.CommonLibrary.Logging;
@@ -18,13 +14,10 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using ML.CommonLibrary.Model.GfxLayer;
-using MIVOVEX.ML.BackgroundSysTray.EscapeCalls;
-using ML.CommonLibrary.Customization;
 
 namespace MIVOVEX.ML.BackgroundSysTray.Display
 {
-    public static class DisplayManager
+    public static partial class DisplayManager
     {
         #region Constants
 
@@ -2060,7 +2053,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
             try
             {
                 DCTargetBaseType devInfo = new DCTargetBaseType();
-                devInfo.header.size = (uint)Marshal.SizeOf(typeof(DCTargetDeviceName));
+                devInfo.header.size = (uint)Marshal.SizeOf(typeof(DCTargetBaseType));
                 devInfo.header.adapterId = targetInfo.adapterId;
                 devInfo.header.id = targetInfo.id;
                 devInfo.header.type = DCDeviceInfoType.GetTargetBaseType;

@@ -6,7 +6,7 @@ using System.Text;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge.Display;
 using ML.CommonLibrary.Model.Display;
-using ML.CommonLibrary.Model.Bridge.Display.DisplayEDIDPayload;
+using static ML.CommonLibrary.Model.Bridge.Display.DisplayEDIDPayload;
 using OneApp.ZALSAREL.CoreLibrary.Driver;
 using Newtonsoft.Json;
 
