@@ -33,9 +33,9 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
                 {
                     HueSaturationSupported = colorFeatures.HueSaturationSupported,
                     YCbCrSupport = colorFeatures.YCbCrSupport,
-                    YCbCrEnablePreference = colorFeatures.YCbCrSupport && escape.GetYCbCr(displayUID),
+                    YCbCrEnablePreference = escape.GetYCbCr(displayUID),
                     ColorAccuracySupported = colorFeatures.NarrowGamutSupported,
-                    LACESupported = monitorType == DCVideoOutputTechnology.INTERNAL && escape.IsLaceSupported()
+                    LACESupported = monitorType == DCVideoOutputTechnology.INTERNAL && colorFeatures.DisplayLACESupported
                 };
                 colorFeatureData.LACEValue = colorFeatureData.LACESupported && escape.GetLace();
 
