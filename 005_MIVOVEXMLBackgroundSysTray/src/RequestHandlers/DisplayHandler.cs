@@ -6,7 +6,6 @@ using ML.CommonLibrary.Model.Bridge;
 using Newtonsoft.Json;
 using MIVOVEX.ML.BackgroundSysTray.Display;
 using ML.CommonLibrary.Model.Display;
-using OneApp.ZALSAREL.CoreLibrary.Display.Color;
 using ML.CommonLibrary.Model.Settings.Display;
 using System.Threading.Tasks;
 using static ML.CommonLibrary.Model.Bridge.Display.DisplayEDIDPayload;
@@ -55,7 +54,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                        {
                            DeviceId = displayAdapter.displayUID,
                            DeviceGUID = displayAdapter.deviceIndex,
-                           MonitorName = displayAdapter.monitorName,
+                           MonitorName = displayAdapter.moitorName,
                            Primary = displayAdapter.Primary,
                            HWDeviceID = displayAdapter.HWDeviceID,
                            HWRevisionID = displayAdapter.HWRevisionID,

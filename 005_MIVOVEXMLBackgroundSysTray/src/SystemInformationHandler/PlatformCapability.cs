@@ -3,7 +3,6 @@ using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Display;
 using ML.CommonLibrary.Model.System;
 using Newtonsoft.Json;
-using OneApp.ZALSAREL.CoreLibrary.Display.Color;
 using MIVOVEX.ML.BackgroundSysTray.Display;
 using System;
 using System.Collections.Generic;

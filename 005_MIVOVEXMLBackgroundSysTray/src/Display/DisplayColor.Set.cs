@@ -1,14 +1,14 @@
-// The OneApp display colour API the tray's display handler and platform capability call: a thin
-// adapter over the tray's EscapeCall colour escapes, displays named by their UID as in DisplayManager.
+// The display colour calls of the tray's display handler and platform capability (the OneApp
+// form, JSON in and out), over the tray's EscapeCall colour escapes; displays are named by their
+// UID as in DisplayManager.
 using System;
 using MIVOVEX.ML.BackgroundSysTray;
-using MIVOVEX.ML.BackgroundSysTray.Display;
 using ML.CommonLibrary.Model.Display;
 using Newtonsoft.Json;
 
-namespace OneApp.ZALSAREL.CoreLibrary.Display.Color
+namespace MIVOVEX.ML.BackgroundSysTray.Display
 {
-    public static class DisplayColor
+    public static partial class DisplayColor
     {
         private const int GAMMA_ENTRIES = 1024;
 
