@@ -4,8 +4,8 @@ using MIVOVEX.DataAccessLibrary.Model;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Util;
 using Microsoft.Win32;
-using OneApp.ZALSAREL.CoreLibrary.Registry;
 using ML.CommonLibrary.Model.Bridge;
+using ML.CommonLibrary.Model.DataAccess;
 
 namespace MIVOVEX.ML.BackgroundSysTray
 {
@@ -119,6 +119,23 @@ namespace MIVOVEX.ML.BackgroundSysTray
 
             returnPayload.Status = sucess;
             return returnPayload;
+        }
+
+        /// <summary>
+        /// JSON form of SetD3DDriverProfile: a profile table in, the D3DDriverPayload out.
+        /// </summary>
+        public System.Threading.Tasks.Task<string> SetD3DDriverProfile(string profileTable)
+        {
+            var returnPayload = SetD3DDriverProfile(Newtonsoft.Json.JsonConvert.DeserializeObject<ProfileTable>(profileTable));
+            return System.Threading.Tasks.Task.FromResult(Newtonsoft.Json.JsonConvert.SerializeObject(returnPayload));
+        }
+
+        /// <summary>
+        /// Applies the global settings read at construction (the driver's, or the defaults) at start-up.
+        /// </summary>
+        public void ProcessD3DStartupGlobal()
+        {
+            SetD3DGlobalSettings();
         }
 
         /// <summary>

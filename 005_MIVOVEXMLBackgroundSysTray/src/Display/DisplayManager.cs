@@ -1,11 +1,7 @@
 using MIVOVEX.ML.BackgroundSysTray.Customization;
-using MIVOVEX.ML.BackgroundSysTray.Display.DisplayColor;
 using MIVOVEX.ML.BackgroundSysTray.Display.EDID;
-using ML.CommonLibrary.Configuration;
 using ML.CommonLibrary.Constants;
-using ML.CommonLibrary.Helpers.Application;
 using ML.CommonLibrary.Model.Bridge.Display;
-using ML.CommonLibrary.Model.Customization;
 using ML.CommonLibrary.Model.Display;
 using ML.CommonLibrary.Model.Settings.Display;
 using ML.CommonLibrary.Logging;
@@ -18,13 +14,10 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using ML.CommonLibrary.Model.GfxLayer;
-using MIVOVEX.ML.BackgroundSysTray.EscapeCalls;
-using ML.CommonLibrary.Customization;
 
 namespace MIVOVEX.ML.BackgroundSysTray.Display
 {
-    public static class DisplayManager
+    public static partial class DisplayManager
     {
         #region Constants
 
@@ -2060,7 +2053,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
             try
             {
                 DCTargetBaseType devInfo = new DCTargetBaseType();
-                devInfo.header.size = (uint)Marshal.SizeOf(typeof(DCTargetDeviceName));
+                devInfo.header.size = (uint)Marshal.SizeOf(typeof(DCTargetBaseType));
                 devInfo.header.adapterId = targetInfo.adapterId;
                 devInfo.header.id = targetInfo.id;
                 devInfo.header.type = DCDeviceInfoType.GetTargetBaseType;
@@ -3508,6 +3501,61 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
             status.Result = (int)retStatus;
             return status;
         }
+
+        #region Overloads for the request handlers
+        // The request handlers pass JSON and plain integers; these forward to the typed calls above.
+
+        public static string GetDisplayAdapterList()
+        {
+            return Newtonsoft.Json.JsonConvert.SerializeObject(new DisplayAdpaterList { DisplayAdapters = _displayAdapters });
+        }
+
+        public static string ApplyNewPositions(string newPositionsJson)
+        {
+            var payload = Newtonsoft.Json.JsonConvert.DeserializeObject<DisplaySetNewPositionPayload>(newPositionsJson);
+            return Newtonsoft.Json.JsonConvert.SerializeObject(ApplyNewPositions(payload.NewPositions));
+        }
+
+        public static bool SetDisplayOrientation(string displayUID, int orientation)
+        {
+            return SetDisplayOrientation(displayUID, (DCRotation)orientation) == DispModeError.SUCCESS;
+        }
+
+        public static DispModeError SetScaling(string displayUID, int scaling)
+        {
+            return SetScaling(displayUID, (DCScaling)scaling);
+        }
+
+        public static DispModeError SetAdaptiveSync(string displayUID, global::ML.CommonLibrary.Model.Display.AdaptiveSync values)
+        {
+            return SetAdaptiveSync(displayUID, values.VRREnable);
+        }
+
+        public static DispModeError SetAdaptiveSyncHighFPS(string displayUID, global::ML.CommonLibrary.Model.Display.AdaptiveSync values)
+        {
+            return SetAdaptiveSyncHighFPS(displayUID, values.VRREnable);
+        }
+
+        public static DispModeError SetAdaptiveSyncLowFPS(string displayUID, global::ML.CommonLibrary.Model.Display.AdaptiveSync values)
+        {
+            return SetAdaptiveSyncLowFPS(displayUID, values.VRREnable);
+        }
+
+        public static NativeMethods.NTStatus SetDisplayProcessing(string displayUID, int itContent)
+        {
+            return SetDisplayProcessing(displayUID, (ITContent)itContent);
+        }
+
+        public static NativeMethods.NTStatus SetQuantizationRange(string displayUID, int qRange)
+        {
+            return SetQuantizationRange(displayUID, (QRange)qRange);
+        }
+
+        public static NativeMethods.NTStatus SetAspectRatio(string displayUID, int ratio)
+        {
+            return SetAspectRatio(displayUID, (AspectRatioFlags)ratio);
+        }
+        #endregion
 
         /// <summary>
         /// Detects the new displays..

@@ -1,18 +1,13 @@
-using ML.CommonLibrary.CommonUtilities;
 using System;
 using System.Linq;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge.Display;
 using ML.CommonLibrary.Model.Bridge;
-using OneApp.ZALSAREL.CoreLibrary.Display.Manager;
 using Newtonsoft.Json;
 using MIVOVEX.ML.BackgroundSysTray.Display;
 using ML.CommonLibrary.Model.Display;
-using OneApp.ZALSAREL.CoreLibrary.Display.Color;
 using ML.CommonLibrary.Model.Settings.Display;
-using OneApp.ZALSAREL.CoreLibrary.Util;
 using System.Threading.Tasks;
-using OneApp.ZALSAREL.CoreLibrary.Display;
 using static ML.CommonLibrary.Model.Bridge.Display.DisplayEDIDPayload;
 
 namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
@@ -59,7 +54,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                        {
                            DeviceId = displayAdapter.displayUID,
                            DeviceGUID = displayAdapter.deviceIndex,
-                           MonitorName = displayAdapter.monitorName,
+                           MonitorName = displayAdapter.moitorName,
                            Primary = displayAdapter.Primary,
                            HWDeviceID = displayAdapter.HWDeviceID,
                            HWRevisionID = displayAdapter.HWRevisionID,
