@@ -815,11 +815,18 @@ EXPORT int32_t EnumDisplaySettings(const WCHAR *device, int32_t mode_num, DEVMOD
             fill_devmode(dm, s->source, portrait(s->rotation) ? s->height : s->width,
                          portrait(s->rotation) ? s->width : s->height, s->refresh, s->interlaced, s);
             ok = 1;
-        } else if (mode_num < mode_count(m, mi)) {
-            int interlaced;
-            struct mode md = get_mode(m, mi, mode_num, &interlaced);
-            fill_devmode(dm, s->source, md.w, md.h, md.rr, interlaced, s);
-            ok = 1;
+        } else { /* the modes every monitor on the source has */
+            for (int i = 0, n = 0; i < mode_count(m, mi) && !ok; i++) {
+                int interlaced, shared = 1;
+                struct mode md = get_mode(m, mi, i, &interlaced);
+                for (int j = 0; j < NMON; j++)
+                    if (j != mi && m->mon[j].active && m->mon[j].source == s->source && !has_mode(m, j, md.w, md.h, md.rr))
+                        shared = 0;
+                if (shared && n++ == mode_num) {
+                    fill_devmode(dm, s->source, md.w, md.h, md.rr, interlaced, s);
+                    ok = 1;
+                }
+            }
         }
     }
     unlock_state(0);
@@ -1161,11 +1168,25 @@ EXPORT uint32_t SetDisplayConfig(uint32_t num_paths, const DCPathInfo *paths, ui
         if (!s->active)
             continue;
         any = 1;
+        if (!has_mode(m, i, portrait(s->rotation) ? s->height : s->width, portrait(s->rotation) ? s->width : s->height, 0) &&
+            has_mode(m, i, portrait(s->rotation) ? s->width : s->height, portrait(s->rotation) ? s->height : s->width, 0)) {
+            int32_t turned = s->width; /* a new rotation with the desktop size of the old one: the desktop turns */
+            s->width = s->height;
+            s->height = turned;
+        }
         if (!s->target_w) {
             s->target_w = portrait(s->rotation) ? s->height : s->width;
             s->target_h = portrait(s->rotation) ? s->width : s->height;
         }
         uint32_t w = portrait(s->rotation) ? s->height : s->width, h = portrait(s->rotation) ? s->width : s->height;
+        if (s->source >= NSRC && (flags & SDC_ALLOW_CHANGES)) { /* the lowest free source instead */
+            uint32_t used = 0;
+            for (int j = 0; j < NMON; j++)
+                if (j != i && next[j].active)
+                    used |= 1u << next[j].source;
+            for (s->source = 0; used & (1u << s->source); s->source++)
+                ;
+        }
         if (s->source >= NSRC || !has_mode(m, i, w, h, 0) || !has_mode(m, i, s->target_w, s->target_h, 0))
             result = ERROR_INVALID_PARAMETER;
         else if (!has_mode(m, i, s->target_w, s->target_h, s->refresh)) {
