@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Windows.Storage;
@@ -32,6 +33,16 @@ namespace Windows.ApplicationModel
         public PackageId Id { get; }
 
         public StorageFolder InstalledLocation { get; }
+
+        /// <summary>The running program's product name, as a package's manifest gives its own.</summary>
+        public string DisplayName
+        {
+            get
+            {
+                var assembly = Assembly.GetEntryAssembly();
+                return assembly?.GetCustomAttribute<AssemblyProductAttribute>()?.Product ?? assembly?.GetName().Name;
+            }
+        }
 
         public Task<IReadOnlyList<AppListEntry>> GetAppListEntriesAsync()
         {
