@@ -17,7 +17,8 @@ namespace MIVOVEX.ML.BackgroundSysTray
 {
     public static class NativeMethodManager
     {
-        private static bool _testing = false;
+        // A native stand-in cannot reach a Windows Forms window's WndProc: elsewhere than on Windows take this route.
+        private static bool _testing = Environment.OSVersion.Platform != PlatformID.Win32NT;
 
         public static int SendMessage(IntPtr hWnd, int wMsg, IntPtr wParam, IntPtr lParam)
         {

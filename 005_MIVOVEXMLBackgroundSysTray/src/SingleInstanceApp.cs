@@ -32,6 +32,8 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// </summary>
         private readonly object _namedPiperServerThreadLock = new object();
 
+        private static readonly bool IsWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
         private string MutexName = "IGESystrayExtensionMutex";
         private string PipeName = "IGESystrayPipe";
         /// <summary>
@@ -51,6 +53,11 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 MutexName = "IGESystrayExtensionMutexBeta";
                 PipeName = "IGESystrayPipeBeta";
             }
+            if (!IsWindows)
+            {
+                // Elsewhere the pipe is a socket file: one per user, in the app's local folder.
+                PipeName = System.IO.Path.Combine(Windows.Storage.ApplicationData.Current.LocalFolder.Path, PipeName);
+            }
         }
 
         /// <summary>
@@ -67,7 +74,10 @@ namespace MIVOVEX.ML.BackgroundSysTray
             }
             else
             {
-                NamedPipeClientSendOptions("reconnectAppService");
+                if (IsWindows)
+                {
+                    NamedPipeClientSendOptions("reconnectAppService");
+                }
                 return false;
             }
         }
@@ -107,6 +117,12 @@ namespace MIVOVEX.ML.BackgroundSysTray
             if (_mutexApplication == null)
             {
                 _mutexApplication = new Mutex(true, MutexName, out _firstApplicationInstance);
+                // A named mutex spans processes only on Windows: elsewhere an instance is running
+                // when its pipe takes the connection that asks it to reconnect.
+                if (!IsWindows)
+                {
+                    _firstApplicationInstance = !(System.IO.File.Exists(PipeName) && NamedPipeClientSendOptions("reconnectAppService"));
+                }
             }
             return _firstApplicationInstance;
         }
@@ -115,13 +131,15 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// Filters command line arguments and puts into the variable to be transferred
         /// </summary>
         /// <param name="namedPipePayload">options to be sent across the pipe to the server/primary instance</param>
-        private void NamedPipeClientSendOptions(string namedPipePayload)
+        private bool NamedPipeClientSendOptions(string namedPipePayload)
         {
+            var connected = false;
             try
             {
                 using (NamedPipeClientStream namedPipeClientStream = new NamedPipeClientStream(".", PipeName, PipeDirection.Out))
                 {
                     namedPipeClientStream.Connect(3500); // maximum time to wait for the connection: 3500 msecs
+                    connected = true;
 
                     using (System.IO.StreamWriter sw = new System.IO.StreamWriter(namedPipeClientStream))
                     {
@@ -134,6 +152,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
             {
                 LoggingServices.Instance.WriteLine<SingleInstanceApp>($"NamedPipeClientSendOptions: Exception: {ex.Message}{ex.InnerException?.ToString()}", LogLevel.Error);
             }
+            return connected;
         }
 
         /// <summary>
@@ -200,8 +219,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
 
             // create the current user Identity. Pipe access control is Windows' own: Mono has no token
             // owner and takes no PipeSecurity, and there the pipe keeps its socket's file permissions.
-            var isWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
-            var currentUserSid = isWindows ? WindowsIdentity.GetCurrent().Owner : null;
+            var currentUserSid = IsWindows ? WindowsIdentity.GetCurrent().Owner : null;
 
             if (currentUserSid != null)
             {
@@ -212,7 +230,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 pipeSecurity.AddAccessRule(pipeAccessRule);
             }
 
-            _namedPipeServerStream = new NamedPipeServerStream(PipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, isWindows ? pipeSecurity : null);
+            _namedPipeServerStream = new NamedPipeServerStream(PipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, IsWindows ? pipeSecurity : null);
             _namedPipeServerStream.BeginWaitForConnection(NamedPipeServerConnectionCallback, _namedPipeServerStream);
         }
     }

@@ -211,9 +211,9 @@ namespace MIVOVEX.ML.BackgroundSysTray
                     if (status != AppServiceConnectionStatus.Success)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>($"{nameof(InitializeAppServiceConnection)}: ConnectionStatus {status.ToString()}", LogLevel.Error);
-                        // Returning false here leaves _connection assigned even though it failed
-                        // to open. Later calls then take the "not null" branch and report true
-                        // without trying to open again.
+                        // A connection that failed to open is dropped, so the next send or a
+                        // second launch tries again.
+                        _connection = null;
                         return await Task.FromResult(default(bool));
                     }
                 }
