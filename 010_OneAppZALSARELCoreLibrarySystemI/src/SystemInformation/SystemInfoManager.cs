@@ -15,10 +15,15 @@ namespace OneApp.ZALSAREL.CoreLibrary.SystemInformation
         }
 
         /// <summary>
-        /// The platform is named by the device ID of the maker's graphics adapter.
+        /// The platform is named by the device ID of the maker's graphics adapter (the adapters are
+        /// enumerated first when none are known yet).
         /// </summary>
         public string GetPlatformID()
         {
+            if (DisplayManager.DisplayAdaptersList.Count == 0)
+            {
+                DisplayManager.EnumDisplayDevicesAsync(true);
+            }
             return DisplayManager.GetIntelDeviceID();
         }
     }

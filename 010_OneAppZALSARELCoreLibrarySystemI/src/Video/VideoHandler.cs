@@ -96,10 +96,15 @@ namespace OneApp.ZALSAREL.CoreLibrary.Video
         }
 
         /// <summary>
-        /// Video playback settings apply when the machine has one of the maker's adapters.
+        /// Video playback settings apply when the machine has one of the maker's adapters (enumerated
+        /// first when none are known yet).
         /// </summary>
         public static Task<string> GetVideoAdapterStatusAsync()
         {
+            if (MIVOVEX.ML.BackgroundSysTray.Display.DisplayManager.DisplayAdaptersList.Count == 0)
+            {
+                MIVOVEX.ML.BackgroundSysTray.Display.DisplayManager.EnumDisplayDevicesAsync(true);
+            }
             var status = new VideoAutoplayPayload { Enabled = PlatformCapability.IsIntelAdapterPresent() };
             return Task.FromResult(JsonConvert.SerializeObject(status));
         }
