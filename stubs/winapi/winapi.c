@@ -12,7 +12,8 @@
  * changed, so several processes see one machine.
  *
  * Each change of the display configuration counts up display_changes, which
- * WinapiDisplayChanges() returns.
+ * WinapiDisplayChanges() returns. The power source (AC at the start) is what
+ * GetSystemPowerStatus reports; the extra export WinapiSetPowerSource(on_battery) changes it.
  *
  * Struct layouts follow the tray's C# declarations (NativeMethods.cs, DisplayConfigTypes.cs,
  * EscapeStructs.cs); strings are UTF-16, as Mono marshals CharSet.Unicode.
@@ -368,6 +369,7 @@ struct machine {
     struct { uint32_t location; char name[128]; uint32_t value; } dword[64];
     struct { uint32_t location; char name[128]; uint32_t size; uint8_t data[2048]; } binary[32];
     struct { GUID scheme, subgroup, setting; uint32_t dc, value; } power_value[32];
+    uint32_t on_battery;             /* power source: 0 AC (the start), 1 battery */
 };
 
 #define MAGIC "WINAPI1"
@@ -758,6 +760,36 @@ EXPORT void *RegisterPowerSettingNotification(void *recipient, const GUID *setti
         return NULL;
     }
     return (void *)__sync_add_and_fetch(&notification_handles, 4);
+}
+
+typedef struct {
+    uint8_t ACLineStatus, BatteryFlag, BatteryLifePercent, SystemStatusFlag;
+    uint32_t BatteryLifeTime, BatteryFullLifeTime;
+} SYSTEM_POWER_STATUS;
+
+EXPORT int32_t GetSystemPowerStatus(SYSTEM_POWER_STATUS *status)
+{
+    if (!status) {
+        set_error(ERROR_INVALID_PARAMETER);
+        return 0;
+    }
+    uint32_t on_battery = lock_state()->on_battery;
+    unlock_state(0);
+    status->ACLineStatus = on_battery ? 0 : 1;
+    status->BatteryFlag = 255; /* unknown */
+    status->BatteryLifePercent = 255;
+    status->SystemStatusFlag = 0;
+    status->BatteryLifeTime = status->BatteryFullLifeTime = 0xFFFFFFFFu;
+    return 1;
+}
+
+/* Plugs the machine in (0) or runs it on its battery (1). */
+EXPORT void WinapiSetPowerSource(int32_t on_battery)
+{
+    struct machine *m = lock_state();
+    int changed = m->on_battery != (on_battery != 0);
+    m->on_battery = on_battery != 0;
+    unlock_state(changed);
 }
 
 EXPORT void *GetDC(void *hwnd)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Xml.Linq;
 using MIVOVEX.DataAccessLibrary;
@@ -60,6 +61,9 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             _tray = fixture.Tray;
         }
 
+        [DllImport("winapi")]
+        private static extern void WinapiSetPowerSource(int onBattery);
+
         private JObject Reply(string request, string payload = null) => JObject.Parse(_tray.Reply(request, payload));
 
         [Fact]
@@ -117,6 +121,11 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             Assert.Equal(4, (int)balancedOnBattery["DPSTLevel"]);
             // DRRS names no plan: the driver keeps it under plan 0.
             Assert.Equal(40, (int)features["enabledDCFeatures"]["0"]["DPSPARAMS"]["BaseLowRefreshRate"]);
+
+            // The machine goes on battery: the tray tells the app.
+            WinapiSetPowerSource(1);
+            Assert.Equal("PowerStatus", _tray.Push("IGEData", "PowerChange")?["Result"]);
+            WinapiSetPowerSource(0);
         }
 
         [Fact]
