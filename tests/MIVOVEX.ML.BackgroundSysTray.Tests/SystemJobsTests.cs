@@ -31,13 +31,16 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             Tray.Listen();
             Tray.Start();
             Tray.Connection = Tray.NextConnection();
-            // The start's last step resets the capture preference; the jobs below change the video settings.
-            for (var i = 0; i < 150 && db.GetPreferencesSettingAsync("EnableScreenRecording").Result.Value != "False"; i++) Thread.Sleep(200);
+            // The start's last steps reset the capture preference and give the driver the 3D global
+            // settings it lacks; the jobs below change the video and 3D settings.
+            for (var i = 0; i < 150 && (db.GetPreferencesSettingAsync("EnableScreenRecording").Result.Value != "False" ||
+                !EscapeCall.GetEscapeInterface().GetD3DGlobalSettings(ref D3DGlobalAfterStart)); i++) Thread.Sleep(200);
             SharpnessAfterStart = Registry(MediaKeys, "SharpnessFactor");
         }
 
         internal const string MediaKeys = "software/intel/display/igfxcui/mediakeys";
         internal readonly string SharpnessAfterStart;
+        internal D3DGlobalSettings D3DGlobalAfterStart;
 
         /// <summary>A value of the tray's HKLM key (Mono's file-backed registry), null if none.</summary>
         internal static string Registry(string key, string name)
@@ -46,7 +49,11 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             return !File.Exists(file) ? null : XDocument.Load(file).Descendants("value").FirstOrDefault(v => (string)v.Attribute("name") == name)?.Value;
         }
 
-        public void Dispose() => Tray.Dispose();
+        public void Dispose()
+        {
+            Tray.Dispose();
+            Environment.SetEnvironmentVariable("WINAPI_STATE_DIR", null);
+        }
     }
 
     public class SystemJobsTests : IClassFixture<SystemJobsTray>
@@ -67,11 +74,12 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
         private JObject Reply(string request, string payload = null) => JObject.Parse(_tray.Reply(request, payload));
 
         [Fact]
-        public void Start_AppliesTheStoredCaptureVideoAndPowerSettings()
+        public void Start_AppliesTheStoredCaptureVideoPowerAnd3DSettings()
         {
             var db = new DataAccess();
             Assert.Equal("False", db.GetPreferencesSettingAsync("EnableScreenRecording").Result.Value);
             Assert.Equal("True", db.GetPreferencesSettingAsync("Lace").Result.Value);
+            Assert.True(_fixture.D3DGlobalAfterStart.ApplicationProfileExist);
             Assert.Equal(20f, BitConverter.ToSingle(BitConverter.GetBytes(int.Parse(_fixture.SharpnessAfterStart)), 0));
         }
 
