@@ -141,7 +141,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                     else if (payload.Type == TELVIRIXDownloadType.Payload)
                     {
                         long lSize = new FileInfo(payload.PathToStore).Length;
-                        if (lSize > 0)
+                        if (lSize == 0)
                         {
                             returnPayload.Success = false;
                         }

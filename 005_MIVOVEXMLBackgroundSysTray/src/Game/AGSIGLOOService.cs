@@ -62,7 +62,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Game
                             }
                         case TELVIRIX_IGLOO_BridgeType.RunExternalExe:
                             {
-                                var assignedSettings = await this.IsProfileActiveAsync(requestPayload.GameInfo);
+                                var assignedSettings = await this.RunExecutableAsync(requestPayload.GameInfo);
                                 returnPayload.Success = assignedSettings.Success;
                                 returnPayload.ErrorCode = assignedSettings.ErrorCode;
                                 returnPayload.ErrorMessage = assignedSettings.ErrorMessage;
@@ -250,7 +250,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Game
                             }
                         }
 
-                        if (feature == IntPtr.Zero)
+                        if (feature.IsOk())
                         {
                             returnStatus.Success = true;
                         }

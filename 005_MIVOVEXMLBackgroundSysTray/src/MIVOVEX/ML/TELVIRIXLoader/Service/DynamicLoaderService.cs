@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using Igloo.Core.Protection;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.Bridge.Game;
 using ML.CommonLibrary.Util;
@@ -164,10 +165,12 @@ namespace MIVOVEX.ML.TELVIRIXLoader.Service
                 {
                     // The simulation flag is added to the configuration string only when it is
                     // true; otherwise the string holds just the database location and key.
+                    // The key is the password Igloo.Core gives igloo.igdb.
+                    var dbKey = new CredentialManager(string.Empty).DbPassword;
                     if (SimulationEnabled)
-                        result = configMethod.Invoke(classInstance, new[] {$"TELVIRIX_DB_Loc={dBFullPath};TELVIRIX_DB_Key=Intel;SIMULATION={SimulationEnabled}"}) as IntPtr?;
+                        result = configMethod.Invoke(classInstance, new[] {$"TELVIRIX_DB_Loc={dBFullPath};TELVIRIX_DB_Key={dbKey};SIMULATION={SimulationEnabled}"}) as IntPtr?;
                     else
-                        result = configMethod.Invoke(classInstance, new[] { $"TELVIRIX_DB_Loc={dBFullPath};TELVIRIX_DB_Key=Intel" }) as IntPtr?;
+                        result = configMethod.Invoke(classInstance, new[] { $"TELVIRIX_DB_Loc={dBFullPath};TELVIRIX_DB_Key={dbKey}" }) as IntPtr?;
                     result2 = true;
                 }
                 catch (Exception e)
