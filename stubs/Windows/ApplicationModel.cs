@@ -1,7 +1,8 @@
 // Stand-in for Windows.ApplicationModel.Package and AppListEntry (WinRT): the package is the
 // folder the program runs from; its identity and its apps are read from the AppxManifest.xml
 // there (Identity Name; Applications/Application Executable), as Windows reads them when it
-// installs the package. Without a manifest the family name is "MIVOVEX" and the package lists no app.
+// installs the package; the app services and the full-trust program it declares too.
+// FullTrustProcessLauncher starts that program. Without a manifest the family name is "MIVOVEX" and the package lists no app.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -43,6 +44,14 @@ namespace Windows.ApplicationModel
                 return assembly?.GetCustomAttribute<AssemblyProductAttribute>()?.Product ?? assembly?.GetName().Name;
             }
         }
+
+        /// <summary>The app services the package's app declares (uap:AppService Name).</summary>
+        public IEnumerable<string> AppServiceNames => (_manifest?.Descendants().Where(e => e.Name.LocalName == "AppService") ?? Enumerable.Empty<XElement>())
+            .Select(e => e.Attribute("Name")?.Value).Where(n => n != null).ToList();
+
+        /// <summary>The package's full-trust program (desktop:FullTrustProcess Executable), null if it declares none.</summary>
+        internal string FullTrustExecutable => _manifest?.Descendants().Where(e => e.Name.LocalName == "Extension" && (string)e.Attribute("Category") == "windows.fullTrustProcess")
+            .Select(e => e.Attribute("Executable")?.Value).Where(x => x != null).Select(x => Path.Combine(InstalledLocation.Path, x)).FirstOrDefault();
 
         public Task<IReadOnlyList<AppListEntry>> GetAppListEntriesAsync()
         {

@@ -31,6 +31,8 @@ namespace Windows.Storage
 
         public string Name => global::System.IO.Path.GetFileName(_path);
 
+        public string Path => _path;
+
         /// <summary>Throws FileNotFoundException when there is no such file.</summary>
         public static Task<StorageFile> GetFileFromPathAsync(string path)
         {

@@ -1,0 +1,93 @@
+using System;
+using GalaSoft.MvvmLight.Ioc;
+using GalaSoft.MvvmLight.Messaging;
+using GalaSoft.MvvmLight.Views;
+using MIVOVEX.Core.Service.BackgroundTasks;
+using MIVOVEX.Core.Service.Database;
+using MIVOVEX.Core.Service.DesktopBridge;
+using MIVOVEX.Core.Service.Localization;
+using MIVOVEX.Core.Service.Telemetry;
+using MIVOVEX.Core.Util;
+using MIVOVEX.Core.ViewModel.Main;
+using MIVOVEX.Navigation;
+using ML.CommonLibrary.Logging;
+using ML.CommonLibrary.Model.Bridge;
+using Windows.ApplicationModel;
+using Windows.ApplicationModel.Activation;
+using Windows.ApplicationModel.AppService;
+using Windows.Storage;
+using Windows.UI.Xaml;
+
+namespace MIVOVEX.App
+{
+    /// <summary>
+    /// The front end: on launch it registers the services every screen uses, starts the tray and
+    /// shows the main screen; the tray's connection comes at background activation and goes to the
+    /// bridge service; suspend and resume are told to the tray through AppSuspendedKey.
+    /// </summary>
+    public sealed class App : Application
+    {
+        public App()
+        {
+            Suspending += OnSuspending;
+            Resuming += OnResuming;
+        }
+
+        protected override async void OnLaunched(LaunchActivatedEventArgs args)
+        {
+            RegisterServices();
+            ApplicationData.Current.LocalSettings.Values["AppSuspendedKey"] = "False";
+            try
+            {
+                await FullTrustProcessLauncher.LaunchFullTrustProcessForCurrentAppAsync();
+            }
+            catch (Exception e)
+            {
+                LoggingServices.Instance.WriteLine<App>("OnLaunched. tray not started: " + e.Message, LogLevel.Error);
+            }
+            SimpleIoc.Default.GetInstance<INavigationService>().NavigateTo(NavigationKeys.Home);
+            Window.Current.Activate();
+        }
+
+        protected override void OnBackgroundActivated(BackgroundActivatedEventArgs args)
+        {
+            if (args.TaskInstance.TriggerDetails is AppServiceTriggerDetails details)
+            {
+                SimpleIoc.Default.GetInstance<IDesktopBridgeService>().AttachConnectionAsync(details.AppServiceConnection);
+            }
+        }
+
+        private static void RegisterServices()
+        {
+            var ioc = SimpleIoc.Default;
+            ioc.Register<IMessenger>(() => Messenger.Default);
+            var dispatcher = new DispatcherHelper(Window.Current.Dispatcher);
+            ioc.Register<IDispatcherHelper>(() => dispatcher);
+            ioc.Register<INavigationService, NavigationService>();
+            ioc.Register<ILauncherHelper, LauncherHelper>();
+            ioc.Register<IUIDialogService, UIDialogService>();
+            ioc.Register<ITelemetryService, TelemetryService>();
+            ioc.Register<ILocalizationResourceLoader, LocalizationResourceLoader>();
+            ioc.Register<ILocalizationService, LocalizationService>();
+            ioc.Register<IDatabaseService, DatabaseService>();
+            ioc.Register<IBackgroundTasksService, BackgroundTasksService>();
+            ioc.Register<IHotplugHandler, HotplugHandler>();
+            ioc.Register<IDesktopBridgeService, DesktopBridgeService>();
+            ioc.Register<ITasksViewModel, TasksViewModel>();
+            ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
+            ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
+        }
+
+        private void OnSuspending(object sender, SuspendingEventArgs e)
+        {
+            ApplicationData.Current.LocalSettings.Values["AppSuspendedKey"] = "True";
+            DesktopBridgeUtil.Call<AppStatus>(BridgeCommand.UI_SUSPENDED, bWait: false);
+        }
+
+        private void OnResuming(object sender, object e)
+        {
+            ApplicationData.Current.LocalSettings.Values["AppSuspendedKey"] = "False";
+            DesktopBridgeUtil.Call<AppStatus>(BridgeCommand.UI_RESUMED, bWait: false);
+        }
+    }
+}
