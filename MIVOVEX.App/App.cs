@@ -66,6 +66,9 @@ namespace MIVOVEX.App
             ioc.Register<INavigationService, NavigationService>();
             ioc.Register<ILauncherHelper, LauncherHelper>();
             ioc.Register<IUIDialogService, UIDialogService>();
+            ioc.Register<IStoragePickerLoader, StoragePickerLoader>();
+            ioc.Register<ICollectionViewSourceHelper, CollectionViewSourceHelper>();
+            ioc.Register<IDownloadActivityTasks, DownloadActivityTasks>();
             ioc.Register<ITelemetryService, TelemetryService>();
             ioc.Register<ILocalizationResourceLoader, LocalizationResourceLoader>();
             ioc.Register<ILocalizationService, LocalizationService>();

@@ -23,7 +23,7 @@ namespace Windows.Storage
         }
     }
 
-    public sealed class StorageFile
+    public sealed partial class StorageFile
     {
         private readonly string _path;
 

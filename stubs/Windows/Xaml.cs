@@ -351,8 +351,22 @@ namespace Windows.UI.Xaml.Controls
         public IList<MenuFlyoutItemBase> Items { get; } = new List<MenuFlyoutItemBase>();
     }
 
+    /// <summary>Holds the stream it was given and whether it plays.</summary>
     public class MediaElement
     {
+        public IRandomAccessStream Source { get; private set; }
+
+        public bool IsPlaying { get; private set; }
+
+        public void SetSource(IRandomAccessStream stream, string mimeType)
+        {
+            Source = stream;
+        }
+
+        public void Play()
+        {
+            IsPlaying = Source != null;
+        }
     }
 }
 
