@@ -35,13 +35,18 @@ namespace MIVOVEX.Core.Service.DesktopBridge
             connection.ServiceClosed += (sender, args) =>
             {
                 LoggingServices.Instance.WriteLine<DesktopBridgeService>("AttachConnectionAsync. connection closed", LogLevel.Info);
-                Interlocked.CompareExchange(ref _connected, new TaskCompletionSource<AppServiceConnection>(), _connected);
+                var current = _connected.Task;
+                if (current.IsCompleted && current.Result == sender)
+                {
+                    _connected = new TaskCompletionSource<AppServiceConnection>();
+                }
             };
-            var connected = _connected;
-            if (!connected.TrySetResult(connection))
+            // A new connection (the tray reconnects) replaces the one before.
+            if (!_connected.TrySetResult(connection))
             {
-                _connected = new TaskCompletionSource<AppServiceConnection>();
-                _connected.SetResult(connection);
+                var replaced = new TaskCompletionSource<AppServiceConnection>();
+                replaced.SetResult(connection);
+                _connected = replaced;
             }
             return Task.FromResult(true);
         }
@@ -59,13 +64,19 @@ namespace MIVOVEX.Core.Service.DesktopBridge
             {
                 message.Add("request_payload", request.SerializePayload());
             }
-            var response = await _connected.Task.Result.SendMessageAsync(message);
+            var connection = _connected.Task;
+            if (!connection.IsCompleted)
+            {
+                throw new DesktopBridgeRequestException(request, AppServiceResponseStatus.Failure);
+            }
+            var response = await connection.Result.SendMessageAsync(message);
             if (response.Status != AppServiceResponseStatus.Success)
             {
                 throw new DesktopBridgeRequestException(request, response.Status);
             }
             response.Message.TryGetValue("response", out object payload);
-            if (!"OK".Equals(response.Message["Status"]))
+            response.Message.TryGetValue("Status", out object status);
+            if (!"OK".Equals(status))
             {
                 throw new DesktopBridgeRequestException($"Request {request.Command} failed: {payload}");
             }
