@@ -213,7 +213,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                 retval = (int)TitanReturnStatus.ErrorUndefinedBehavior;
             }
 
-            return retData;
+            return Exit(retval, retData);
         }
 
 

@@ -139,6 +139,9 @@ namespace MIVOVEX.ML.BackgroundSysTray.Support
                         {
                             // Play is asynchronous. The using blocks dispose the player and stream
                             // as soon as Play returns, so Status only means playback was started.
+                            // Loaded here, before the stream is disposed: Mono's Play, unlike the
+                            // framework's, reads the stream later on a pool thread.
+                            player.Load();
                             player.Play();
                             returnValue.Status = true;
                         }

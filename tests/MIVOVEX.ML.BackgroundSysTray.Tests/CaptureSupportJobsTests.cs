@@ -1,0 +1,80 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using MIVOVEX.DataAccessLibrary;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace MIVOVEX.ML.BackgroundSysTray.Tests
+{
+    /// <summary>One tray started for the class.</summary>
+    public sealed class RunningTray : IDisposable
+    {
+        internal readonly Tray Tray = Tray.Running();
+
+        public void Dispose() => Tray.Dispose();
+    }
+
+    /// <summary>The capture, support and driver-update jobs as the front end asks the tray for them.</summary>
+    public class CaptureSupportJobsTests : IClassFixture<RunningTray>
+    {
+        private readonly Tray _tray;
+        private readonly string _local = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "MIVOVEX", "LocalState");
+
+        public CaptureSupportJobsTests(RunningTray running) => _tray = running.Tray;
+
+        [Fact]
+        public void TitanSdk_RecordsToThePayloadsPath_WhileEnableScreenRecordingIsSet()
+        {
+            var dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Libs", "TitanSDK", "RTGrab.dll").Replace('/', '\\');
+            var file = Path.Combine(_local, "clip.mp4");
+            var start = JObject.Parse(_tray.Reply("TitanSDK_Start_Recording", new JObject { ["Command"] = 1, ["DllPath"] = dll, ["LocalFilePath"] = file,
+                ["CaptureType"] = 1, ["OutWidth"] = 1280, ["OutHeight"] = 720, ["FPS"] = 30 }.ToString()));
+
+            Assert.True((bool)start["Status"]);
+            Assert.Equal("True", Preference("EnableScreenRecording"));
+            Assert.True((bool)JObject.Parse(_tray.Reply("TitanSDK_Start_Recording", "{\"Command\":0}"))["Status"]);
+            Assert.Equal("False", Preference("EnableScreenRecording"));
+            Assert.Contains("size=1280x720 fps=30", File.ReadAllText(file));
+            Assert.Contains("frames=", File.ReadAllText(file));
+
+            var noDll = JObject.Parse(_tray.Reply("TitanSDK_Start_Recording", "{\"Command\":1,\"DllPath\":\"\"}"));
+            Assert.Equal(1, (int)noDll["ErrorCode"]);
+        }
+
+        [Fact]
+        public void Captcha_GeneratedIntoStaging_Spoken_NoAlphabetGivesNoCode()
+        {
+            var code = (string)JObject.Parse(_tray.Reply("Support_GenerateCaptcha", "{\"Alphabet\":\"ABC123\"}"))["Code"];
+
+            Assert.Matches("^[ABC123]{6}$", code);
+            Assert.True(File.Exists(Path.Combine(_local, "Staging", "captcha.bmp")));
+            Assert.Equal("{\"Status\":true}", _tray.Reply("Support_SpeakCaptcha", "{\"Code\":\"" + code + "\"}"));
+            Assert.False(_tray.Send("Support_GenerateCaptcha", "{}").Message.ContainsKey("response"));
+        }
+
+        [Fact]
+        public void DriverUpdates_NoDsaWithoutTheAssistant_ScanThenInstallInItsSession()
+        {
+            Assert.True((bool)JObject.Parse(_tray.Reply("DriverDownloadInformation", "{}"))["NoDSA"]);
+
+            using (var dsa = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DriverUpdateAssistant.exe"))
+                { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                dsa.StandardOutput.ReadLine();
+                var scan = JObject.Parse(_tray.Reply("DriverDownloadInformation", "{\"Language\":\"en\",\"Country\":\"US\"}"));
+                var update = (int)scan["Devices"].First(device => device["AvailableUpdate"].HasValues)["Id"];
+
+                Assert.NotEmpty(scan["SystemInventories"]);
+                Assert.True((int)scan["UpdateCount"] > 0);
+                Assert.False((bool)JObject.Parse(_tray.Reply("DriverInstallation", $"{{\"SessionId\":{scan["SessionId"]},\"Id\":99}}"))["Success"]);
+                Assert.True((bool)JObject.Parse(_tray.Reply("DriverInstallation", $"{{\"SessionId\":{scan["SessionId"]},\"Id\":{update}}}"))["Success"]);
+                dsa.Kill();
+            }
+        }
+
+        private string Preference(string name) =>
+            new DataAccess().GetPreferencesSettingAsync(name, Path.Combine(_local, "MIVOVEXApp.db")).GetAwaiter().GetResult().Value;
+    }
+}
