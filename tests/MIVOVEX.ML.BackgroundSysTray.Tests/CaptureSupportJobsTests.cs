@@ -8,12 +8,24 @@ using Xunit;
 
 namespace MIVOVEX.ML.BackgroundSysTray.Tests
 {
-    /// <summary>One tray started for the class.</summary>
+    /// <summary>One tray started for the class, with a private temporary folder (where Mono puts its named pipes, DSAService's among them).</summary>
     public sealed class RunningTray : IDisposable
     {
-        internal readonly Tray Tray = Tray.Running();
+        private static readonly string Temp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "t-" + Guid.NewGuid().ToString("N").Substring(0, 8))).FullName;
+        internal readonly Tray Tray = Started();
 
-        public void Dispose() => Tray.Dispose();
+        private static Tray Started()
+        {
+            Environment.SetEnvironmentVariable("TMPDIR", Temp);
+            return Tray.Running();
+        }
+
+        public void Dispose()
+        {
+            Tray.Dispose();
+            Environment.SetEnvironmentVariable("TMPDIR", null);
+            Directory.Delete(Temp, true);
+        }
     }
 
     /// <summary>The capture, support and driver-update jobs as the front end asks the tray for them.</summary>
