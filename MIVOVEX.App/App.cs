@@ -5,6 +5,7 @@ using GalaSoft.MvvmLight.Views;
 using MIVOVEX.Core.Service.BackgroundTasks;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
+using MIVOVEX.Core.Service.HotKey;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Telemetry;
 using MIVOVEX.Core.Util;
@@ -77,6 +78,10 @@ namespace MIVOVEX.App
             ioc.Register<IHotplugHandler, HotplugHandler>();
             ioc.Register<IDesktopBridgeService, DesktopBridgeService>();
             ioc.Register<ITasksViewModel, TasksViewModel>();
+            // The system screen's services; each also takes the tray's pushes it owns.
+            ioc.Register<HotKeyService>();
+            ioc.Register<IHotKeyService>(() => ioc.GetInstance<HotKeyService>());
+            ioc.Register<IProcessHotKeys>(() => ioc.GetInstance<HotKeyService>());
             ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
             ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
         }
