@@ -6,6 +6,8 @@ using MIVOVEX.Core.Service.BackgroundTasks;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
 using MIVOVEX.Core.Service.HotKey;
+using MIVOVEX.Core.Service.Initializer;
+using MIVOVEX.Core.Service.Power;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Telemetry;
 using MIVOVEX.Core.Util;
@@ -82,6 +84,11 @@ namespace MIVOVEX.App
             ioc.Register<HotKeyService>();
             ioc.Register<IHotKeyService>(() => ioc.GetInstance<HotKeyService>());
             ioc.Register<IProcessHotKeys>(() => ioc.GetInstance<HotKeyService>());
+            ioc.Register<IAllInitializationService, AllInitializationService>();
+            ioc.Register<PowerService>();
+            ioc.Register<IPowerService>(() => ioc.GetInstance<PowerService>());
+            ioc.Register<IProcessPower>(() => ioc.GetInstance<PowerService>());
+            ioc.GetInstance<IAllInitializationService>().RefreshAsync();
             ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
             ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using MIVOVEX.Core.Service;
@@ -10,6 +11,7 @@ using MIVOVEX.Core.ViewModel.Main;
 using MIVOVEX.Core.ViewModel.System;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.HotKey;
+using ML.CommonLibrary.Model.Power;
 using Xunit;
 
 namespace MIVOVEX.App.Tests
@@ -73,6 +75,37 @@ namespace MIVOVEX.App.Tests
             FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)hotKeys.RestoreToDefaultColorsCommand).ExecuteAsync(null));
             Assert.True(SpinWait.SpinUntil(() => TrayKey(HotKeyActionID.Rotate0).HotKeyIntValue == Keys("Up"), 20000));
             Assert.Equal(HotKeyDownEnum.CTRL, TrayKey(HotKeyActionID.Rotate0).HotKeyEnum);
+        }
+
+        [DllImport("winapi")]
+        private static extern void WinapiSetPowerSource(int onBattery);
+
+        private static PowerFeatureSettings TrayPower() => DesktopBridgeUtil.Call<PowerFeatureSettings>(BridgeCommand.Power_InitializationFeatures).Result.Payload;
+
+        [Fact]
+        public void Power_BatteryFactsPlansSettingsAndThePowerChangePush()
+        {
+            var power = new PowerViewModel();
+            FrontEnd.OnUi(() => power.InitializeViewModelAsync());
+            Assert.Equal(("Not Present", "100%"), (power.BatteryStatus, power.LaptopBattery));
+            Assert.Equal(("Balanced", "Balanced"), (power.CurrentOnBatteryContainer.Name, power.CurrentPluggedInContainer.Name));
+
+            FrontEnd.OnUi(() => { power.CurrentOnBatteryContainer.ItemsMap["Power_display_power_saving"].Value = false; power.GlobalSettings.ItemsMap["Power_DRRS"].Value = true; return Task.CompletedTask; });
+            Assert.True(SpinWait.SpinUntil(() => !TrayPower().enabledDCFeatures["1"].DPST && TrayPower().enabledDCFeatures["0"].DPS, 20000), "the settings were not applied");
+
+            FrontEnd.OnUi(() => { power.ActivePowerPlan_DC = (int)PowerPlanTypes.MaximumBatteryLife; return Task.CompletedTask; });
+            Assert.True(SpinWait.SpinUntil(() => power.CurrentOnBatteryContainer.Name == "MaximumBatteryLife", 20000));
+            Assert.Equal(PowerPlanTypes.MaximumBatteryLife, TrayPower().dcActivePlan);
+            // A plan nobody knows: the driver, and the screen after it, fall back to Balanced.
+            FrontEnd.OnUi(() => { power.ActivePowerPlan_DC = 7; return Task.CompletedTask; });
+            Assert.True(SpinWait.SpinUntil(() => power.CurrentOnBatteryContainer.Name == "Balanced", 20000));
+            Assert.Equal(PowerPlanTypes.Balanced, TrayPower().dcActivePlan);
+
+            // The machine goes on battery: the tray's PowerChange push reads the plans again.
+            var shown = power.CurrentOnBatteryContainer;
+            WinapiSetPowerSource(1);
+            Assert.True(SpinWait.SpinUntil(() => power.CurrentOnBatteryContainer != shown, 20000), "the push did not reach the power screen");
+            WinapiSetPowerSource(0);
         }
 
         private static int Keys(string name) => (int)Enum.Parse(typeof(Windows.System.VirtualKey), name);
