@@ -89,7 +89,8 @@ namespace System.Management
                 // The kernel's build count: "#1 SMP ..." gives 1.
                 ("BuildNumber", Group(Read("/proc/sys/kernel/version"), @"^#(\d+)")),
                 ("OSArchitecture", Environment.Is64BitOperatingSystem ? "64-bit" : "32-bit"),
-                ("TotalVisibleMemorySize", Number(Group(Read("/proc/meminfo"), @"MemTotal:\s*(\d+) kB"))));
+                ("TotalVisibleMemorySize", Number(Group(Read("/proc/meminfo"), @"MemTotal:\s*(\d+) kB"))),
+                ("FreePhysicalMemory", Number(Group(Read("/proc/meminfo"), @"MemAvailable:\s*(\d+) kB"))));
         }
 
         private static List<Dictionary<string, object>> VideoControllers()

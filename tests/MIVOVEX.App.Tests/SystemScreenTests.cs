@@ -1,41 +1,94 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Pipes;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
 using MIVOVEX.Core.Service.Localization;
+using MIVOVEX.Core.Service.SystemInfomation;
+using MIVOVEX.Core.Model;
+using MIVOVEX.Core.Service.Initializer;
+using MIVOVEX.Core.Util;
+using MIVOVEX.Core.ViewModel;
 using MIVOVEX.Core.ViewModel.Main;
+using MIVOVEX.Core.ViewModel.Update;
 using MIVOVEX.Core.ViewModel.System;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.HotKey;
 using ML.CommonLibrary.Model.Power;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace MIVOVEX.App.Tests
 {
-    /// <summary>One started front end for the system screen's jobs.</summary>
+    /// <summary>
+    /// One started front end for the system screen's jobs; the tray it starts finds the driver
+    /// update assistant's service (its pipe, under TMPDIR) played here.
+    /// </summary>
     public sealed class SystemScreen : IDisposable
     {
-        internal readonly FrontEnd FrontEnd = new FrontEnd();
+        private readonly string _tmp = Path.Combine(Path.GetTempPath(), "dsa-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        private readonly string _oldTmp = Environment.GetEnvironmentVariable("TMPDIR");
+        internal readonly FrontEnd FrontEnd;
         internal SystemViewModel System;
+        internal int? Installed;
 
         public SystemScreen()
         {
+            Directory.CreateDirectory(_tmp);
+            new Thread(DriverUpdateAssistant) { IsBackground = true }.Start();
+            Environment.SetEnvironmentVariable("TMPDIR", _tmp);
+            FrontEnd = new FrontEnd();
+            Assert.True(SpinWait.SpinUntil(() => ServiceLocator.GetService<IAllInitializationService>().Initialized(), 30000));
             FrontEnd.OnUi(async () => { System = new SystemViewModel(); await System.InitializeViewModelAsync(); });
         }
 
-        public void Dispose() => FrontEnd.Dispose();
+        /// <summary>A scan finds one driver update until it is installed.</summary>
+        private void DriverUpdateAssistant()
+        {
+            while (true)
+            {
+                using (var pipe = new NamedPipeServerStream(Path.Combine(_tmp, "CoreFxPipe_DSAService"), PipeDirection.InOut, 1))
+                {
+                    pipe.WaitForConnection();
+                    var call = JObject.Parse(new StreamReader(pipe).ReadLine());
+                    if ((string)call["Method"] == "Install")
+                        Installed = (int)call["Args"][1];
+                    var update = Installed == null ? new AvailableUpdate { Id = 42, IsUpdate = true, Name = "Graphics driver", Version = "31.0.101.2", ReleaseDate = "2026-02-01", Description = "New driver", LongDescription = "New driver: fixes" } : null;
+                    object reply = (string)call["Method"] == "Install" ? (object)new DriverUpdateResult { Success = true } : new DriverUpdateInfo
+                    {
+                        SessionId = 7,
+                        SystemInventories = new List<SystemInventory> { new SystemInventory { Name = "Graphics driver", DriverVersion = "30.0.100.1", DriverDate = "2025-11-05", ShortDescription = "Installed" } },
+                        Devices = new List<Device> { new Device { Id = 1, Name = "Graphics", DownloadUrl = "https://downloads.example/gfx.exe", AvailableUpdate = update } }
+                    };
+                    new StreamWriter(pipe) { AutoFlush = true }.WriteLine(JsonConvert.SerializeObject(reply));
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            FrontEnd.Dispose();
+            Environment.SetEnvironmentVariable("TMPDIR", _oldTmp);
+        }
     }
 
     public class SystemScreenTests : IClassFixture<SystemScreen>
     {
         private readonly SystemViewModel _system;
 
+        private readonly SystemScreen _screen;
+
         public SystemScreenTests(SystemScreen screen)
         {
+            _screen = screen;
             _system = screen.System;
         }
 
@@ -106,6 +159,62 @@ namespace MIVOVEX.App.Tests
             WinapiSetPowerSource(1);
             Assert.True(SpinWait.SpinUntil(() => power.CurrentOnBatteryContainer != shown, 20000), "the push did not reach the power screen");
             WinapiSetPowerSource(0);
+        }
+
+        [Fact]
+        public void SystemTabs_DriversHardwareGraphicsAndTheDriverRowsUpdateBadge()
+        {
+            // This machine has no battery: no power tab.
+            Assert.Equal(new AsyncBaseViewModel[] { _system.HotKeys, _system.Drivers, _system.Hardware }, _system.Items);
+
+            // One adapter per graphics card that WMI lists (this machine's /sys/class/drm), each with its driver and APIs.
+            var cards = Directory.Exists("/sys/class/drm") ? Directory.GetFileSystemEntries("/sys/class/drm").Count(c => Regex.IsMatch(Path.GetFileName(c), @"^card\d+$")) : 0;
+            _screen.Installed = null;
+            FrontEnd.OnUi(() => _system.Drivers.InitializeViewModelAsync());
+            Assert.Equal(cards, _system.Drivers.GraphicsItems.Count);
+            Assert.All(_system.Drivers.GraphicsItems, a => Assert.Contains(a.Items, i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_GraphicsDriver).Text));
+            FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)_system.Drivers.ShowVersionHistoryCommand).ExecuteAsync(null));
+            Assert.Equal("Primary", ServiceLocator.GetService<IUIDialogService>().GetResult());
+            // The tab's scan found an update: a graphics driver row shows it.
+            SystemItemViewModel driver = null;
+            FrontEnd.OnUi(() => { driver = new SystemItemViewModel(new SystemInformationItem(SystemItemId.SoftwareIntelGraphicsDriver, "30.0.100.1")); return Task.CompletedTask; });
+            Assert.Equal(IconType.RedExclamationMark, driver.IconPath);
+
+            FrontEnd.OnUi(() => _system.Hardware.InitializeViewModelAsync());
+            Assert.True(SpinWait.SpinUntil(() => _system.Hardware.Items.Count > 0, 20000));
+            Assert.Contains(_system.Hardware.Items, i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_SystemMemory).Text && i.Detail.Contains("GB"));
+            Assert.Contains(_system.Hardware.Items, i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_Processor).Text && i.Detail != "-");
+
+            FrontEnd.OnUi(() => _system.GPUPerformance.InitializeViewModelAsync());
+            Assert.Equal(cards, _system.GPUPerformance.Items.Count(i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_GraphicsProcessor).Text));
+            // This machine gives no graphics load: it stays without a value.
+            Assert.Null(_system.GPUPerformance.Performance.ValuePercentageText);
+        }
+
+        [Fact]
+        public void Performance_ProcessorAndMemoryLive_TheRestMissing()
+        {
+            FrontEnd.OnUi(() => _system.Performance.InitializeViewModelAsync());
+            var items = _system.Performance.PerformanceItems;
+            Assert.True(SpinWait.SpinUntil(() => items.Where(i => i.ValuePercentageText != null).Select(i => i.Title).OrderBy(t => t).SequenceEqual(new[] { "Processor (CPU)", "System Memory" }), 20000));
+            Assert.InRange(items.Single(i => i.Title == "System Memory").ValuePercentage, 0.01, 100);
+        }
+
+        [Fact]
+        public void Updates_AvailableAndPast_DetailsAndInstallThroughTheTray()
+        {
+            _screen.Installed = null;
+            var updates = new UpdateViewModel();
+            FrontEnd.OnUi(() => updates.InitializeViewModelAsync());
+            var update = Assert.Single(updates.AvailableUpdates);
+            Assert.Equal(("Graphics driver", "Version: 31.0.101.2", new DateTime(2026, 2, 1)), (update.Name, update.VersionText, update.Model.ReleaseDate));
+            Assert.Equal("30.0.100.1", Assert.Single(updates.PastUpdates).Model.Version);
+
+            FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)update.ShowUpateDetailsCommand).ExecuteAsync(null));
+            Assert.Equal("Primary", ServiceLocator.GetService<IUIDialogService>().GetResult());
+            FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)update.DownloadCommand).ExecuteAsync(null));
+            Assert.Equal(42, _screen.Installed);
+            Assert.True(SpinWait.SpinUntil(() => updates.AvailableUpdates.Count == 0, 20000), "the installed update is still offered");
         }
 
         private static int Keys(string name) => (int)Enum.Parse(typeof(Windows.System.VirtualKey), name);
