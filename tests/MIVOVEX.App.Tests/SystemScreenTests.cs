@@ -77,6 +77,7 @@ namespace MIVOVEX.App.Tests
         {
             FrontEnd.Dispose();
             Environment.SetEnvironmentVariable("TMPDIR", _oldTmp);
+            Directory.Delete(_tmp, true);
         }
     }
 
