@@ -5,17 +5,17 @@ using GalaSoft.MvvmLight.Views;
 using MIVOVEX.Core.Service.BackgroundTasks;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
+using MIVOVEX.Core.Service.Localization;
+using MIVOVEX.Core.Service.Telemetry;
+using MIVOVEX.Core.Util;
+using MIVOVEX.Core.ViewModel.Main;
+using MIVOVEX.Navigation;
 using MIVOVEX.Core.Service.HotKey;
 using MIVOVEX.Core.Service.Initializer;
 using MIVOVEX.Core.Service.Performance;
 using MIVOVEX.Core.Service.Power;
 using MIVOVEX.Core.Service.SystemInfomation;
 using MIVOVEX.Core.Service.Update;
-using MIVOVEX.Core.Service.Localization;
-using MIVOVEX.Core.Service.Telemetry;
-using MIVOVEX.Core.Util;
-using MIVOVEX.Core.ViewModel.Main;
-using MIVOVEX.Navigation;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge;
 using Windows.ApplicationModel;
@@ -83,6 +83,8 @@ namespace MIVOVEX.App
             ioc.Register<IHotplugHandler, HotplugHandler>();
             ioc.Register<IDesktopBridgeService, DesktopBridgeService>();
             ioc.Register<ITasksViewModel, TasksViewModel>();
+            ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
+            ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
             // The system screen's services; each also takes the tray's pushes it owns.
             ioc.Register<HotKeyService>();
             ioc.Register<IHotKeyService>(() => ioc.GetInstance<HotKeyService>());
@@ -97,8 +99,6 @@ namespace MIVOVEX.App
             ioc.Register<IUpdateService>(() => ioc.GetInstance<UpdateService>());
             ioc.Register<IProcessUpdates>(() => ioc.GetInstance<UpdateService>());
             ioc.GetInstance<IAllInitializationService>().RefreshAsync();
-            ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
-            ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
         }
 
         private void OnSuspending(object sender, SuspendingEventArgs e)
