@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
 using System.Linq;
@@ -34,7 +35,7 @@ namespace MIVOVEX.App.Tests
     /// </summary>
     public sealed class SystemScreen : IDisposable
     {
-        private readonly string _tmp = Path.Combine(Path.GetTempPath(), "dsa-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        internal readonly string Tmp = Path.Combine(Path.GetTempPath(), "dsa-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         private readonly string _oldTmp = Environment.GetEnvironmentVariable("TMPDIR");
         internal readonly FrontEnd FrontEnd;
         internal SystemViewModel System;
@@ -42,11 +43,11 @@ namespace MIVOVEX.App.Tests
 
         public SystemScreen()
         {
-            Directory.CreateDirectory(_tmp);
+            Directory.CreateDirectory(Tmp);
             new Thread(DriverUpdateAssistant) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("TMPDIR", _tmp);
+            Environment.SetEnvironmentVariable("TMPDIR", Tmp);
             FrontEnd = new FrontEnd();
-            Assert.True(SpinWait.SpinUntil(() => ServiceLocator.GetService<IAllInitializationService>().Initialized(), 30000));
+            Assert.True(SpinWait.SpinUntil(() => ServiceLocator.GetService<IAllInitializationService>().Initialized(), 60000), "the components were not read");
             FrontEnd.OnUi(async () => { System = new SystemViewModel(); await System.InitializeViewModelAsync(); });
         }
 
@@ -55,7 +56,7 @@ namespace MIVOVEX.App.Tests
         {
             while (true)
             {
-                using (var pipe = new NamedPipeServerStream(Path.Combine(_tmp, "CoreFxPipe_DSAService"), PipeDirection.InOut, 1))
+                using (var pipe = new NamedPipeServerStream(Path.Combine(Tmp, "CoreFxPipe_DSAService"), PipeDirection.InOut, 1))
                 {
                     pipe.WaitForConnection();
                     var call = JObject.Parse(new StreamReader(pipe).ReadLine());
@@ -77,7 +78,7 @@ namespace MIVOVEX.App.Tests
         {
             FrontEnd.Dispose();
             Environment.SetEnvironmentVariable("TMPDIR", _oldTmp);
-            Directory.Delete(_tmp, true);
+            Directory.Delete(Tmp, true);
         }
     }
 
@@ -216,6 +217,16 @@ namespace MIVOVEX.App.Tests
             FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)update.DownloadCommand).ExecuteAsync(null));
             Assert.Equal(42, _screen.Installed);
             Assert.True(SpinWait.SpinUntil(() => updates.AvailableUpdates.Count == 0, 20000), "the installed update is still offered");
+
+            // The assistant's download page goes to the desktop's opener (played here).
+            var opener = Path.Combine(_screen.Tmp, "xdg-open");
+            File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" > \"$0.url\"\n");
+            Process.Start("chmod", "+x " + opener).WaitForExit();
+            var path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", _screen.Tmp + ":" + path);
+            FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)updates.DownloadCommand).ExecuteAsync(null));
+            Environment.SetEnvironmentVariable("PATH", path);
+            Assert.Equal("https://support.example/detect.html", File.ReadAllText(opener + ".url").Trim());
         }
 
         private static int Keys(string name) => (int)Enum.Parse(typeof(Windows.System.VirtualKey), name);

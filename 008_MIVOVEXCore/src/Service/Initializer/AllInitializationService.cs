@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using MIVOVEX.Core.Service.DesktopBridge;
+using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.System;
 
@@ -27,6 +28,8 @@ namespace MIVOVEX.Core.Service.Initializer
             if (family.IsSuccess)
                 _coreFamily = family.Payload.CoreFamily;
             _initialized = all.IsSuccess && family.IsSuccess;
+            if (!_initialized)
+                LoggingServices.Instance.WriteLine<AllInitializationService>($"RefreshAsync. SystemGetPublisher {all.IsSuccess}, SystemGetCoreFamily {family.IsSuccess}", LogLevel.Error);
         }
 
         public bool Initialized() => _initialized;
