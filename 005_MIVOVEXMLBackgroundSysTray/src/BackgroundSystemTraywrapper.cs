@@ -37,6 +37,8 @@ namespace MIVOVEX.ML.BackgroundSysTray
         {
             if (_testing)
             {
+                // Kept by stubs/winapi, whose key presses the watcher below delivers.
+                NativeMethods.RegisterHotKey(hWnd, id, fsModifiers, vk);
                 return true;
             }
             return NativeMethods.RegisterHotKey(hWnd, id, fsModifiers, vk);
@@ -46,9 +48,73 @@ namespace MIVOVEX.ML.BackgroundSysTray
         {
             if (_testing)
             {
+                NativeMethods.UnregisterHotKey(hWnd, id);
                 return true;
             }
             return NativeMethods.UnregisterHotKey(hWnd, id);
+        }
+
+        public static IntPtr RegisterDeviceNotification(IntPtr hRecipient, IntPtr notificationFilter, int flags)
+        {
+            IntPtr handle = NativeMethods.RegisterDeviceNotification(hRecipient, notificationFilter, flags);
+            if (_testing && handle != IntPtr.Zero)
+            {
+                // The arrival broadcast for this interface class is a copy of its filter.
+                int size = System.Runtime.InteropServices.Marshal.ReadInt32(notificationFilter);
+                var broadcast = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
+                var bytes = new byte[size];
+                System.Runtime.InteropServices.Marshal.Copy(notificationFilter, bytes, 0, size);
+                System.Runtime.InteropServices.Marshal.Copy(bytes, 0, broadcast, size);
+                lock (_broadcasts)
+                {
+                    _broadcasts.Add(broadcast);
+                    _displayChanges = WinapiDisplayChanges();
+                    _window = System.Windows.Forms.Control.FromHandle(hRecipient) as SystemTrayForm;
+                    _watcher = _watcher ?? new System.Threading.Timer(Watch, null, 250, 250);
+                }
+            }
+            return handle;
+        }
+
+        // Where the OS is not Windows, stubs/winapi cannot post to the window: this watcher delivers
+        // what Windows would, a device arrival when the display configuration changed and WM_HOTKEY
+        // for a key press.
+        private const int WM_DEVICECHANGE = 0x0219, DBT_DEVICEARRIVAL = 0x8000, WM_HOTKEY = 0x0312;
+        private static readonly List<IntPtr> _broadcasts = new List<IntPtr>();
+        private static System.Threading.Timer _watcher;
+        private static SystemTrayForm _window;
+        private static uint _displayChanges;
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern uint WinapiDisplayChanges();
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern int WinapiTakeHotKey();
+
+        private static void Watch(object state)
+        {
+            var window = _window;
+            if (window == null || !window.IsHandleCreated)
+            {
+                return;
+            }
+            var messages = new List<System.Windows.Forms.Message>();
+            lock (_broadcasts)
+            {
+                uint changes = WinapiDisplayChanges();
+                if (changes != _displayChanges)
+                {
+                    _displayChanges = changes;
+                    _broadcasts.ForEach(b => messages.Add(new System.Windows.Forms.Message { Msg = WM_DEVICECHANGE, WParam = (IntPtr)DBT_DEVICEARRIVAL, LParam = b }));
+                }
+            }
+            int hotKeyId = WinapiTakeHotKey();
+            if (hotKeyId >= 0)
+            {
+                messages.Add(new System.Windows.Forms.Message { Msg = WM_HOTKEY, WParam = (IntPtr)hotKeyId });
+            }
+            // As SendMessage's route above: straight to WndProc.
+            messages.ForEach(window.CallWndProc);
         }
 
         public static uint GetLastError()

@@ -81,7 +81,8 @@ namespace MIVOVEX.ML.BackgroundSysTray
             {
                 case CUI_ESC_INFOFRAME_FLAG.CUI_ESC_AVI_FLAG_ITCONTENT:
                     ITContent itContent = connector.displayProcessing.CurrentITContent;
-                    aviInfoFrame.bITContent = itContent.HasFlag(ITContent.Enable) ? 1U : 0U;
+                    // The request handler asks for a content type (16, cinema) to enable and 0 to disable.
+                    aviInfoFrame.bITContent = itContent != 0 && !itContent.HasFlag(ITContent.Disable) ? 1U : 0U;
                     aviInfoFrame.dwITContentType = CUI_ESC_AVI_IT_CONTENT.CUI_ESC_AVI_ITC_NODATA;
                     if (itContent.HasFlag(ITContent.Photo))
                     {

@@ -367,7 +367,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
             {
                 Marshal.StructureToPtr(notificationFilter, devNotificationBuf, false);
                 // notification will be send to all application. Also, can be changed to DEV_BROADCAST_DEVICEINTERFACE on target app
-                devNotificationHandle = NativeMethods.RegisterDeviceNotification(formHandle, devNotificationBuf, DEVICE_NOTIFY_WINDOW_HANDLE);
+                devNotificationHandle = NativeMethodManager.RegisterDeviceNotification(formHandle, devNotificationBuf, DEVICE_NOTIFY_WINDOW_HANDLE);
             }
             finally
             {

@@ -738,6 +738,54 @@ EXPORT int32_t UnregisterHotKey(void *hwnd, int32_t id)
     return ok;
 }
 
+/* The keyboard: WinapiPressHotKey (from any process) leaves one key press, modifiers and virtual
+ * key, in the file "hotkey" of the state folder; WinapiTakeHotKey takes it in the process that
+ * registered that hotkey and returns the hotkey's id (-1: no press for this process), which the
+ * caller delivers to its window as WM_HOTKEY. */
+static void hotkey_path(char *path, size_t n)
+{
+    char dir[4096];
+    state_dir(dir, sizeof dir);
+    make_dirs(dir);
+    snprintf(path, n, "%s/hotkey", dir);
+}
+
+EXPORT int32_t WinapiPressHotKey(int32_t modifiers, int32_t vk)
+{
+    char path[4200];
+    hotkey_path(path, sizeof path);
+    FILE *f = fopen(path, "w");
+    if (!f)
+        return 0;
+    fprintf(f, "%d %d\n", modifiers, vk);
+    return fclose(f) == 0;
+}
+
+EXPORT int32_t WinapiTakeHotKey(void)
+{
+    char path[4200];
+    int32_t modifiers, vk, id = -1;
+    hotkey_path(path, sizeof path);
+    pthread_mutex_lock(&state_mutex);
+    FILE *f = fopen(path, "r");
+    if (f) {
+        int fd = fileno(f);
+        flock(fd, LOCK_EX);
+        if (fscanf(f, "%d %d", &modifiers, &vk) == 2) {
+            pthread_mutex_lock(&hotkey_mutex);
+            for (int i = 0; i < n_hotkeys; i++)
+                if ((hotkeys[i].modifiers & ~0x4000) == (modifiers & ~0x4000) && hotkeys[i].vk == vk)
+                    id = hotkeys[i].id;
+            pthread_mutex_unlock(&hotkey_mutex);
+            if (id >= 0)
+                unlink(path);
+        }
+        fclose(f);
+    }
+    pthread_mutex_unlock(&state_mutex);
+    return id;
+}
+
 static intptr_t notification_handles = 0x7000;
 
 EXPORT void *RegisterDeviceNotification(void *recipient, void *filter, int32_t flags)

@@ -647,7 +647,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     try
                     {
                         var displayInfo = GetRequestPayload<DisplaySetNewPositionPayload>(out_value);
-                        responseValue = new DisplayHandler().DisplayApplyPositionsAsync(displayInfo);
+                        responseValue = await new DisplayHandler().DisplayApplyPositionsAsync(displayInfo);
                     }
                     catch (Exception ex)
                     {
