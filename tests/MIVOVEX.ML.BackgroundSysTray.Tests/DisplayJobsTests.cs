@@ -64,6 +64,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             Assert.Equal(2, IdentifyWindows());
             Thread.Sleep(3000);
             Assert.Equal(0, IdentifyWindows());
+            Assert.True(_tray.Start().WaitForExit(30000), "the tray no longer runs as the one instance");
         }
 
         private static int IdentifyWindows()

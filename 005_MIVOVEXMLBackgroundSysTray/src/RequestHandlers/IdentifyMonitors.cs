@@ -57,14 +57,17 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     if (forms.Count > 0)
                     {
                         var timer = new System.Windows.Forms.Timer { Interval = ShowMilliseconds };
+                        // A context with a form of this thread: ending it ends this thread's loop
+                        // only (Mono posts a context-less quit to the tray's own loop).
+                        var context = new ApplicationContext(forms[0]);
                         timer.Tick += (sender, e) =>
                         {
                             timer.Stop();
-                            Application.ExitThread();
+                            context.ExitThread();
                         };
                         forms.ForEach(form => form.Show());
                         timer.Start();
-                        Application.Run();
+                        Application.Run(context);
                         forms.ForEach(form => form.Dispose());
                         timer.Dispose();
                     }
