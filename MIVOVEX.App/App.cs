@@ -76,6 +76,11 @@ namespace MIVOVEX.App
             ioc.Register<ICollectionViewSourceHelper, CollectionViewSourceHelper>();
             ioc.Register<IDownloadActivityTasks, DownloadActivityTasks>();
             ioc.Register<ITelemetryService, TelemetryService>();
+            // The display screen's services; the display service also takes the tray's display pushes.
+            ioc.Register<Core.Service.Display.DisplayService>();
+            ioc.Register<Core.Service.Display.IDisplayService>(() => ioc.GetInstance<Core.Service.Display.DisplayService>());
+            ioc.Register<IProcessDisplay>(() => ioc.GetInstance<Core.Service.Display.DisplayService>());
+            ioc.Register<Core.Service.Display.ICustomScalingService, Core.Service.Display.CustomScalingService>();
             ioc.Register<ILocalizationResourceLoader, LocalizationResourceLoader>();
             ioc.Register<ILocalizationService, LocalizationService>();
             ioc.Register<IDatabaseService, DatabaseService>();

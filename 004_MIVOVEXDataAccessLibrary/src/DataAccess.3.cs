@@ -248,6 +248,15 @@ namespace MIVOVEX.DataAccessLibrary
             }
             return await Task.FromResult(tempId);
         }
+
+        /// <summary>
+        /// The row of Display and SubType that the saves above keep, or null when there is none.
+        /// </summary>
+        public async Task<DisplayColorTable> GetDisplayColorSettingsAsync(string display, string subType)
+        {
+            using var db = new LiteDatabase(await GetConnectionStringAsync());
+            return db.GetCollection<DisplayColorTable>("DisplayColorTable").FindOne(x => x.Display == display && x.SubType == subType);
+        }
         #endregion
 
         #region HotKey database table

@@ -19,6 +19,12 @@ namespace ML.CommonLibrary.Model.DataAccess.Interface
 
         Task SaveHotKeyAsync(string dbPathName, HotKeyTable model);
 
+        Task<int> SaveDisplayColorSettingsAsync(DisplayColorTable displayTable);
+
+        Task<int> SaveDisplayColorAccuracySettingsAsync(DisplayColorTable displayTable);
+
+        Task<DisplayColorTable> GetDisplayColorSettingsAsync(string display, string subType);
+
         Task<int> SaveTELVIRIXGameInfoAsync(TELVIRIXGameInfoModel model, string strDBPath = null);
 
         Task<List<VideoSettingsTable>> GetAllVideoSettingsAsync(string path = null);
