@@ -6,6 +6,8 @@ using MIVOVEX.Core.Service.BackgroundTasks;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
 using MIVOVEX.Core.Service.Localization;
+using MIVOVEX.Core.Service.Setting;
+using MIVOVEX.Core.Service.SystemInfomation;
 using MIVOVEX.Core.Service.Telemetry;
 using MIVOVEX.Core.Util;
 using MIVOVEX.Core.ViewModel.Main;
@@ -77,6 +79,9 @@ namespace MIVOVEX.App
             ioc.Register<IHotplugHandler, HotplugHandler>();
             ioc.Register<IDesktopBridgeService, DesktopBridgeService>();
             ioc.Register<ITasksViewModel, TasksViewModel>();
+            ioc.Register<ISystemInformationService, SystemInformationService>();
+            ioc.Register<ISettingInformationService, SettingInformationService>();
+            ioc.GetInstance<ISettingInformationService>().InitializeComponent();
             ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
             ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
         }
