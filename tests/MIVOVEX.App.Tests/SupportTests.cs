@@ -147,6 +147,8 @@ namespace MIVOVEX.App.Tests
                 Assert.True(await dialog.VerifyFields());
                 await Run(dialog.SendCommand);
             });
+            // The tray answered that it spoke the captcha.
+            Assert.DoesNotContain("the captcha was not spoken", string.Concat(Directory.GetFiles(Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Intel", "GCC")).Select(File.ReadAllText)));
             Assert.Contains("\"Email\": \"ada@example.org\"", _machine.LastCase("case.json"));
             Assert.Contains("721920", _machine.LastCase("report.txt"));
             Assert.Contains("Your case number is:\n" + Path.GetFileName(Directory.GetDirectories(Path.Combine(_machine.Cases, "data")).Max()), _machine.Dialogs);
