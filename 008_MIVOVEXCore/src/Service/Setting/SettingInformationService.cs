@@ -153,11 +153,7 @@ namespace MIVOVEX.Core.Service.Setting
 
             TranslatedText name = Find(x, "", "_Title");
             TranslatedText description = Find(x, "_Description", "_ToolTip", "_Tooltip", "_Detail", "_Desc") ?? TranslationId.Empty;
-            TranslatedText what = WhatText(setting);
-            if (what == null)
-            {
-                return Task.FromResult(new SettingHelp(name, description));
-            }
+            TranslatedText what = WhatText(setting) ?? TranslationId.Empty;
             return Task.FromResult(new SettingHelp(name, description, what, Find(x, "_Why_Description") ?? TranslationId.Empty, NoImage, NoImage));
         }
 
