@@ -5,9 +5,14 @@ using GalaSoft.MvvmLight.Views;
 using MIVOVEX.Core.Service.BackgroundTasks;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
+using MIVOVEX.Core.Service.Home;
 using MIVOVEX.Core.Service.Localization;
+using MIVOVEX.Core.Service.Preferences;
+using MIVOVEX.Core.Service.Program;
+using MIVOVEX.Core.Service.Promotions;
 using MIVOVEX.Core.Service.Telemetry;
 using MIVOVEX.Core.Util;
+using MIVOVEX.Core.ViewModel.Home;
 using MIVOVEX.Core.ViewModel.Main;
 using MIVOVEX.Navigation;
 using ML.CommonLibrary.Logging;
@@ -77,6 +82,11 @@ namespace MIVOVEX.App
             ioc.Register<IHotplugHandler, HotplugHandler>();
             ioc.Register<IDesktopBridgeService, DesktopBridgeService>();
             ioc.Register<ITasksViewModel, TasksViewModel>();
+            ioc.Register<IPreferencesService, PreferencesService>();
+            ioc.Register<IHomeService, HomeService>();
+            ioc.Register<IPromotionsService, PromotionsService>();
+            ioc.Register<IProgramService, ProgramService>();
+            ioc.Register<GlobalSettingsViewModel>();
             ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
             ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
         }

@@ -57,7 +57,7 @@ namespace MIVOVEX.Core.Util
             return (await picker.PickSingleFolderAsync())?.Path;
         }
 
-        public Task<string> ManualAddProgram(string[] fileTypes) => throw new NotSupportedException();
+        public async Task<string> ManualAddProgram(string[] fileTypes) => (await Pick(PickerLocationId.DocumentsLibrary, fileTypes))?.Path;
 
         public Task<Dictionary<string, string>> GetFiles(string folder) => throw new NotSupportedException();
 

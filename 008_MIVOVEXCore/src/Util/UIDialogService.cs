@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using MIVOVEX.Core.Model;
+using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Program;
 using MIVOVEX.Core.ViewModel.EasterEggs;
@@ -63,7 +64,12 @@ namespace MIVOVEX.Core.Util
 
         public Task<bool> RemoveProgramsDialogAsync(RemoveProgramsViewModel viewModel) => Show(nameof(RemoveProgramsDialogAsync));
 
-        public Task<bool> ShowWaitingDialog(ProgramsTabViewModel viewModel) => Show(nameof(ShowWaitingDialog));
+        /// <summary>The waiting dialog shows while the scan runs and hands its finds to the tab.</summary>
+        public async Task<bool> ShowWaitingDialog(ProgramsTabViewModel viewModel)
+        {
+            viewModel.ScanTask = await ServiceLocator.GetService<IProgramService>().ScanForProgramsAsync(false);
+            return await Show(nameof(ShowWaitingDialog));
+        }
 
         public Task<bool> GameOverlayDialogAsync() => Show(nameof(GameOverlayDialogAsync));
 

@@ -61,8 +61,9 @@ namespace MIVOVEX.Core.Service.DesktopBridge
                 return string.Empty;
             }
             // Only the payload itself is serialized; the command and PayloadFormat travel
-            // separately, so the format string here is informational only.
-            return JsonConvert.SerializeObject(this.Payload);
+            // separately, so the format string here is informational only. A text payload goes
+            // as it is: the tray takes a string request payload as the value itself.
+            return this.Payload as string ?? JsonConvert.SerializeObject(this.Payload);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ML.CommonLibrary.Model.Game;
 
 namespace ML.CommonLibrary.Model.DataAccess.Interface
 {
@@ -24,5 +25,37 @@ namespace ML.CommonLibrary.Model.DataAccess.Interface
         Task<List<VideoSettingsTable>> GetAllVideoSettingsAsync(string path = null);
 
         Task<List<CaptureSettingsTable>> GetAllCaptureSettingsAsync(string path = null);
+    
+
+        // The library of games and programs and their settings profiles (the front end's program service).
+        Task<List<ProgramTable>> GetAllProgramsDataAsync(ProgramType programType);
+
+        Task<int> SaveProgramInfoAsync(ProgramTable programValues);
+
+        Task<bool> UpdateGameNameAsync(ProgramTable programValues, string name);
+
+        Task<bool> UpdateGameArtAsync(ProgramTable programValues, string targetpath);
+
+        Task<bool> UpdateProgramTableDateAsync(int programId);
+
+        Task<bool> DeleteProgramAsync(int programId);
+
+        Task<bool> DemoGamesPresentAsync();
+
+        Task<List<SettingsProfileMetadata>> GetProfileInfoForProgramAsync(int ProgramId);
+
+        Task<ProgramProfileTable> GetProfileDataForProgramAsync(int ProfileId);
+
+        Task<List<ProgramProfileModel>> GetProgramProfileDataAsync(int ProgramId);
+
+        Task<ProgramProfileIds> SaveSettingsAsync(ProgramTable programsData, ProgramProfileTable profileTable);
+
+        Task SaveProfileTableAsync(ProgramProfileTable profileTable);
+
+        Task<bool> SaveProfileNameAsync(int profileId, string newName);
+
+        Task<bool> SaveActiveProfileAsync(int programId, int profileId, bool isIntelOptimized);
+
+        Task<bool> DeleteProgramProfileAsync(int profileId);
     }
 }

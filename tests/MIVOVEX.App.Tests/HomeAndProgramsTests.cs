@@ -1,0 +1,233 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Messaging;
+using Igloo.Tests;
+using MIVOVEX.Core.Model;
+using MIVOVEX.Core.Service;
+using MIVOVEX.Core.Service.Database;
+using MIVOVEX.Core.Service.Program;
+using MIVOVEX.Core.ViewModel.Home;
+using MIVOVEX.Core.ViewModel.Main;
+using MIVOVEX.Core.ViewModel.Preferences;
+using MIVOVEX.Core.ViewModel.RecommendedActions;
+using ML.CommonLibrary.Model.Display;
+using ML.CommonLibrary.Model.Game;
+using ML.CommonLibrary.Model.Game.D3DModel;
+using ML.CommonLibrary.Model.Preferences;
+using Nito.Mvvm;
+using Windows.Storage;
+using Xunit;
+
+namespace MIVOVEX.App.Tests
+{
+    /// <summary>The game-data server (title 1001 installed) and one front end started with http_proxy pointing at it; its legal terms accepted.</summary>
+    public sealed class GameFrontEnd : IDisposable
+    {
+        internal readonly GameplayMachine Machine = new GameplayMachine();
+        internal readonly FrontEnd FrontEnd = new FrontEnd();
+
+        public GameFrontEnd()
+        {
+            File.WriteAllText(Path.Combine(Machine.GameDir, "Settings.ini"), GameplayMachine.UserSettings);
+            FrontEnd.OnUi(() => new HomeViewModel().InitializeViewModelAsync());
+        }
+
+        public void Dispose()
+        {
+            FrontEnd.Dispose();
+            Machine.Dispose();
+        }
+    }
+
+    /// <summary>Home, games and programs, program profiles, global settings and preferences, as the pages do their part.</summary>
+    public class HomeAndProgramsTests : IClassFixture<GameFrontEnd>
+    {
+        private readonly GameFrontEnd _machine;
+
+        public HomeAndProgramsTests(GameFrontEnd machine) => _machine = machine;
+
+        private static Task Run(System.Windows.Input.ICommand command, object parameter = null) => ((IAsyncCommand)command).ExecuteAsync(parameter);
+
+        private static async Task Until(Func<bool> condition, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        {
+            for (int i = 0; i < 100 && !condition(); i++) await Task.Delay(100);
+            Assert.True(condition(), "line " + line);
+        }
+
+        private static IProgramService Programs => ServiceLocator.GetService<IProgramService>();
+
+        [Fact]
+        public void Home_GamesTab_NoRecommendedActions_ShowGamesOffShowsPrograms_MainScreenMenuAndBackground()
+        {
+            FrontEnd.OnUi(async () =>
+            {
+                var home = new HomeViewModel();
+                await home.InitializeViewModelAsync();
+                Assert.Same(home.Games, home.Items.Single());
+                var actions = new RecommendedActionsViewModel();
+                await actions.InitializeViewModelAsync();
+                Assert.False(actions.IsRecommendedActionAvailable);
+
+                var preferences = new PreferencesViewModel();
+                await preferences.InitializeViewModelAsync();
+                Assert.True(preferences.ShowGaming);
+                preferences.ShowGaming = false;
+                await Until(() => home.Items.Single() == home.Programs);
+                Assert.False(await ServiceLocator.GetService<Core.Service.Preferences.IPreferencesService>().GetShowGamingEnabledValue());
+                preferences.ShowGaming = true;
+
+                var main = new MainViewModel();
+                Assert.Equal(new[] { "Home", "Display", "Video", "System", "Support", "Preferences" }, main.MainMenuList.Select(x => x.NavigationLink));
+                Assert.Equal("ms-appx:///Assets/Themes/0/background.png", main.BackgroundFeatureImage.SourcePath);
+            });
+        }
+
+        [Fact]
+        public void Preferences_ThemePromotionsTrayIcon_AreReadBack()
+        {
+            FrontEnd.OnUi(async () =>
+            {
+                await ServiceLocator.GetService<GlobalSettingsViewModel>().InitializeViewModelAsync();
+                var page = new BasePreferencesViewModel();
+                Assert.Equal(2, page.Items.Count());
+                var preferences = (PreferencesViewModel)page.Items.First();
+                await preferences.InitializeViewModelAsync();
+                Assert.Equal(ThemeProfiles.Nebula, preferences.ThemeSelected.Themes);
+                Assert.True(preferences.Promotion);
+                preferences.ThemeSelected = preferences.AppThemeItems.Single(x => x.Themes == ThemeProfiles.Gamer);
+                preferences.Promotion = false;
+                preferences.TrayIcon = false;
+                var service = ServiceLocator.GetService<Core.Service.Preferences.IPreferencesService>();
+                await Until(() => service.GetSelectedTheme().Themes == ThemeProfiles.Gamer && !service.GetPromotionValue().Result && !service.GetTrayIconEnabledValue().Result);
+
+                var again = new PreferencesViewModel();
+                await again.InitializeViewModelAsync();
+                Assert.Equal(ThemeProfiles.Gamer, again.ThemeSelected.Themes);
+                Assert.False(again.Promotion);
+                Assert.False(again.TrayIcon);
+                // What the tray reads at its start.
+                Assert.Equal("False", (await ServiceLocator.GetService<IDatabaseService>().Database.GetPreferencesSettingAsync("EnableTrayIcon")).Value);
+                again.ThemeSelected = again.AppThemeItems.Single(x => x.Themes == ThemeProfiles.Nebula);
+                again.Promotion = true;
+            });
+        }
+
+        [Fact]
+        public void GlobalSettings_TessellationAndAntiAliasing_AreSetAndReadBack_IntegerScalingUnsupportedIsHidden()
+        {
+            FrontEnd.OnUi(async () =>
+            {
+                var global = new GlobalSettingsViewModel();
+                await global.InitializeViewModelAsync();
+                // The stand-in's driver generation answers integer scaling as unsupported.
+                Assert.DoesNotContain(global.GlobalSettings.Items, x => x.Type == SettingType.Global_Pixel_Scaling_Mode);
+                global.GlobalAdvancedSettings.Items.Single(x => x.Type == SettingType.Global_adaptive_tessellation).Value = true;
+                global.GlobalAdvancedSettings.Items.Single(x => x.Type == SettingType.Global_anti_aliasing).Value = AntiAliasing.AlwaysOn;
+                await global.GlobalAdvancedSettings.ApplySettingsAsync();
+
+                var again = await Programs.GetGlobalSettingsAsync();
+                Assert.True(again.AdaptiveTessellation);
+                Assert.Equal(AntiAliasing.AlwaysOn, again.AntiAliasing);
+            });
+        }
+        [Fact]
+        public void ProgramsTab_ScanAndAddGames_OptimizeAll_AddAProgramByPath_EditItsDetails()
+        {
+            string tool = Path.Combine(_machine.Machine.Root, "tool.exe");
+            File.WriteAllText(tool, "#!/bin/sh\n");
+            string art = Path.Combine(_machine.Machine.Root, "cover.png");
+            File.WriteAllBytes(art, new byte[] { 0x89, 0x50, 0x4e, 0x47 });
+            FrontEnd.OnUi(async () =>
+            {
+                await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+                var games = new ProgramsTabViewModel(ProgramType.Game);
+                await games.InitializeViewModelAsync();
+                Assert.True(games.HasPromotionItems, "promo");
+                await Run(games.ScanForProgramCommand);
+                await Until(() => games.ProgramItems.Any(x => x.Title == "Sample Game"));
+
+                await Run(games.OptimizeAllCommand);
+                Assert.Equal("Optimized", (await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single().ActiveOptimizationName);
+                Assert.Equal(GameplayMachine.ProfileSettings, File.ReadAllText(Path.Combine(_machine.Machine.GameDir, "Settings.ini")));
+
+                var programs = new ProgramsTabViewModel(ProgramType.Program);
+                await programs.InitializeViewModelAsync();
+                // A path that is no file adds nothing.
+                Environment.SetEnvironmentVariable("FILEPICKER_PATH", tool + ".missing");
+                await Run(programs.ManualAddProgramCommand);
+                Environment.SetEnvironmentVariable("FILEPICKER_PATH", tool);
+                await Run(programs.ManualAddProgramCommand);
+                await Until(() => programs.ProgramItems.Count == 1);
+
+                var edit = new EditGameDetailsViewModel { Data = programs.ProgramItems.Single().Model };
+                await edit.InitializeViewModelAsync();
+                Assert.True(edit.RefreshDialog(), "refresh");
+                edit.Name = "My Tool";
+                Environment.SetEnvironmentVariable("FILEPICKER_PATH", art);
+                await Run(edit.EditArtCommand);
+                await Run(edit.SaveCommand);
+                Environment.SetEnvironmentVariable("FILEPICKER_PATH", null);
+                var stored = (await Programs.GetAvailableProgramsAsync(ProgramType.Program)).Single();
+                Assert.Equal("My Tool", stored.Name);
+                Assert.Equal(Path.Combine(ApplicationData.Current.LocalFolder.Path, "Games2", stored.Identifier.ToString(), "Assets", "cover.png"), stored.IconSourcePath);
+                Assert.True(File.Exists(stored.IconSourcePath), "art");
+                await Programs.RemoveProgramsAsync(new[] { stored });
+            });
+        }
+
+        [Fact]
+        public void ProgramItem_Profiles_CreateRenameSaveRevertDuplicateDeleteActivate_Reset_Launch_Remove()
+        {
+            FrontEnd.OnUi(async () =>
+            {
+                if (!(await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Any())
+                {
+                    await Programs.AddAutoProgramsAsync(await Programs.ScanForProgramsAsync(false), false);
+                }
+                var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
+                await item.InitializeViewModelAsync();
+                Assert.Equal(new[] { SettingsProfileType.INTEL_OPTIMIZED, SettingsProfileType.CUSTOM_DEFAULT }, item.CustomProfiles.Select(x => x.ProfileType).ToArray());
+
+                await Run(item.CreateProfileCommand);
+                var custom = item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.USER_CREATED);
+                Assert.Same(custom, item.SelectedProfile);
+                await Until(() => custom.IsActive);
+                // An empty name and another profile's name are refused.
+                foreach (string name in new[] { " ", "Default", "Fast" })
+                {
+                    await Run(custom.BeginRenameCommand);
+                    custom.RenamingValue = name;
+                    await Run(custom.EndRenameCommand);
+                }
+                Assert.Equal("Fast", custom.Name);
+
+                custom.AdvancedSettings.Items.Single(x => x.Type == SettingType.Global_anti_aliasing).Value = AntiAliasing.AlwaysOn;
+                Assert.True(custom.IsModified);
+                await Run(item.SaveChangesCommand, custom);
+                custom.AdvancedSettings.Items.Single(x => x.Type == SettingType.Global_vertical_sync).Value = VerticalSync.AlwaysOn;
+                item.RevertChangesCommand.Execute(custom);
+                var profiles = await Programs.GetProgramAsync(item.Identifier);
+                var saved = await profiles.GetProfileSettingsAsync(custom.Identifier);
+                Assert.Equal(new object[] { "Fast", AntiAliasing.AlwaysOn, VerticalSync.ApplicationControlled }, new object[] { saved.Name, saved.AntiAliasing, saved.VerticalSync });
+
+                await Run(item.DuplicateProfileCommand, custom);
+                Assert.Equal(4, item.CustomProfiles.Count);
+                await Run(item.DeleteProfileCommand, item.CustomProfiles.Last(x => x.ProfileType == SettingsProfileType.USER_CREATED));
+                Assert.Equal(3, (await profiles.GetAvailableProfilesAsync()).Count());
+
+                await Run(item.ResetToOriginalSettingsCommand);
+                Assert.Equal(item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.CUSTOM_DEFAULT).Identifier, await profiles.GetActiveProfileIdentifierAsync());
+                Assert.Equal(GameplayMachine.UserSettings, File.ReadAllText(Path.Combine(_machine.Machine.GameDir, "Settings.ini")));
+
+                await Run(item.LaunchProgramCommand);
+                Assert.NotNull(_machine.Machine.Started());
+
+                await Run(item.RemoveProgramCommand);
+                Assert.Empty(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+            });
+        }
+    }
+}
