@@ -82,6 +82,9 @@ namespace MIVOVEX.App.Tests
                 var main = new MainViewModel();
                 Assert.Equal(new[] { "Home", "Display", "Video", "System", "Support", "Preferences" }, main.MainMenuList.Select(x => x.NavigationLink));
                 Assert.Equal("ms-appx:///Assets/Themes/0/background.png", main.BackgroundFeatureImage.SourcePath);
+                main.MainMenuList[3].NavigateCommand.Execute(null);
+                Assert.Equal("System", ServiceLocator.GetService<GalaSoft.MvvmLight.Views.INavigationService>().CurrentPageKey);
+                await Run(main.ShowSearchCommand);
             });
         }
 
@@ -153,6 +156,14 @@ namespace MIVOVEX.App.Tests
                 Assert.Equal("Optimized", (await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single().ActiveOptimizationName);
                 Assert.Equal(GameplayMachine.ProfileSettings, File.ReadAllText(Path.Combine(_machine.Machine.GameDir, "Settings.ini")));
 
+                // A game taken while the optimiser could not optimise it gets its optimized profile at a rescan.
+                var game = (await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single();
+                await Programs.RemoveProgramsAsync(new[] { game });
+                game.IsOptimizable = false;
+                await Programs.AddAutoProgramsAsync(new[] { game }, false);
+                await Run(games.RescanForOptimizationCommand);
+                Assert.True(await (await Programs.GetProgramAsync(game.Identifier)).GetIntelOptimizedSettingIdAsync() > 0);
+
                 var programs = new ProgramsTabViewModel(ProgramType.Program);
                 await programs.InitializeViewModelAsync();
                 // A path that is no file adds nothing.
@@ -161,8 +172,14 @@ namespace MIVOVEX.App.Tests
                 Environment.SetEnvironmentVariable("FILEPICKER_PATH", tool);
                 await Run(programs.ManualAddProgramCommand);
                 await Until(() => programs.ProgramItems.Count == 1);
+                // Added again: replaced where the user says so.
+                await Run(programs.ManualAddProgramCommand);
+                Environment.SetEnvironmentVariable("CONTENTDIALOG_ANSWER", "None");
+                await Run(programs.ManualAddProgramCommand);
+                Environment.SetEnvironmentVariable("CONTENTDIALOG_ANSWER", "Primary");
+                Assert.Single(await Programs.GetAvailableProgramsAsync(ProgramType.Program));
 
-                var edit = new EditGameDetailsViewModel { Data = programs.ProgramItems.Single().Model };
+                var edit = new EditGameDetailsViewModel { Data = (await Programs.GetAvailableProgramsAsync(ProgramType.Program)).Single() };
                 await edit.InitializeViewModelAsync();
                 Assert.True(edit.RefreshDialog(), "refresh");
                 edit.Name = "My Tool";
@@ -193,16 +210,17 @@ namespace MIVOVEX.App.Tests
 
                 await Run(item.CreateProfileCommand);
                 var custom = item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.USER_CREATED);
+                string first = custom.Name;
                 Assert.Same(custom, item.SelectedProfile);
                 await Until(() => custom.IsActive);
                 // An empty name and another profile's name are refused.
-                foreach (string name in new[] { " ", "Default", "Fast" })
+                foreach (var rename in new[] { new[] { " ", first }, new[] { "Default", first }, new[] { "Fast", "Fast" } })
                 {
                     await Run(custom.BeginRenameCommand);
-                    custom.RenamingValue = name;
+                    custom.RenamingValue = rename[0];
                     await Run(custom.EndRenameCommand);
+                    Assert.Equal(rename[1], custom.Name);
                 }
-                Assert.Equal("Fast", custom.Name);
 
                 custom.AdvancedSettings.Items.Single(x => x.Type == SettingType.Global_anti_aliasing).Value = AntiAliasing.AlwaysOn;
                 Assert.True(custom.IsModified);
@@ -214,8 +232,19 @@ namespace MIVOVEX.App.Tests
                 Assert.Equal(new object[] { "Fast", AntiAliasing.AlwaysOn, VerticalSync.ApplicationControlled }, new object[] { saved.Name, saved.AntiAliasing, saved.VerticalSync });
 
                 await Run(item.DuplicateProfileCommand, custom);
-                Assert.Equal(4, item.CustomProfiles.Count);
-                await Run(item.DeleteProfileCommand, item.CustomProfiles.Last(x => x.ProfileType == SettingsProfileType.USER_CREATED));
+                // The copy is selected and activated.
+                await Until(() => item.CustomProfiles.Count(x => x.IsActive) == 1 && item.CustomProfiles.Single(x => x.IsActive).Identifier > custom.Identifier);
+                custom = item.CustomProfiles.Single(x => x.Identifier == custom.Identifier);
+                custom.AdvancedSettings.Items.Single(x => x.Type == SettingType.Global_vertical_sync).Value = VerticalSync.AlwaysOn;
+                await Run(item.SaveAsChangesCommand, custom);
+                Assert.Equal(5, item.CustomProfiles.Count);
+                await Until(() => item.CustomProfiles.Single(x => x.IsActive).Identifier == item.CustomProfiles.Max(x => x.Identifier));
+                var savedAs = item.CustomProfiles.Single(x => x.IsActive);
+                Assert.Equal(VerticalSync.AlwaysOn, (await profiles.GetProfileSettingsAsync(savedAs.Identifier)).VerticalSync);
+                foreach (var copy in item.CustomProfiles.Where(x => x.ProfileType == SettingsProfileType.USER_CREATED && x.Identifier != custom.Identifier).ToList())
+                {
+                    await Run(item.DeleteProfileCommand, copy);
+                }
                 Assert.Equal(3, (await profiles.GetAvailableProfilesAsync()).Count());
 
                 await Run(item.ResetToOriginalSettingsCommand);
@@ -223,7 +252,15 @@ namespace MIVOVEX.App.Tests
                 Assert.Equal(GameplayMachine.UserSettings, File.ReadAllText(Path.Combine(_machine.Machine.GameDir, "Settings.ini")));
 
                 await Run(item.LaunchProgramCommand);
-                Assert.NotNull(_machine.Machine.Started());
+                Assert.Equal("", _machine.Machine.Started());
+                // The overlay program records its arguments beside the game.
+                string launcher = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Overwolf", "OverwolfLauncher.exe");
+                Directory.CreateDirectory(Path.GetDirectoryName(launcher));
+                File.WriteAllText(launcher, $"#!/bin/sh\necho \"$@\" > \"{_machine.Machine.GameDir}/started\"\n");
+                System.Diagnostics.Process.Start("chmod", $"+x \"{launcher}\"").WaitForExit();
+                File.Delete(Path.Combine(_machine.Machine.GameDir, "started"));
+                await Run(item.OpenOverwolfCommand);
+                Assert.Equal(Path.Combine(_machine.Machine.GameDir, "game.exe"), _machine.Machine.Started());
 
                 await Run(item.RemoveProgramCommand);
                 Assert.Empty(await Programs.GetAvailableProgramsAsync(ProgramType.Game));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using MIVOVEX.Core.Model;
 using MIVOVEX.Core.Service;
@@ -97,13 +98,19 @@ namespace MIVOVEX.Core.Util
 
         public Task ShowSettingsHelpDialogAsync(ViewModel.Common.HelpViewModel viewModel) => Show(nameof(ShowSettingsHelpDialogAsync));
 
+        /// <summary>Replace the program the library holds? With several, the answer may apply to all.</summary>
         public async Task<CustomTuple<bool, bool>> ShowReplaceProgramDialog(IProgramMetadata meta, int count)
         {
-            var replace = await Show(nameof(ShowReplaceProgramDialog), count.ToString());
-            return new CustomTuple<bool, bool>(replace, false);
+            var viewModel = new ReplaceProgramViewModel(meta, count);
+            var replace = await Show(nameof(ShowReplaceProgramDialog), viewModel.ReplaceProgram_Program);
+            return new CustomTuple<bool, bool>(replace, viewModel.ApplyToAll);
         }
 
-        public Task ShowRescanForUpdateDetails(List<IProgramMetadata> updatedGames) => Show(nameof(ShowRescanForUpdateDetails), updatedGames?.Count.ToString());
+        public Task ShowRescanForUpdateDetails(List<IProgramMetadata> updatedGames)
+        {
+            var viewModel = new GameUpdatesViewModel { UpdatedGames = updatedGames };
+            return Show(viewModel.GameUpdates_Found_Title, string.Join(", ", viewModel.Programs.Select(x => x.Title)), viewModel.ConfirmActionText);
+        }
 
         private async Task<bool> Show(string title, string content = null, string primary = "OK", string secondary = null)
         {

@@ -320,12 +320,34 @@ namespace MIVOVEX.Core.Service.Program
 
         /// <summary>
         /// Each program into the store with its default profile, active, and for a game the
-        /// optimiser can optimise its optimized profile.
+        /// optimiser can optimise its optimized profile. One the library holds already (by name
+        /// or executable) replaces it only where the user says so, once for all when asked.
         /// </summary>
         private async Task AddProgramsAsync(IEnumerable<IProgramMetadata> programs)
         {
+            var known = new List<IProgramMetadata>();
+            foreach (ProgramType type in new[] { ProgramType.Game, ProgramType.Program })
+            {
+                known.AddRange(await GetAvailableProgramsAsync(type).ConfigureAwait(false));
+            }
+            var twice = programs.Where(x => known.Any(k => k.Name == x.Name || k.ExecutablePath == x.ExecutablePath)).ToList();
+            bool? replaceAll = null;
             foreach (var program in programs)
             {
+                if (twice.Contains(program))
+                {
+                    bool replace = replaceAll ?? false;
+                    if (replaceAll == null)
+                    {
+                        var answer = await ServiceLocator.GetService<IUIDialogService>().ShowReplaceProgramDialog(program, twice.Count).ConfigureAwait(false);
+                        replace = answer.Item1;
+                        replaceAll = answer.Item2 ? replace : (bool?)null;
+                    }
+                    if (!replace)
+                    {
+                        continue;
+                    }
+                }
                 var table = await GetProgramTableFromMetaData(program).ConfigureAwait(false);
                 program.Identifier = await Task.Run(() => Database.SaveProgramInfoAsync(table)).ConfigureAwait(false);
                 var item = new ProgramItem(this, program);
