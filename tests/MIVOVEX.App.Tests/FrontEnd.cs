@@ -20,12 +20,16 @@ namespace MIVOVEX.App.Tests
     /// </summary>
     public sealed class FrontEnd : IDisposable
     {
-        private readonly string _home = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        private readonly string _home;
+        private readonly bool _keepHome;
         private readonly Process _xvfb;
         private readonly Thread _ui;
 
-        public FrontEnd(string dialogAnswer = "Primary")
+        /// <summary>A given home is the one of an earlier start, and is kept.</summary>
+        public FrontEnd(string dialogAnswer = "Primary", string home = null)
         {
+            _keepHome = home != null;
+            _home = home ?? Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(Path.Combine(_home, "registry"));
             Environment.SetEnvironmentVariable("HOME", _home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_home, "data"));
@@ -69,7 +73,7 @@ namespace MIVOVEX.App.Tests
             }
             _xvfb.Kill();
             _xvfb.WaitForExit();
-            try { Directory.Delete(_home, true); } catch (IOException) { }
+            if (!_keepHome) try { Directory.Delete(_home, true); } catch (IOException) { }
         }
     }
 }

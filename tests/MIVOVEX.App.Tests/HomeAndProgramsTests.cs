@@ -267,4 +267,68 @@ namespace MIVOVEX.App.Tests
             });
         }
     }
+
+    /// <summary>What the screens set, read back after the front end starts again.</summary>
+    public class HomeAndProgramsRestartTests
+    {
+        [Fact]
+        public void ProgramsSortedByRecent_ThemeAndGlobalSettings_AfterTheFrontEndStartsAgain()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            string[] tools = { Path.Combine(home, "a.exe"), Path.Combine(home, "b.exe") };
+            try
+            {
+                using (new FrontEnd("Primary", home))
+                {
+                    foreach (string tool in tools)
+                    {
+                        File.WriteAllText(tool, "#!/bin/sh\n");
+                        System.Diagnostics.Process.Start("chmod", $"+x \"{tool}\"").WaitForExit();
+                    }
+                    FrontEnd.OnUi(async () =>
+                    {
+                        await new HomeViewModel().InitializeViewModelAsync();
+                        var programs = new ProgramsTabViewModel(ProgramType.Program);
+                        await programs.InitializeViewModelAsync();
+                        foreach (string tool in tools)
+                        {
+                            Environment.SetEnvironmentVariable("FILEPICKER_PATH", tool);
+                            await ((IAsyncCommand)programs.ManualAddProgramCommand).ExecuteAsync(null);
+                        }
+                        Environment.SetEnvironmentVariable("FILEPICKER_PATH", null);
+                        // The store keeps the time to the second.
+                        await Task.Delay(1100);
+                        var item = new ProgramItemViewModel((await ServiceLocator.GetService<IProgramService>().GetAvailableProgramsAsync(ProgramType.Program)).Single(x => x.Name == "b"));
+                        await item.InitializeViewModelAsync();
+                        await ((IAsyncCommand)item.LaunchProgramCommand).ExecuteAsync(null);
+
+                        await ServiceLocator.GetService<Core.Service.Preferences.IPreferencesService>().SetTheme(ThemeProfiles.Outrun);
+                        var global = new GlobalSettingsViewModel();
+                        await global.InitializeViewModelAsync();
+                        global.GlobalAdvancedSettings.Items.Single(x => x.Type == SettingType.Global_vertical_sync).Value = VerticalSync.AlwaysOff;
+                        await global.GlobalAdvancedSettings.ApplySettingsAsync();
+                    });
+                }
+                using (new FrontEnd("Primary", home))
+                {
+                    FrontEnd.OnUi(async () =>
+                    {
+                        var programs = new ProgramsTabViewModel(ProgramType.Program) { IsSortByRecent = true };
+                        await programs.InitializeViewModelAsync();
+                        for (int i = 0; i < 100 && programs.ProgramItems.Count < 2; i++) await Task.Delay(100);
+                        Assert.Equal(new[] { "b", "a" }, programs.ProgramItems.Select(x => x.Title).ToArray());
+                        programs.IsSortByName = true;
+                        for (int i = 0; i < 100 && programs.ProgramItems.FirstOrDefault()?.Title != "a"; i++) await Task.Delay(100);
+                        Assert.Equal(new[] { "a", "b" }, programs.ProgramItems.Select(x => x.Title).ToArray());
+                        Assert.Equal(ThemeProfiles.Outrun, ServiceLocator.GetService<Core.Service.Preferences.IPreferencesService>().GetSelectedTheme().Themes);
+                        Assert.Equal(VerticalSync.AlwaysOff, (await ServiceLocator.GetService<IProgramService>().GetGlobalSettingsAsync()).VerticalSync);
+                    });
+                }
+            }
+            finally
+            {
+                Directory.Delete(home, true);
+            }
+        }
+    }
 }
