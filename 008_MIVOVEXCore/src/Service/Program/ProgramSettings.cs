@@ -1,6 +1,5 @@
-using System;
-using System.Linq;
 using MIVOVEX.Core.Model;
+using MIVOVEX.Core.Service.Localization;
 using ML.CommonLibrary.Model.Display;
 using ML.CommonLibrary.Model.Game;
 using ML.CommonLibrary.Model.Game.D3DModel;
@@ -24,21 +23,37 @@ namespace MIVOVEX.Core.Service.Program
             {
                 Setting<bool>(nameof(OptimizeAll), SettingType.Global_optimize_all).Category(SettingCategory.ApplicationGlobal).Create();
                 Setting<PixelScalingMode>(nameof(PixelScaling), SettingType.Global_Pixel_Scaling_Mode).Category(SettingCategory.ApplicationGlobal)
-                    .Option(Options<PixelScalingMode>()).Create();
+                    .Option(Option(PixelScalingMode.Disable, TranslationId.SettingInfo_PixelScaling_Option_Disable))
+                    .Option(Option(PixelScalingMode.IntegerScaling, TranslationId.SettingInfo_PixelScaling_Option_IntegerScaling))
+                    .Option(Option(PixelScalingMode.NearestNeighbor, TranslationId.SettingInfo_PixelScaling_Option_NearestNeighbor)).Create();
             }
             Setting<AntiAliasing>(nameof(AntiAliasing), SettingType.Global_anti_aliasing).Category(SettingCategory.ApplicationAdvanced).HasGPUUsage()
-                .Option(Options<AntiAliasing>()).Create();
+                .Option(Option(AntiAliasing.AlwaysOn, TranslationId.SettingInfo_D3D_AA_AlwaysOn_Options))
+                .Option(Option(AntiAliasing.AlwaysOff, TranslationId.SettingInfo_D3D_AA_AlwaysOff_Options))
+                .Option(Option(AntiAliasing.ApplicationControlled, TranslationId.SettingInfo_D3D_AA_ApplicationControlled_Options)).Create();
             Setting<AntiAliasingTypes>(nameof(AntiAliasingType), SettingType.Global_anti_aliasing_type).Category(SettingCategory.ApplicationAdvanced).HasGPUUsage()
-                .Option(Options<AntiAliasingTypes>()).Create();
+                .Option(Option(AntiAliasingTypes.MSAA_x2, TranslationId.SettingInfo_AntiAliasingType_Option_MSAAx2))
+                .Option(Option(AntiAliasingTypes.MSAA_x4, TranslationId.SettingInfo_AntiAliasingType_Option_MSAAx4))
+                .Option(Option(AntiAliasingTypes.MSAA_x8, TranslationId.SettingInfo_AntiAliasingType_Option_MSAAx8))
+                .Option(Option(AntiAliasingTypes.MSAA_x16, TranslationId.SettingInfo_AntiAliasingType_Option_MSAAx16))
+                .Option(Option(AntiAliasingTypes.CMAA, TranslationId.SettingInfo_AntiAliasingType_Option_CMAA)).Create();
             Setting<AnisotropicFiltering>(nameof(AnisotropicFiltering), SettingType.Global_anisotropic_filtering).Category(SettingCategory.ApplicationAdvanced).HasGPUUsage()
-                .Option(Options<AnisotropicFiltering>()).Create();
+                .Option(Option(AnisotropicFiltering.AlwaysOn, TranslationId.SettingInfo_D3D_AT_AlwaysOn_Options))
+                .Option(Option(AnisotropicFiltering.AlwaysOff, TranslationId.SettingInfo_D3D_AT_AlwaysOff_Options))
+                .Option(Option(AnisotropicFiltering.ApplicationControlled, TranslationId.SettingInfo_D3D_AT_ApplicationControlled_Options)).Create();
             Setting<AnisotropicFilterLevel>(nameof(AnisotropicFilteringLevel), SettingType.Global_anisotropic_filtering_level).Category(SettingCategory.ApplicationAdvanced).HasGPUUsage()
-                .Option(Options<AnisotropicFilterLevel>()).Create();
+                .Option(Option(AnisotropicFilterLevel.Two, TranslationId.SettingInfo_AnisotropicFilterLevel_2X))
+                .Option(Option(AnisotropicFilterLevel.Four, TranslationId.SettingInfo_AnisotropicFilterLevel_4X))
+                .Option(Option(AnisotropicFilterLevel.Eight, TranslationId.SettingInfo_AnisotropicFilterLevel_8X))
+                .Option(Option(AnisotropicFilterLevel.Sixteen, TranslationId.SettingInfo_AnisotropicFilterLevel_16X)).Create();
             Setting<TextureFilterMode>(nameof(TextureFilteringMode), SettingType.Global_texture_filtering_mode).Category(SettingCategory.ApplicationAdvanced)
-                .Option(Options<TextureFilterMode>()).Create();
+                .Option(Option(TextureFilterMode.Performance, TranslationId.SettingInfo_TextureFilteringMode_Option_Performance))
+                .Option(Option(TextureFilterMode.Quality, TranslationId.SettingInfo_TextureFilteringMode_Option_Quality)).Create();
             Setting<bool>(nameof(AdaptiveTessellation), SettingType.Global_adaptive_tessellation).Category(SettingCategory.ApplicationAdvanced).Create();
             Setting<VerticalSync>(nameof(VerticalSync), SettingType.Global_vertical_sync).Category(SettingCategory.ApplicationAdvanced)
-                .Option(Options<VerticalSync>()).Create();
+                .Option(Option(VerticalSync.AlwaysOn, TranslationId.SettingInfo_D3D_VS_AlwaysOn_Options))
+                .Option(Option(VerticalSync.AlwaysOff, TranslationId.SettingInfo_D3D_VS_AlwaysOff_Options))
+                .Option(Option(VerticalSync.ApplicationControlled, TranslationId.SettingInfo_D3D_VS_ApplicationControlled_Options)).Create();
             Setting<bool>(nameof(FramePacing), SettingType.Global_frame_pacing).Category(SettingCategory.ApplicationAdvanced).Create();
         }
 
@@ -68,7 +83,6 @@ namespace MIVOVEX.Core.Service.Program
             VerticalSync = VerticalSync.ApplicationControlled
         };
 
-        private static IOptionValue<T>[] Options<T>() =>
-            Enum.GetValues(typeof(T)).Cast<T>().Distinct().Select(x => (IOptionValue<T>)new OptionValue<T>(x, x.ToString())).ToArray();
+        private static IOptionValue<T> Option<T>(T value, TranslationId label) => new OptionValue<T>(value, TranslatedText.FromId(label));
     }
 }
