@@ -60,7 +60,7 @@ namespace MIVOVEX.App.Tests
         private static IProgramService Programs => ServiceLocator.GetService<IProgramService>();
 
         [Fact]
-        public void Home_GamesTab_NoRecommendedActions_ShowGamesOffShowsPrograms_MainScreenMenuAndBackground()
+        public void Home_GamesTab_NoRecommendedActions_ShowGamesOffShowsPrograms()
         {
             FrontEnd.OnUi(async () =>
             {
@@ -78,7 +78,15 @@ namespace MIVOVEX.App.Tests
                 await Until(() => home.Items.Single() == home.Programs);
                 Assert.False(await ServiceLocator.GetService<Core.Service.Preferences.IPreferencesService>().GetShowGamingEnabledValue());
                 preferences.ShowGaming = true;
+                await Until(() => home.Items.Single() == home.Games);
+            });
+        }
 
+        [Fact]
+        public void MainScreen_MenuOfSix_Background_Navigation_Search()
+        {
+            FrontEnd.OnUi(async () =>
+            {
                 var main = new MainViewModel();
                 Assert.Equal(new[] { "Home", "Display", "Video", "System", "Support", "Preferences" }, main.MainMenuList.Select(x => x.NavigationLink));
                 Assert.Equal("ms-appx:///Assets/Themes/0/background.png", main.BackgroundFeatureImage.SourcePath);
@@ -115,6 +123,7 @@ namespace MIVOVEX.App.Tests
                 Assert.Equal("False", (await ServiceLocator.GetService<IDatabaseService>().Database.GetPreferencesSettingAsync("EnableTrayIcon")).Value);
                 again.ThemeSelected = again.AppThemeItems.Single(x => x.Themes == ThemeProfiles.Nebula);
                 again.Promotion = true;
+                await Until(() => service.GetSelectedTheme().Themes == ThemeProfiles.Nebula && service.GetPromotionValue().Result);
             });
         }
 
