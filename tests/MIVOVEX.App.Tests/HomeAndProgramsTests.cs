@@ -207,6 +207,8 @@ namespace MIVOVEX.App.Tests
         [Fact]
         public void ProgramItem_Profiles_CreateRenameSaveRevertDuplicateDeleteActivate_Reset_Launch_Remove()
         {
+            string ini = Path.Combine(_machine.Machine.GameDir, "Settings.ini");
+            File.WriteAllText(ini, GameplayMachine.UserSettings);
             FrontEnd.OnUi(async () =>
             {
                 if (!(await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Any())
@@ -256,9 +258,11 @@ namespace MIVOVEX.App.Tests
                 }
                 Assert.Equal(3, (await profiles.GetAvailableProfilesAsync()).Count());
 
+                await Run(item.ActivateProfileCommand, item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.INTEL_OPTIMIZED));
+                Assert.Equal(GameplayMachine.ProfileSettings, File.ReadAllText(ini));
                 await Run(item.ResetToOriginalSettingsCommand);
                 Assert.Equal(item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.CUSTOM_DEFAULT).Identifier, await profiles.GetActiveProfileIdentifierAsync());
-                Assert.Equal(GameplayMachine.UserSettings, File.ReadAllText(Path.Combine(_machine.Machine.GameDir, "Settings.ini")));
+                Assert.Equal(GameplayMachine.UserSettings, File.ReadAllText(ini));
 
                 await Run(item.LaunchProgramCommand);
                 Assert.Equal("", _machine.Machine.Started());
