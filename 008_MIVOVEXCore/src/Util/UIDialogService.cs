@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using MIVOVEX.Core.Model;
+using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Program;
 using MIVOVEX.Core.ViewModel.EasterEggs;
@@ -63,7 +65,12 @@ namespace MIVOVEX.Core.Util
 
         public Task<bool> RemoveProgramsDialogAsync(RemoveProgramsViewModel viewModel) => Show(nameof(RemoveProgramsDialogAsync));
 
-        public Task<bool> ShowWaitingDialog(ProgramsTabViewModel viewModel) => Show(nameof(ShowWaitingDialog));
+        /// <summary>The waiting dialog shows while the scan runs and hands its finds to the tab.</summary>
+        public async Task<bool> ShowWaitingDialog(ProgramsTabViewModel viewModel)
+        {
+            viewModel.ScanTask = await ServiceLocator.GetService<IProgramService>().ScanForProgramsAsync(false);
+            return await Show(nameof(ShowWaitingDialog));
+        }
 
         public Task<bool> GameOverlayDialogAsync() => Show(nameof(GameOverlayDialogAsync));
 
@@ -91,13 +98,19 @@ namespace MIVOVEX.Core.Util
 
         public Task ShowSettingsHelpDialogAsync(ViewModel.Common.HelpViewModel viewModel) => Show(nameof(ShowSettingsHelpDialogAsync));
 
+        /// <summary>Replace the program the library holds? With several, the answer may apply to all.</summary>
         public async Task<CustomTuple<bool, bool>> ShowReplaceProgramDialog(IProgramMetadata meta, int count)
         {
-            var replace = await Show(nameof(ShowReplaceProgramDialog), count.ToString());
-            return new CustomTuple<bool, bool>(replace, false);
+            var viewModel = new ReplaceProgramViewModel(meta, count);
+            var replace = await Show(nameof(ShowReplaceProgramDialog), viewModel.ReplaceProgram_Program);
+            return new CustomTuple<bool, bool>(replace, viewModel.ApplyToAll);
         }
 
-        public Task ShowRescanForUpdateDetails(List<IProgramMetadata> updatedGames) => Show(nameof(ShowRescanForUpdateDetails), updatedGames?.Count.ToString());
+        public Task ShowRescanForUpdateDetails(List<IProgramMetadata> updatedGames)
+        {
+            var viewModel = new GameUpdatesViewModel { UpdatedGames = updatedGames };
+            return Show(viewModel.GameUpdates_Found_Title, string.Join(", ", viewModel.Programs.Select(x => x.Title)), viewModel.ConfirmActionText);
+        }
 
         private async Task<bool> Show(string title, string content = null, string primary = "OK", string secondary = null)
         {
