@@ -11,6 +11,7 @@ using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Service.Telemetry;
 using MIVOVEX.Core.ViewModel.Common;
 using MIVOVEX.Core.ViewModel.EasterEggs;
+using MIVOVEX.Core.ViewModel.Home;
 using MIVOVEX.Core.ViewModel.Support;
 using Nito.Mvvm;
 using Windows.Storage;
@@ -164,23 +165,18 @@ namespace MIVOVEX.App.Tests
             Assert.Contains("IGCCEasterEgg Case", _machine.LastCase("case.json"));
         }
 
-        private class GlobalSettings : SettingContainer
-        {
-            public GlobalSettings() : base(null, 1, "Global") => AntiAliasing = Setting<bool>(nameof(Enabled), SettingType.Global_anti_aliasing).Create();
-
-            public ISetting AntiAliasing { get; }
-
-            public bool Enabled { get; set; }
-        }
-
         [Fact]
         public void SettingHelp_NameDescriptionAndHelp()
         {
-            var settings = new GlobalSettings();
+            var global = new GlobalSettingsViewModel();
             SettingHelpViewModel help = null;
-            SettingContainerViewModel rows = null;
-            FrontEnd.OnUi(() => { rows = new SettingContainerViewModel(settings); help = new SettingHelpViewModel(settings.AntiAliasing); return Task.CompletedTask; });
-            Assert.True(SpinWait.SpinUntil(() => help.WhyDescription != null && rows.ItemsMap["Global_anti_aliasing"].Name == "Anti-Aliasing", 10000));
+            FrontEnd.OnUi(async () =>
+            {
+                await global.InitializeViewModelAsync();
+                help = new SettingHelpViewModel(global.GlobalAdvancedSettings.Items.Single(x => x.Type == SettingType.Global_anti_aliasing).Model);
+            });
+            var row = global.GlobalAdvancedSettings.Items.Single(x => x.Type == SettingType.Global_anti_aliasing);
+            Assert.True(SpinWait.SpinUntil(() => help.WhyDescription != null && row.Name == "Anti-Aliasing", 10000));
             Assert.Equal("Anti-Aliasing", help.Name);
             Assert.StartsWith("Anti-Aliasing adds realism", help.Description);
             Assert.StartsWith("Aliasing happens", help.WhatDescription);
