@@ -23,13 +23,15 @@ namespace Windows.Storage
         }
     }
 
-    public sealed class StorageFile
+    public sealed partial class StorageFile
     {
         private readonly string _path;
 
         private StorageFile(string path) { _path = path; }
 
         public string Name => global::System.IO.Path.GetFileName(_path);
+
+        public string Path => _path;
 
         /// <summary>Throws FileNotFoundException when there is no such file.</summary>
         public static Task<StorageFile> GetFileFromPathAsync(string path)
