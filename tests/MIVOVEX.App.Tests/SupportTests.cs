@@ -88,7 +88,7 @@ namespace MIVOVEX.App.Tests
                 }
             });
             Assert.Equal(new[] { "wb.htm", "dl.htm", "em.htm", "sc.htm" }, _machine.Opened.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(u => u.Substring(u.LastIndexOf('/') + 1, 6)));
-            Assert.Contains("ContentDialog: ShowSendReportDialogAsync", _machine.Dialogs);
+            Assert.Contains("ContentDialog: Report a Bug or Issue:  [Send||]", _machine.Dialogs);
         }
 
         [Fact]
@@ -181,6 +181,8 @@ namespace MIVOVEX.App.Tests
             Assert.StartsWith("Anti-Aliasing adds realism", help.Description);
             Assert.StartsWith("Aliasing happens", help.WhatDescription);
             Assert.StartsWith("Turn on Anti-Aliasing", help.WhyDescription);
+            FrontEnd.OnUi(() => help.LearnMoreCommand.ExecuteAsync(null));
+            Assert.Contains("ContentDialog: Anti-Aliasing: Anti-Aliasing adds realism", _machine.Dialogs);
         }
     }
 }

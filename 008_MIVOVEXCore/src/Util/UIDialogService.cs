@@ -90,13 +90,15 @@ namespace MIVOVEX.Core.Util
 
         public Task ShowUpdateDetailsDialogAsync(UpdateItemViewModel updateItem) => Show(nameof(ShowUpdateDetailsDialogAsync), null, updateItem.UpdatesDialog_Install_Button, null);
 
-        public Task ShowSendReportDialogAsync() => Show(nameof(ShowSendReportDialogAsync));
+        public Task ShowSendReportDialogAsync() =>
+            Show(TranslatedText.FromId(TranslationId.SendReportDialog_Title).Text, null, TranslatedText.FromId(TranslationId.SendReportDialog_Send_Button).Text, null);
 
         public Task ShowStaticSidePanelDialog() => Show(nameof(ShowStaticSidePanelDialog));
 
         public Task ShowCustomScalingDialog(string deviceID) => Show(nameof(ShowCustomScalingDialog), deviceID);
 
-        public Task ShowSettingsHelpDialogAsync(ViewModel.Common.HelpViewModel viewModel) => Show(nameof(ShowSettingsHelpDialogAsync));
+        public Task ShowSettingsHelpDialogAsync(ViewModel.Common.HelpViewModel viewModel) =>
+            Show(viewModel.Name, string.Join(Environment.NewLine, viewModel.Description, viewModel.WhatDescription, viewModel.WhyDescription));
 
         /// <summary>Replace the program the library holds? With several, the answer may apply to all.</summary>
         public async Task<CustomTuple<bool, bool>> ShowReplaceProgramDialog(IProgramMetadata meta, int count)
