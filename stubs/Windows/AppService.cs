@@ -71,9 +71,11 @@ namespace Windows.ApplicationModel.AppService
                 var connection = new AppServiceConnection { PackageFamilyName = familyName, AppServiceName = appServiceName };
                 Action<BackgroundActivatedEventArgs> onBackgroundActivated;
                 lock (_providers) { onBackgroundActivated = _providers[path]; }
+                // The app may send as soon as it has its end; messages are read once it has
+                // taken its end and attached its handlers.
+                connection.Attach(pipe, false);
                 onBackgroundActivated(new BackgroundActivatedEventArgs(new AppServiceTriggerDetails(connection)));
-                // Messages are read once the app has taken its end and attached its handlers.
-                connection.Attach(pipe);
+                connection.StartReading();
             }, null);
         }
     }
@@ -149,9 +151,17 @@ namespace Windows.ApplicationModel.AppService
             _pipe?.Dispose();
         }
 
-        internal void Attach(PipeStream pipe)
+        internal void Attach(PipeStream pipe, bool read = true)
         {
             _pipe = pipe;
+            if (read)
+            {
+                StartReading();
+            }
+        }
+
+        internal void StartReading()
+        {
             new Thread(Read) { IsBackground = true }.Start();
         }
 
