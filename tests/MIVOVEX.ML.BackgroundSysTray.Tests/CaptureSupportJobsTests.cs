@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading;
+using ML.CommonLibrary.Model.DataAccess;
 using MIVOVEX.DataAccessLibrary;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -53,7 +56,22 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
 
             var noDll = JObject.Parse(_tray.Reply("TitanSDK_Start_Recording", "{\"Command\":1,\"DllPath\":\"\"}"));
             Assert.Equal(1, (int)noDll["ErrorCode"]);
+
+            // The capture hotkey (Ctrl+Alt+F5) records with the active capture profile; Ctrl+Alt+F6 stops.
+            var data = new DataAccess();
+            data.SaveCaptureSettingsAsync(new CaptureSettingsTable { Name = "Hotkey", IsActive = 1, Width = 640, Height = 480, Bitrate = 4000, EnableScreenCapture = 1,
+                FolderPath = _local, FileName = "hotkey", Format = 1 }).Wait();
+            data.SavePreferencesAsync(new PreferencesTable { Name = "EnableHotKeys", Value = "True" }).Wait();
+            var clip = Path.Combine(_local, "hotkey.mp4");
+            Assert.Equal(1, WinapiPressHotKey(3, 0x74));
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(clip), 10000));
+            Assert.Equal(1, WinapiPressHotKey(3, 0x75));
+            Assert.True(SpinWait.SpinUntil(() => Preference("EnableScreenRecording") == "False", 10000));
+            Assert.Contains("size=640x480", File.ReadAllText(clip));
         }
+
+        [DllImport("libwinapi.so")]
+        private static extern int WinapiPressHotKey(int modifiers, int vk);
 
         [Fact]
         public void Captcha_GeneratedIntoStaging_Spoken_NoAlphabetGivesNoCode()
