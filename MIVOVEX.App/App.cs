@@ -17,6 +17,12 @@ using MIVOVEX.Core.Util;
 using MIVOVEX.Core.ViewModel.Home;
 using MIVOVEX.Core.ViewModel.Main;
 using MIVOVEX.Navigation;
+using MIVOVEX.Core.Service.HotKey;
+using MIVOVEX.Core.Service.Initializer;
+using MIVOVEX.Core.Service.Performance;
+using MIVOVEX.Core.Service.Power;
+using MIVOVEX.Core.Service.SystemInfomation;
+using MIVOVEX.Core.Service.Update;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge;
 using Windows.ApplicationModel;
@@ -89,11 +95,24 @@ namespace MIVOVEX.App
             ioc.Register<IPromotionsService, PromotionsService>();
             ioc.Register<IProgramService, ProgramService>();
             ioc.Register<GlobalSettingsViewModel>();
-            ioc.Register<ISystemInformationService, SystemInformationService>();
             ioc.Register<ISettingInformationService, SettingInformationService>();
             ioc.GetInstance<ISettingInformationService>().InitializeComponent();
             ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
             ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
+            // The system screen's services; each also takes the tray's pushes it owns.
+            ioc.Register<HotKeyService>();
+            ioc.Register<IHotKeyService>(() => ioc.GetInstance<HotKeyService>());
+            ioc.Register<IProcessHotKeys>(() => ioc.GetInstance<HotKeyService>());
+            ioc.Register<IAllInitializationService, AllInitializationService>();
+            ioc.Register<PowerService>();
+            ioc.Register<IPowerService>(() => ioc.GetInstance<PowerService>());
+            ioc.Register<IProcessPower>(() => ioc.GetInstance<PowerService>());
+            ioc.Register<ISystemInformationService, SystemInformationService>();
+            ioc.Register<IPerformanceService, PerformanceService>();
+            ioc.Register<UpdateService>();
+            ioc.Register<IUpdateService>(() => ioc.GetInstance<UpdateService>());
+            ioc.Register<IProcessUpdates>(() => ioc.GetInstance<UpdateService>());
+            ioc.GetInstance<IAllInitializationService>().RefreshAsync();
         }
 
         private void OnSuspending(object sender, SuspendingEventArgs e)
