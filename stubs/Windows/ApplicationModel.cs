@@ -26,7 +26,7 @@ namespace Windows.ApplicationModel
             var manifest = Path.Combine(folder, "AppxManifest.xml");
             _manifest = File.Exists(manifest) ? XDocument.Load(manifest).Root : null;
             var name = _manifest?.Descendants().FirstOrDefault(e => e.Name.LocalName == "Identity")?.Attribute("Name")?.Value;
-            Id = new PackageId(name ?? "MIVOVEX");
+            Id = new PackageId(name ?? "MIVOVEX", global::System.Version.Parse(_manifest?.Descendants().FirstOrDefault(e => e.Name.LocalName == "Identity")?.Attribute("Version")?.Value ?? "1.0.0.0"));
         }
 
         public static Package Current => _current ?? (_current = new Package(AppDomain.CurrentDomain.BaseDirectory));
@@ -64,9 +64,24 @@ namespace Windows.ApplicationModel
 
     public sealed class PackageId
     {
-        internal PackageId(string familyName) { FamilyName = familyName; }
+        internal PackageId(string familyName, global::System.Version version)
+        {
+            FamilyName = familyName;
+            Version = new PackageVersion { Major = (ushort)version.Major, Minor = (ushort)version.Minor, Build = (ushort)Math.Max(version.Build, 0), Revision = (ushort)Math.Max(version.Revision, 0) };
+        }
 
         public string FamilyName { get; }
+
+        /// <summary>The manifest's Identity Version (unset: 1.0.0.0).</summary>
+        public PackageVersion Version { get; }
+    }
+
+    public struct PackageVersion
+    {
+        public ushort Major;
+        public ushort Minor;
+        public ushort Build;
+        public ushort Revision;
     }
 
     public sealed class AppListEntry

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using MIVOVEX.Core.Model;
 using MIVOVEX.Core.Service;
+using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Telemetry;
 using MIVOVEX.Core.ViewModel.Common;
 using MIVOVEX.Core.ViewModel.EasterEggs;
@@ -92,10 +93,21 @@ namespace MIVOVEX.App.Tests
         }
 
         [Fact]
-        public void Diagnostic_GenerateReport_WritesTheDisplayReport()
+        public void Diagnostic_HardwareAndSoftware_DriverStatus_AndTheDisplayReport()
         {
             var diagnostic = new SupportDiagnosticViewModel();
-            FrontEnd.OnUi(() => Run(diagnostic.GenerateReportCommand));
+            FrontEnd.OnUi(async () =>
+            {
+                await diagnostic.InitializeViewModelAsync();
+                await Run(diagnostic.GenerateReportCommand);
+            });
+            Assert.Contains(diagnostic.Items, i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_Processor).Text && i.Detail != "-");
+            Assert.Contains(diagnostic.Items, i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_OperatingSystem).Text && i.Detail != "-");
+            Assert.Equal("1.0.0.0", diagnostic.GraphicsControlPanelInfo.Detail);
+            Assert.NotNull(diagnostic.GraphicsDriverInfo);
+            // No driver update assistant runs here: no update and no status text.
+            Assert.False(diagnostic.DriverUpdateAvailable);
+            Assert.Empty(diagnostic.DriverUpdateStatus.Text);
             Assert.Equal("Report saved successfully.", diagnostic.Support_System_CreateReport_Description);
             Assert.Contains("721920", File.ReadAllText(Path.Combine(ApplicationData.Current.LocalFolder.Path, "Report.txt")));
         }

@@ -67,7 +67,8 @@ namespace MIVOVEX.Core.Service.SystemInfomation
         }
 
         public async Task<SystemInformationItem> GetSystemItemAsync(SystemItemId itemId, int index = 1, bool waitForData = true) =>
-            (await GetAvailableSystemItemsAsync(SystemItemCategoryFlags.All)).Where(i => i.ItemId == itemId).Skip(index - 1).FirstOrDefault();
+            (await GetAvailableSystemItemsAsync(SystemItemCategoryFlags.All)).Where(i => i.ItemId == itemId).Skip(index - 1).FirstOrDefault()
+            ?? (waitForData ? null : new SystemInformationItem(itemId));
 
         public async Task<Dictionary<SystemItemId, SystemInformationItem>> GetSystemInformationAsync()
         {
@@ -117,6 +118,7 @@ namespace MIVOVEX.Core.Service.SystemInfomation
             Item(SystemItemCategoryFlags.Hardware, SystemItemId.StorageDrive, info.SysHardDisk),
             Item(SystemItemCategoryFlags.Hardware, SystemItemId.Monitor, info.DispMonitor),
             Item(SystemItemCategoryFlags.Software, SystemItemId.SoftwareOperatingSystem, info.OSName),
+            Item(SystemItemCategoryFlags.GraphicsSoftware, SystemItemId.SoftwareIntelGraphicsControlPanel, $"{Package.Current.Id.Version.Major}.{Package.Current.Id.Version.Minor}.{Package.Current.Id.Version.Build}.{Package.Current.Id.Version.Revision}"),
         };
 
         private static IEnumerable<KeyValuePair<SystemItemCategoryFlags, SystemInformationItem>> GraphicsItems(PlatformInfo info, GraphicsPayloadInfo gfx) => new[]
