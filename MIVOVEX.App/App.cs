@@ -4,11 +4,15 @@ using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Views;
 using MIVOVEX.Core.Service.BackgroundTasks;
 using MIVOVEX.Core.Service.Database;
+using MIVOVEX.Core.Service.Home;
+using MIVOVEX.Core.Service.Video;
 using MIVOVEX.Core.Service.DesktopBridge;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Telemetry;
 using MIVOVEX.Core.Util;
+using MIVOVEX.Core.ViewModel.Home;
 using MIVOVEX.Core.ViewModel.Main;
+using MIVOVEX.Core.ViewModel.Video;
 using MIVOVEX.Navigation;
 using ML.CommonLibrary.Logging;
 using ML.CommonLibrary.Model.Bridge;
@@ -77,6 +81,10 @@ namespace MIVOVEX.App
             ioc.Register<IHotplugHandler, HotplugHandler>();
             ioc.Register<IDesktopBridgeService, DesktopBridgeService>();
             ioc.Register<ITasksViewModel, TasksViewModel>();
+            ioc.Register<IVideoService, VideoService>();
+            ioc.Register<VideoViewModel>();
+            ioc.Register<ICaptureService, CaptureService>();
+            ioc.Register<CaptureViewModel>();
             ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
             ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
         }

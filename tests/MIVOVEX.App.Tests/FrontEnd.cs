@@ -22,7 +22,7 @@ namespace MIVOVEX.App.Tests
     {
         private readonly string _home = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         private readonly Process _xvfb;
-        private readonly Thread _ui;
+        private Thread _ui;
 
         public FrontEnd(string dialogAnswer = "Primary")
         {
@@ -35,11 +35,24 @@ namespace MIVOVEX.App.Tests
             Environment.SetEnvironmentVariable("CONTENTDIALOG_ANSWER", dialogAnswer);
             _xvfb = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true });
             Environment.SetEnvironmentVariable("DISPLAY", ":" + _xvfb.StandardOutput.ReadLine());
+            Start();
+        }
+
+        private void Start()
+        {
             SimpleIoc.Default.Reset();
             // What Program.Main holds.
             _ui = new Thread(() => Application.Start(p => new App())) { IsBackground = true };
             _ui.Start();
             Assert.True(SpinWait.SpinUntil(() => ServiceLocator.GetService<IDesktopBridgeService>()?.IsConnectionValid == true, 60000), "the tray did not connect");
+        }
+
+        /// <summary>Closes the front end (the tray quits with it) and starts it again in the same home.</summary>
+        internal void Restart()
+        {
+            DesktopBridgeUtil.Call<object>(global::ML.CommonLibrary.Model.Bridge.BridgeCommand.TerminateApp).Wait(30000);
+            Assert.True(Closed(), "the front end did not close");
+            Start();
         }
 
         internal static ApplicationDataContainerSettings Settings => ApplicationData.Current.LocalSettings.Values;

@@ -14,7 +14,7 @@ CreateProfileCommand = new AsyncCommand(async x => await CreateProfileAsync());
 // lambda rather than at binding time. A null parameter for Duplicate creates a copy of the
 // selected profile, the same as Create.
 _videoSvc = this.GetService<IVideoService>();DuplicateProfileCommand = new AsyncCommand(async x => await CreateProfileAsync((VideoProfileViewModel)x));DeleteProfileCommand = new AsyncCommand(async x => await DeleteProfileAsync((VideoProfileViewModel)x));SelectProfileCommand = new AsyncCommand(async x => await SelectProfileAsync((VideoProfileViewModel)x));SelectVideoCommand = new AsyncCommand(async x => await SelectVideoAsync((VideoMediaPlayerViewModel)x));AddCustomVideoPreviewCommand = new AsyncCommand(async x => await AddCustomVideoPreview((MediaElement)x));
-ShowSideDialog = new AsyncCommand(ShowSideDialogAsync);RestoreToDefaults = new AsyncCommand(RestoreToDefaultSettingsAsync);OpenMicrosoftSystemPanelCommand = new AsyncCommand(OpenMicrosoftSystemPanelAsync);RemoveVideoCommand=new AsyncCommand(async x=> await RemoveVideoAsync((VideoMediaPlayerViewModel)x));
+ShowSideDialog = new AsyncCommand(ShowSideDialogAsync);RestoreToDefaults = new AsyncCommand(RestoreToDefaultSettingsAsync);OpenMicrosoftSystemPanelCommand = new AsyncCommand(OpenMicrosoftSystemPanelAsync);RemoveVideoCommand=new AsyncCommand(async x=> await RemoveVideoAsync((VideoMediaPlayerViewModel)x));AddNewVideoCommand=new AsyncCommand(AddNewVideo);
 // Display connect or disconnect sends RefreshVideoMessage, which re-reads the adapter status so
 // playback options follow the current monitor.
 LaunchVideoCommand=new AsyncCommand(LaunchStaticVideoAsync);this.GetService<GalaSoft.MvvmLight.Messaging.IMessenger>().Register<RefreshVideoMessage>(this, OnNotifyRefreshVideoOnDisplayChanged);//Fix for disconnect/connect monitor
@@ -33,6 +33,7 @@ public string Video_Non_Intel_Adapter_Title => TranslatedText.FromId(Translation
 public string Video_Profile_MoreMenu=> TranslatedText.FromId(TranslationId.Video_Profile_MoreMenu).Text;public ICommand CreateProfileCommand { get; }
 public ICommand ShowSideDialog { get; }
 public ICommand RemoveVideoCommand { get; }
+public ICommand AddNewVideoCommand { get; }
 public HashSet<VideoProfileViewModel> InitialProfiles { get; }public ICommand DeleteProfileCommand { get; }
 public ICommand SelectProfileCommand { get; }
 public ICommand SelectVideoCommand { get; }

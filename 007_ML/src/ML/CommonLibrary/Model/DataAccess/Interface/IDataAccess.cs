@@ -24,5 +24,27 @@ namespace ML.CommonLibrary.Model.DataAccess.Interface
         Task<List<VideoSettingsTable>> GetAllVideoSettingsAsync(string path = null);
 
         Task<List<CaptureSettingsTable>> GetAllCaptureSettingsAsync(string path = null);
+
+        Task<int> SaveVideoSettingsAsync(VideoSettingsTable videoTable, int incomingId = 0);
+
+        Task<int> SaveIntelVideoSettingAsync(VideoSettingsTable videoTable);
+
+        Task<bool> SaveActiveSettingAsync(int Id);
+
+        Task<bool> RenameProfileSettingNameAsync(int Id, string NewName);
+
+        Task<bool> DeleteVideoProfileAsync(int profileId);
+
+        Task<bool> DeleteCustomVideoProfilesAsync();
+
+        Task<int> SaveCaptureSettingsAsync(CaptureSettingsTable captureTable, int incomingId = 0);
+
+        Task<bool> SaveActiveCaptureSettingAsync(int Id);
+
+        Task<bool> RenameCaptureProfileSettingNameAsync(int Id, string NewName);
+
+        Task<bool> DeleteCaptureProfileAsync(int profileId);
+
+        Task<bool> DeleteCaptureCustomProfilesAsync();
     }
 }

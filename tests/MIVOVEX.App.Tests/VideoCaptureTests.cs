@@ -1,0 +1,185 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Input;
+using System.Xml.Linq;
+using MIVOVEX.Core.Model;
+using MIVOVEX.Core.Service;
+using MIVOVEX.Core.ViewModel;
+using MIVOVEX.Core.ViewModel.Home;
+using MIVOVEX.Core.ViewModel.IndividualSettings.Capture;
+using MIVOVEX.Core.ViewModel.Video;
+using ML.CommonLibrary.Model.Capture;
+using Nito.Mvvm;
+using Windows.Storage;
+using Windows.UI.Xaml.Controls;
+using Xunit;
+
+namespace MIVOVEX.App.Tests
+{
+    /// <summary>The video and capture screens' jobs, each page's part done as its view does it.</summary>
+    public class VideoCaptureTests
+    {
+        private static T Page<T>() where T : AsyncBaseViewModel
+        {
+            var page = ServiceLocator.GetService<T>();
+            FrontEnd.OnUi(() => page.InitializeViewModelAsync());
+            return page;
+        }
+
+        private static void Run(ICommand command, object parameter = null) => FrontEnd.OnUi(() => ((IAsyncCommand)command).ExecuteAsync(parameter));
+
+        private static void Set(Core.ViewModel.Common.SettingContainerViewModel settings, string setting, object value) =>
+            FrontEnd.OnUi(() => { (settings.ItemsMap.TryGetValue(setting, out var item) ? item : settings.AdvItemsMap[setting]).Value = value; return System.Threading.Tasks.Task.CompletedTask; });
+
+        /// <summary>A value of the tray's registry model of the video settings (Mono's registry file).</summary>
+        private static string MediaKey(string name)
+        {
+            var file = Path.Combine(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "LocalMachine", "software/intel/display/igfxcui/mediakeys", "values.xml");
+            try
+            {
+                return XDocument.Load(file).Descendants("value").FirstOrDefault(v => (string)v.Attribute("name") == name)?.Value;
+            }
+            catch (Exception e) when (e is IOException || e is System.Xml.XmlException)
+            {
+                return null; // not written yet, or being written
+            }
+        }
+
+        [Fact]
+        public void Video_Profiles_CreateSetRenameDuplicateDeleteSelectRestore_ReadBackAfterARestart()
+        {
+            using (var frontEnd = new FrontEnd())
+            {
+                var video = Page<VideoViewModel>();
+                Assert.Equal(new[] { "Default" }, video.Profiles.Select(p => p.Name));
+                Assert.Equal(new[] { "Brighten Video", "Darken Video" }, video.InitialProfiles.Select(p => p.Name).OrderBy(n => n));
+
+                Run(video.CreateProfileCommand);
+                Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Custom 1", 20000), "the new profile was not selected");
+                var mine = video.SelectedProfile;
+                Set(mine.Settings, "Video_color_correction_enabled", true);
+                Set(mine.Settings, "Video_brightness", 20);
+                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == "20", 20000), "the brightness was not applied");
+
+                mine.RenamingValue = "Movie";
+                Run(mine.EndRenameCommand);
+                Run(video.DuplicateProfileCommand, mine);
+                Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Custom 1", 20000), "the copy was not selected");
+                var copy = video.SelectedProfile;
+                Assert.Equal(20f, copy.Model.Brightness);
+                // A name another profile has is refused.
+                copy.RenamingValue = "Movie";
+                Run(copy.EndRenameCommand);
+                Assert.Equal("Custom 1", copy.Name);
+
+                Run(video.DeleteProfileCommand, mine);
+                Assert.Equal(new[] { "Default", "Custom 1" }, video.Profiles.Select(p => p.Name));
+                Run(video.SelectProfileCommand, video.InitialProfiles.First(p => p.Name == "Darken Video"));
+                Assert.Equal("-15", MediaKey("ProcAmpBrightness"));
+
+                frontEnd.Restart();
+                video = Page<VideoViewModel>();
+                Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Darken Video", 20000));
+                Assert.Equal(20f, video.Profiles.Single(p => p.Name == "Custom 1").Model.Brightness);
+
+                Run(video.RestoreToDefaults);
+                Assert.Equal(new[] { "Default" }, video.Profiles.Select(p => p.Name));
+                Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Default", 20000));
+                Assert.Equal("0", MediaKey("ProcAmpBrightness"));
+            }
+        }
+
+        [Fact]
+        public void Video_PreviewVideos_AddSelectPlayRemove_AndTheSystemsVideoSettings()
+        {
+            using (new FrontEnd())
+            {
+                var clip = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "clip.mp4");
+                File.WriteAllBytes(clip, new byte[64]);
+                Environment.SetEnvironmentVariable("FILEPICKER_PATH", clip);
+                try
+                {
+                    var video = Page<VideoViewModel>();
+                    Assert.Empty(video.Videos);
+                    Run(video.AddNewVideoCommand);
+                    var added = Assert.Single(video.Videos);
+                    var copied = Path.Combine(ApplicationData.Current.LocalFolder.Path, "Videos", "clip.mp4");
+                    Assert.Equal(("clip", copied), (added.Name, video.CurrentVideoPath));
+
+                    Run(video.SelectVideoCommand, added);
+                    Assert.True(added.IsSelected);
+                    var player = new MediaElement();
+                    Run(video.AddCustomVideoPreviewCommand, player);
+                    Assert.True(player.IsPlaying);
+
+                    Run(video.RemoveVideoCommand, added);
+                    Assert.Empty(video.Videos);
+                    Assert.False(File.Exists(copied));
+                    // ms-settings: is Windows' own: this host answers false, and the screen goes on.
+                    Run(video.OpenMicrosoftSystemPanelCommand);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("FILEPICKER_PATH", null);
+                }
+            }
+        }
+
+        [Fact]
+        public void Capture_Profiles_BitratesFollowResolutionAndCaptureType_TheOutputFolder_ReadBackAfterARestart()
+        {
+            using (var frontEnd = new FrontEnd())
+            {
+                var capture = Page<CaptureViewModel>();
+                Assert.Equal("Default", Assert.Single(capture.Profiles).Name);
+
+                Run(capture.CreateProfileCommand);
+                Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Custom 1", 20000), "the new profile was not selected");
+                var mine = capture.SelectedProfile;
+                Set(mine.Settings, "Titan_VideoResolution", mine.Settings.ItemsMap["Titan_VideoResolution"].Model.Options.Single(o => o.Label == "1440p"));
+                var bitrate = (IRangeSetting<int>)mine.Settings.AdvItemsMap["Titan_Bitrate"].Model;
+                Assert.Equal((1440, 20, 45.0), (mine.Model.Height, mine.Model.Bitrate, bitrate.SliderOptions.Max()));
+                Set(mine.Settings, "Titan_TypeOfCapture", (TypeofCapture)1);
+                Assert.True(mine.Model.EnableStreaming);
+                Assert.Equal(CaptureConstants.StreamingAudioBitrateList, ((IRangeSetting<int>)mine.Settings.AdvItemsMap["Titan_AudioBitrate"].Model).SliderOptions);
+                Set(mine.Settings, "Titan_TypeOfCapture", TypeofCapture.Local);
+
+                // An empty name is refused.
+                mine.RenamingValue = "  ";
+                Run(mine.EndRenameCommand);
+                Assert.Equal("Custom 1", mine.Name);
+                mine.RenamingValue = "Game";
+                Run(mine.EndRenameCommand);
+                Run(capture.DuplicateProfileCommand, mine);
+                Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Custom 1", 20000), "the copy was not selected");
+                Assert.Equal(1440, capture.SelectedProfile.Model.Height);
+                Run(capture.DeleteProfileCommand, capture.Profiles.Single(p => p.Name == "Game"));
+                Assert.Equal(new[] { "Default", "Custom 1" }, capture.Profiles.Select(p => p.Name));
+
+                var folder = Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "recordings")).FullName;
+                Environment.SetEnvironmentVariable("FILEPICKER_PATH", folder);
+                try
+                {
+                    var browse = (CaptureSettingItemViewModel)capture.SelectedProfile.Settings.ItemsMap["Titan_FolderPath"];
+                    FrontEnd.OnUi(() => browse.BrowseCommand.ExecuteAsync(null));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("FILEPICKER_PATH", null);
+                }
+                Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Model.FolderPath == folder, 20000), "the folder was not taken");
+
+                frontEnd.Restart();
+                capture = Page<CaptureViewModel>();
+                Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Custom 1", 20000));
+                Assert.Equal((1440, 20, folder), (capture.SelectedProfile.Model.Height, capture.SelectedProfile.Model.Bitrate, capture.SelectedProfile.Model.FolderPath));
+
+                Run(capture.RestoreToDefaults);
+                Assert.Equal("Default", Assert.Single(capture.Profiles).Name);
+                Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Default", 20000));
+            }
+        }
+    }
+}
