@@ -11,6 +11,7 @@ using MIVOVEX.Core.ViewModel.Home;
 using MIVOVEX.Core.ViewModel.IndividualSettings.Capture;
 using MIVOVEX.Core.ViewModel.Video;
 using ML.CommonLibrary.Model.Capture;
+using ML.CommonLibrary.Model.Settings;
 using Nito.Mvvm;
 using Windows.Storage;
 using Windows.UI.Xaml.Controls;
@@ -88,6 +89,37 @@ namespace MIVOVEX.App.Tests
                 Assert.Equal(new[] { "Default" }, video.Profiles.Select(p => p.Name));
                 Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Default", 20000));
                 Assert.Equal("0", MediaKey("ProcAmpBrightness"));
+            }
+        }
+
+        [Fact]
+        public void Video_EachSettingGoesToTheTraysRequestForIt()
+        {
+            using (new FrontEnd())
+            {
+                var video = Page<VideoViewModel>();
+                Run(video.CreateProfileCommand);
+                Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Custom 1", 20000), "the new profile was not selected");
+                var settings = video.SelectedProfile.Settings;
+                string Bits(float value) => BitConverter.ToInt32(BitConverter.GetBytes(value), 0).ToString();
+                foreach (var (setting, value, key, stored) in new (string, object, string, string)[]
+                {
+                    ("Video_color_correction_enabled", true, "ProcAmpApplyAlways", "1"), ("Video_brightness", -40, "ProcAmpBrightness", "-40"),
+                    ("Video_contrast", 3, "ProcAmpContrast", "3"), ("Video_hue", 90, "ProcAmpHue", "90"), ("Video_saturation", 2, "ProcAmpSaturation", "2"),
+                    ("Video_total_color_correction_enabled", true, "EnableTCC", "1"), ("Video_red_intensity", 100, "SatFactorRed", "100"),
+                    ("Video_green_intensity", 110, "SatFactorGreen", "110"), ("Video_blue_intensity", 120, "SatFactorBlue", "120"),
+                    ("Video_cyan_intensity", 130, "SatFactorCyan", "130"), ("Video_magenta_intensity", 140, "SatFactorMagenta", "140"),
+                    ("Video_yellow_intensity", 150, "SatFactorYellow", "150"),
+                    ("Video_sharpness_enabled", true, "SharpnessEnabledAlways", "1"), ("Video_sharpness", 30, "SharpnessFactor", Bits(30)),
+                    ("Video_noise_enabled", true, "NoiseReductionEnabledAlways", "1"), ("Video_noise", 12, "NoiseReductionFactor", Bits(12)),
+                    ("Video_skin_tone_enhance_enabled", true, "EnableSTE", "1"), ("Video_skin_tone_enhance", 7, "SkinTone", "7"),
+                    ("Video_contrast_enhancement_enabled", true, "EnableACE", "1"), ("Video_contrast_enhancement", 8, "AceLevel", "8"),
+                    ("Video_film_detection", true, "EnableFMD", "1"), ("Video_input_range", VideoInputRangeEnum.Limited, "InputYUVRange", "1"),
+                })
+                {
+                    Set(settings, setting, value);
+                    Assert.True(SpinWait.SpinUntil(() => MediaKey(key) == stored, 20000), setting + ": " + key + " is " + MediaKey(key));
+                }
             }
         }
 

@@ -283,11 +283,15 @@ namespace MIVOVEX.Core.Service.Video
             StandardColorCorrectionSaturation = 1,
             InputRange = 1,
             SharpnessValue = 44,
+            SkinToneEnhancementValue = 3,
             ContrastEnhancementValue = 5
         };
     }
 
-    /// <summary>One video colour profile: a store row as settings built with SettingBuilder.</summary>
+    /// <summary>
+    /// One video colour profile: a store row as settings built with SettingBuilder, with the
+    /// ranges of the tray's VideoColor.
+    /// </summary>
     public class VideoSettings : SettingContainer, IVideoSettings
     {
         private readonly VideoSettingsTable _row;
@@ -320,13 +324,13 @@ namespace MIVOVEX.Core.Service.Video
             ContrastEnhancement = row.ContrastEnhancementValue;
             InputRange = row.InputRange == 0 ? VideoInputRangeEnum.Limited : row.InputRange == 2 ? VideoInputRangeEnum.FullBlackAndWhite : VideoInputRangeEnum.Full;
 
-            var scc = Setting<bool>(nameof(StandardColorCorrectionEnabled), SettingType.Video_color_correction_enabled).Category(SettingCategory.VideoAdvanced).Create();
-            Setting<float>(nameof(Brightness), SettingType.Video_brightness).Range(-30, 30, 1).DependsOn(scc).Create();
+            var scc = Setting<bool>(nameof(StandardColorCorrectionEnabled), SettingType.Video_color_correction_enabled).Create();
+            Setting<float>(nameof(Brightness), SettingType.Video_brightness).Range(-100, 100, 1).DependsOn(scc).Create();
             Setting<float>(nameof(Contrast), SettingType.Video_contrast).Range(0, 10, 1).DependsOn(scc).Create();
-            Setting<float>(nameof(Hue), SettingType.Video_hue).Range(-30, 30, 1).DependsOn(scc).Create();
+            Setting<float>(nameof(Hue), SettingType.Video_hue).Range(-180, 180, 1).DependsOn(scc).Create();
             Setting<float>(nameof(Saturation), SettingType.Video_saturation).Range(0, 10, 1).DependsOn(scc).Create();
             var sharpness = Setting<bool>(nameof(SharpnessEnabled), SettingType.Video_sharpness_enabled).Create();
-            Setting<float>(nameof(Sharpness), SettingType.Video_sharpness).Range(0, 100, 1).DependsOn(sharpness).Create();
+            Setting<float>(nameof(Sharpness), SettingType.Video_sharpness).Range(0, 64, 1).DependsOn(sharpness).Create();
             var noise = Setting<bool>(nameof(NoiseReductionEnabled), SettingType.Video_noise_enabled).Create();
             Setting<float>(nameof(NoiseReduction), SettingType.Video_noise).Range(0, 64, 1).DependsOn(noise).Create();
             var skin = Setting<bool>(nameof(SkinToneEnhancementEnabled), SettingType.Video_skin_tone_enhance_enabled).Create();
@@ -339,7 +343,7 @@ namespace MIVOVEX.Core.Service.Video
             Setting<float>(nameof(MagentaIntensity), SettingType.Video_magenta_intensity).Range(0, 255, 1).DependsOn(tcc).Create();
             Setting<float>(nameof(YellowIntensity), SettingType.Video_yellow_intensity).Range(0, 255, 1).DependsOn(tcc).Create();
             var ace = Setting<bool>(nameof(ContrastEnhancementEnabled), SettingType.Video_contrast_enhancement_enabled).Create();
-            Setting<float>(nameof(ContrastEnhancement), SettingType.Video_contrast_enhancement).Range(0, 10, 1).DependsOn(ace).Create();
+            Setting<float>(nameof(ContrastEnhancement), SettingType.Video_contrast_enhancement).Range(0, 9, 1).DependsOn(ace).Create();
             Setting<bool>(nameof(FilmDetection), SettingType.Video_film_detection).Create();
             Setting<VideoInputRangeEnum>(nameof(InputRange), SettingType.Video_input_range)
                 .Option(OptionValue<VideoInputRangeEnum>.Create(VideoInputRangeEnum.Limited, "Limited (16-235)"))
