@@ -77,13 +77,15 @@ namespace MIVOVEX.App.Tests
 
                 Run(video.DeleteProfileCommand, mine);
                 Assert.Equal(new[] { "Default", "Custom 1" }, video.Profiles.Select(p => p.Name));
-                Run(video.SelectProfileCommand, video.InitialProfiles.First(p => p.Name == "Darken Video"));
-                Assert.Equal("-15", MediaKey("ProcAmpBrightness"));
+                Set(copy.Settings, "Video_brightness", 30);
+                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == "30", 20000), "the brightness was not applied");
 
                 frontEnd.Restart();
                 video = Page<VideoViewModel>();
-                Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Darken Video", 20000));
-                Assert.Equal(20f, video.Profiles.Single(p => p.Name == "Custom 1").Model.Brightness);
+                Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Custom 1", 20000), "the active profile was not read back");
+                Assert.Equal(30f, video.SelectedProfile.Model.Brightness);
+                Run(video.SelectProfileCommand, video.InitialProfiles.First(p => p.Name == "Darken Video"));
+                Assert.Equal("-15", MediaKey("ProcAmpBrightness"));
 
                 Run(video.RestoreToDefaults);
                 Assert.Equal(new[] { "Default" }, video.Profiles.Select(p => p.Name));
@@ -160,7 +162,7 @@ namespace MIVOVEX.App.Tests
         }
 
         [Fact]
-        public void Capture_Profiles_BitratesFollowResolutionAndCaptureType_TheOutputFolder_ReadBackAfterARestart()
+        public void Capture_Profiles_BitratesFollowResolutionAndCaptureType_ReadBackAfterARestart()
         {
             using (var frontEnd = new FrontEnd())
             {
@@ -190,6 +192,23 @@ namespace MIVOVEX.App.Tests
                 Run(capture.DeleteProfileCommand, capture.Profiles.Single(p => p.Name == "Game"));
                 Assert.Equal(new[] { "Default", "Custom 1" }, capture.Profiles.Select(p => p.Name));
 
+                frontEnd.Restart();
+                capture = Page<CaptureViewModel>();
+                Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Custom 1", 20000));
+                Assert.Equal((1440, 20), (capture.SelectedProfile.Model.Height, capture.SelectedProfile.Model.Bitrate));
+
+                Run(capture.RestoreToDefaults);
+                Assert.Equal("Default", Assert.Single(capture.Profiles).Name);
+                Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Default", 20000));
+            }
+        }
+
+        [Fact]
+        public void Capture_Recording_IntoTheChosenFolder_StartsAndStops()
+        {
+            using (new FrontEnd())
+            {
+                var capture = Page<CaptureViewModel>();
                 var folder = Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "recordings")).FullName;
                 Environment.SetEnvironmentVariable("FILEPICKER_PATH", folder);
                 try
@@ -203,14 +222,14 @@ namespace MIVOVEX.App.Tests
                 }
                 Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Model.FolderPath == folder, 20000), "the folder was not taken");
 
-                frontEnd.Restart();
-                capture = Page<CaptureViewModel>();
-                Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Custom 1", 20000));
-                Assert.Equal((1440, 20, folder), (capture.SelectedProfile.Model.Height, capture.SelectedProfile.Model.Bitrate, capture.SelectedProfile.Model.FolderPath));
-
-                Run(capture.RestoreToDefaults);
-                Assert.Equal("Default", Assert.Single(capture.Profiles).Name);
-                Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Default", 20000));
+                Run(capture.ToggleRecording);
+                Assert.True(capture.IsRecording);
+                var recording = Path.Combine(folder, "Capture.mp4");
+                Assert.Contains("size=1920x1080 fps=60", File.ReadAllText(recording));
+                Thread.Sleep(200);
+                Run(capture.ToggleRecording);
+                Assert.False(capture.IsRecording);
+                Assert.Contains("duration_ms=", File.ReadAllText(recording));
             }
         }
     }

@@ -19,8 +19,9 @@ using Windows.ApplicationModel;
 namespace MIVOVEX.Core.Service.Home
 {
     /// <summary>
-    /// Capture profiles kept in the store (CaptureSettingsTable): the built-in Default profile and
-    /// the user's ones, the active one being the store's active row. A change of a setting is saved
+    /// Capture profiles kept in the store (CaptureSettingsTable): the built-in Default profile (its
+    /// settings can be changed, it can be neither renamed nor removed) and the user's ones, the
+    /// active one being the store's active row. A change of a setting is saved
     /// (and told to telemetry unless the screen changed it itself); recording starts and stops
     /// through the tray's TitanSDK_Start_Recording with the active profile, as the tray's capture
     /// hot key does, and the tray keeps the preference EnableScreenRecording.
@@ -237,7 +238,6 @@ namespace MIVOVEX.Core.Service.Home
         public CaptureSettings(ISettingsOwner owner, CaptureSettingsTable row) : base(owner, row.Id, row.Name)
         {
             Type = Enum.TryParse(row.Type, out SettingsProfileType type) ? type : SettingsProfileType.Custom;
-            IsReadOnly = Type == SettingsProfileType.BuiltIn;
             VideoResolution = new CaptureEnumConverter<VideoResolutionEnum>(Resolutions.FirstOrDefault(r => (int)((CustomTuple<int, int>)new CaptureEnumConverter<VideoResolutionEnum>(r).Value).Height == row.Height));
             CaptureType = (TypeofCapture)row.CaptureType;
             EnableStreaming = row.EnableStreaming == 1;

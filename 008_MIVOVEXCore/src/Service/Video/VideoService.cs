@@ -146,6 +146,7 @@ namespace MIVOVEX.Core.Service.Video
         public async Task<bool> ApplySettingsAsync(ISettingContainer container, IEnumerable<ISetting> targetSettings = null)
         {
             var settings = (VideoSettings)container;
+            await Store.SaveVideoSettingsAsync(settings.ToRow(), settings.Identifier);
             var payload = settings.ToPayload();
             var commands = targetSettings == null || !targetSettings.Any()
                 ? new[] { (BridgeCommand.VideoAllSettingsSet, (object)payload) }
@@ -156,7 +157,6 @@ namespace MIVOVEX.Core.Service.Video
                 var reply = await DesktopBridgeUtil.Call<VideoSettingsReturnPayload>(command, request);
                 success &= reply.IsSuccess && reply.Payload.Status;
             }
-            await Store.SaveVideoSettingsAsync(settings.ToRow(), settings.Identifier);
             return success;
         }
 
@@ -393,7 +393,7 @@ namespace MIVOVEX.Core.Service.Video
             Name = Name,
             Type = Type.ToString(),
             IsIntelOptimized = _row.IsIntelOptimized,
-            isActive = _row.isActive,
+            isActive = ((VideoService)Owner).GetActiveSettingsIdentifier() == Identifier ? 1 : 0,
             CreatedDate = _row.CreatedDate,
             StandardColorCorrectionEnabled = StandardColorCorrectionEnabled ? 1 : 0,
             StandardColorCorrectionBrighntess = Brightness,
