@@ -160,7 +160,7 @@ namespace MIVOVEX.Core.Service.Video
             return success;
         }
 
-        public async Task<bool> GetVideoIntelAdapterStatusAsync() => await Task.FromResult(_intelAdapter);
+        public Task<bool> GetVideoIntelAdapterStatusAsync() => Task.FromResult(_intelAdapter);
 
         public async Task RefreshDisplayStatus()
         {
