@@ -20,12 +20,16 @@ namespace MIVOVEX.App.Tests
     /// </summary>
     public sealed class FrontEnd : IDisposable
     {
-        private readonly string _home = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        private readonly string _home;
+        private readonly bool _keepHome;
         private readonly Process _xvfb;
-        private Thread _ui;
+        private readonly Thread _ui;
 
-        public FrontEnd(string dialogAnswer = "Primary")
+        /// <summary>A given home is the one of an earlier start, and is kept.</summary>
+        public FrontEnd(string dialogAnswer = "Primary", string home = null)
         {
+            _keepHome = home != null;
+            _home = home ?? Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(Path.Combine(_home, "registry"));
             Environment.SetEnvironmentVariable("HOME", _home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_home, "data"));
@@ -35,24 +39,11 @@ namespace MIVOVEX.App.Tests
             Environment.SetEnvironmentVariable("CONTENTDIALOG_ANSWER", dialogAnswer);
             _xvfb = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true });
             Environment.SetEnvironmentVariable("DISPLAY", ":" + _xvfb.StandardOutput.ReadLine());
-            Start();
-        }
-
-        private void Start()
-        {
             SimpleIoc.Default.Reset();
             // What Program.Main holds.
             _ui = new Thread(() => Application.Start(p => new App())) { IsBackground = true };
             _ui.Start();
             Assert.True(SpinWait.SpinUntil(() => ServiceLocator.GetService<IDesktopBridgeService>()?.IsConnectionValid == true, 60000), "the tray did not connect");
-        }
-
-        /// <summary>Closes the front end (the tray quits with it) and starts it again in the same home.</summary>
-        internal void Restart()
-        {
-            DesktopBridgeUtil.Call<object>(global::ML.CommonLibrary.Model.Bridge.BridgeCommand.TerminateApp).Wait(30000);
-            Assert.True(Closed(), "the front end did not close");
-            Start();
         }
 
         internal static ApplicationDataContainerSettings Settings => ApplicationData.Current.LocalSettings.Values;
@@ -82,7 +73,7 @@ namespace MIVOVEX.App.Tests
             }
             _xvfb.Kill();
             _xvfb.WaitForExit();
-            try { Directory.Delete(_home, true); } catch (IOException) { }
+            if (!_keepHome) try { Directory.Delete(_home, true); } catch (IOException) { }
         }
     }
 }

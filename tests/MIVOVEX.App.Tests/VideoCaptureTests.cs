@@ -29,6 +29,26 @@ namespace MIVOVEX.App.Tests
             return page;
         }
 
+        /// <summary>Starts the front end once for each part, in one home (the second start reads back what the first set).</summary>
+        private static void InOneHome(params Action[] parts)
+        {
+            var home = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            try
+            {
+                foreach (var part in parts)
+                {
+                    using (new FrontEnd("Primary", home))
+                    {
+                        part();
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(home, true);
+            }
+        }
+
         private static void Run(ICommand command, object parameter = null) => FrontEnd.OnUi(() => ((IAsyncCommand)command).ExecuteAsync(parameter));
 
         private static void Set(Core.ViewModel.Common.SettingContainerViewModel settings, string setting, object value) =>
@@ -51,7 +71,7 @@ namespace MIVOVEX.App.Tests
         [Fact]
         public void Video_Profiles_CreateSetRenameDuplicateDeleteSelectRestore_ReadBackAfterARestart()
         {
-            using (var frontEnd = new FrontEnd())
+            InOneHome(() =>
             {
                 var video = Page<VideoViewModel>();
                 Assert.Equal(new[] { "Default" }, video.Profiles.Select(p => p.Name));
@@ -79,9 +99,9 @@ namespace MIVOVEX.App.Tests
                 Assert.Equal(new[] { "Default", "Custom 1" }, video.Profiles.Select(p => p.Name));
                 Set(copy.Settings, "Video_brightness", 30);
                 Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == "30", 20000), "the brightness was not applied");
-
-                frontEnd.Restart();
-                video = Page<VideoViewModel>();
+            }, () =>
+            {
+                var video = Page<VideoViewModel>();
                 Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Custom 1", 20000), "the active profile was not read back");
                 Assert.Equal(30f, video.SelectedProfile.Model.Brightness);
                 Run(video.SelectProfileCommand, video.InitialProfiles.First(p => p.Name == "Darken Video"));
@@ -91,7 +111,7 @@ namespace MIVOVEX.App.Tests
                 Assert.Equal(new[] { "Default" }, video.Profiles.Select(p => p.Name));
                 Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Default", 20000));
                 Assert.Equal("0", MediaKey("ProcAmpBrightness"));
-            }
+            });
         }
 
         [Fact]
@@ -164,7 +184,7 @@ namespace MIVOVEX.App.Tests
         [Fact]
         public void Capture_Profiles_BitratesFollowResolutionAndCaptureType_ReadBackAfterARestart()
         {
-            using (var frontEnd = new FrontEnd())
+            InOneHome(() =>
             {
                 var capture = Page<CaptureViewModel>();
                 Assert.Equal("Default", Assert.Single(capture.Profiles).Name);
@@ -191,16 +211,16 @@ namespace MIVOVEX.App.Tests
                 Assert.Equal(1440, capture.SelectedProfile.Model.Height);
                 Run(capture.DeleteProfileCommand, capture.Profiles.Single(p => p.Name == "Game"));
                 Assert.Equal(new[] { "Default", "Custom 1" }, capture.Profiles.Select(p => p.Name));
-
-                frontEnd.Restart();
-                capture = Page<CaptureViewModel>();
+            }, () =>
+            {
+                var capture = Page<CaptureViewModel>();
                 Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Custom 1", 20000));
                 Assert.Equal((1440, 20), (capture.SelectedProfile.Model.Height, capture.SelectedProfile.Model.Bitrate));
 
                 Run(capture.RestoreToDefaults);
                 Assert.Equal("Default", Assert.Single(capture.Profiles).Name);
                 Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Name == "Default", 20000));
-            }
+            });
         }
 
         [Fact]

@@ -178,7 +178,8 @@ namespace MIVOVEX.Core.Service.Video
             IVideoMediaPlayers player = null;
             if (videoId >= 1 && videoId <= videos.Count)
             {
-                var image = new VideoImage(videos[videoId - 1]);
+                // The video file itself stands for its still: no still is made from it here.
+                var image = new FeatureImage(videos[videoId - 1]);
                 player = new VideoMediaPlayer
                 {
                     Identifier = videoId,
@@ -431,22 +432,5 @@ namespace MIVOVEX.Core.Service.Video
         public IFeatureImage StaticImageSource { get; set; }
         public FeatureImageViewModel FeatureImageView { get; set; }
         public bool bshowOnLoad { get; set; }
-    }
-
-    /// <summary>A preview's image: the video file itself (no still is made from it here).</summary>
-    public class VideoImage : IFeatureImage
-    {
-        public VideoImage(string path)
-        {
-            SourcePath = path;
-        }
-
-        public string SourcePath { get; }
-        public Uri SourceUri => new Uri(SourcePath);
-        public float DepthOffset => 0;
-        public ImageVector3 Offset => default(ImageVector3);
-        public ImageVector2 SourceSize => default(ImageVector2);
-        public bool HasAdditionalLayers => false;
-        public IEnumerable<IFeatureImage> AdditionalLayers => Enumerable.Empty<IFeatureImage>();
     }
 }
