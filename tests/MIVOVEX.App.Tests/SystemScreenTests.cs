@@ -211,6 +211,9 @@ namespace MIVOVEX.App.Tests
             var update = Assert.Single(updates.AvailableUpdates);
             Assert.Equal(("Graphics driver", "Version: 31.0.101.2", new DateTime(2026, 2, 1)), (update.Name, update.VersionText, update.Model.ReleaseDate));
             Assert.Equal("30.0.100.1", Assert.Single(updates.PastUpdates).Model.Version);
+            MainViewModel main = null;
+            FrontEnd.OnUi(() => Task.FromResult(main = new MainViewModel()));
+            Assert.True(SpinWait.SpinUntil(() => main.UpdateAvailable, 20000), "the main screen shows no update badge");
 
             FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)update.ShowUpateDetailsCommand).ExecuteAsync(null));
             Assert.Equal("Primary", ServiceLocator.GetService<IUIDialogService>().GetResult());
