@@ -11,6 +11,8 @@ using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.Service.Preferences;
 using MIVOVEX.Core.Service.Program;
 using MIVOVEX.Core.Service.Promotions;
+using MIVOVEX.Core.Service.Setting;
+using MIVOVEX.Core.Service.SystemInfomation;
 using MIVOVEX.Core.Service.Telemetry;
 using MIVOVEX.Core.Util;
 using MIVOVEX.Core.ViewModel.Home;
@@ -99,6 +101,8 @@ namespace MIVOVEX.App
             ioc.Register<IPromotionsService, PromotionsService>();
             ioc.Register<IProgramService, ProgramService>();
             ioc.Register<GlobalSettingsViewModel>();
+            ioc.Register<ISettingInformationService, SettingInformationService>();
+            ioc.GetInstance<ISettingInformationService>().InitializeComponent();
             ioc.GetInstance<IBackgroundTasksService>().InitializeAsync();
             ioc.GetInstance<IDesktopBridgeService>().InitializeAsync();
             // The system screen's services; each also takes the tray's pushes it owns.
