@@ -2,8 +2,9 @@
 // FullTrustProcessLauncher (starts the package's declared full-trust program, the tray),
 // ContentDialog (no one sees it here: it writes what it would show to the standard error and
 // answers with the button the environment variable CONTENTDIALOG_ANSWER names, Primary, Secondary
-// or None, else its DefaultButton), Launcher (a web address or a file goes to the desktop's opener,
-// xdg-open; ms-settings: and ms-appx: addresses have no handler here) and PackageManager (knows the
+// or None, else its DefaultButton; before it answers it raises Opened with itself, so whoever listens
+// does the dialog page's part on its Content, as the page's controls would), Launcher (a web address
+// or a file goes to the desktop's opener, xdg-open; ms-settings: and ms-appx: addresses have no handler here) and PackageManager (knows the
 // packages that the environment variable WINDOWS_PACKAGES lists, family names separated by ';').
 using System;
 using System.Collections.Generic;
@@ -99,6 +100,8 @@ namespace Windows.UI.Xaml.Controls
 
         public ContentDialogButton DefaultButton { get; set; }
 
+        public static event Action<ContentDialog> Opened;
+
         public void Hide()
         {
         }
@@ -110,6 +113,7 @@ namespace Windows.UI.Xaml.Controls
                 answer = DefaultButton == ContentDialogButton.Primary ? ContentDialogResult.Primary
                     : DefaultButton == ContentDialogButton.Secondary ? ContentDialogResult.Secondary : ContentDialogResult.None;
             }
+            Opened?.Invoke(this);
             Console.Error.WriteLine($"ContentDialog: {Title}: {Content} [{PrimaryButtonText}|{SecondaryButtonText}|{CloseButtonText}] -> {answer}");
             return Task.FromResult(answer);
         }

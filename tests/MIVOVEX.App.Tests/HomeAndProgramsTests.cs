@@ -8,6 +8,7 @@ using Igloo.Tests;
 using MIVOVEX.Core.Model;
 using MIVOVEX.Core.Service;
 using MIVOVEX.Core.Service.Database;
+using MIVOVEX.Core.Service.Initializer;
 using MIVOVEX.Core.Service.Program;
 using MIVOVEX.Core.ViewModel.Home;
 using MIVOVEX.Core.ViewModel.Main;
@@ -17,8 +18,10 @@ using ML.CommonLibrary.Model.Display;
 using ML.CommonLibrary.Model.Game;
 using ML.CommonLibrary.Model.Game.D3DModel;
 using ML.CommonLibrary.Model.Preferences;
+using ML.CommonLibrary.Model.System;
 using Nito.Mvvm;
 using Windows.Storage;
+using Windows.UI.Xaml.Controls;
 using Xunit;
 
 namespace MIVOVEX.App.Tests
@@ -60,13 +63,16 @@ namespace MIVOVEX.App.Tests
         private static IProgramService Programs => ServiceLocator.GetService<IProgramService>();
 
         [Fact]
-        public void Home_GamesTab_NoRecommendedActions_ShowGamesOffShowsPrograms()
+        public void Home_GamesTab_GlobalSettingsEnabled_NoRecommendedActions_ShowGamesOffShowsPrograms()
         {
             FrontEnd.OnUi(async () =>
             {
                 var home = new HomeViewModel();
                 await home.InitializeViewModelAsync();
                 Assert.Same(home.Games, home.Items.Single());
+                // The tray answers the virtual adapter's family (a Gen9 part); only a Celeron disables global settings.
+                Assert.Equal(CoreFamily.GenerationNineAndAbove, ServiceLocator.GetService<IAllInitializationService>().GetCoreFamily());
+                Assert.True(home.EnableGlobalSettings);
                 var actions = new RecommendedActionsViewModel();
                 await actions.InitializeViewModelAsync();
                 Assert.False(actions.IsRecommendedActionAvailable);
@@ -285,7 +291,7 @@ namespace MIVOVEX.App.Tests
     public class HomeAndProgramsRestartTests
     {
         [Fact]
-        public void ProgramsSortedByRecent_ThemeAndGlobalSettings_AfterTheFrontEndStartsAgain()
+        public void ProgramsSortedByRecent_ThemeAndGlobalSettings_AfterTheFrontEndStartsAgain_BothRemovedAtOnce()
         {
             string home = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             string[] tools = { Path.Combine(home, "a.exe"), Path.Combine(home, "b.exe") };
@@ -335,6 +341,14 @@ namespace MIVOVEX.App.Tests
                         Assert.Equal(new[] { "a", "b" }, programs.ProgramItems.Select(x => x.Title).ToArray());
                         Assert.Equal(ThemeProfiles.Outrun, ServiceLocator.GetService<Core.Service.Preferences.IPreferencesService>().GetSelectedTheme().Themes);
                         Assert.Equal(VerticalSync.AlwaysOff, (await ServiceLocator.GetService<IProgramService>().GetGlobalSettingsAsync()).VerticalSync);
+
+                        // Both rows ticked in the remove dialog, as its checkboxes would, then removed at once.
+                        Action<ContentDialog> tick = dialog => (dialog.Content as RemoveProgramsViewModel)?.ProgramItems.ForEach(x => x.IsSelected = true);
+                        ContentDialog.Opened += tick;
+                        await ((IAsyncCommand)programs.RemoveMultipleCommand).ExecuteAsync(null);
+                        ContentDialog.Opened -= tick;
+                        Assert.Empty(await ServiceLocator.GetService<IProgramService>().GetAvailableProgramsAsync(ProgramType.Program));
+                        Assert.Empty(programs.ProgramItems);
                     });
                 }
             }

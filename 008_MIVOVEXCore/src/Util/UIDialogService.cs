@@ -63,7 +63,7 @@ namespace MIVOVEX.Core.Util
 
         public Task<bool> AddProgramsModeSelectionDialogAsync(AddProgramsModeViewModel viewModel) => Show(nameof(AddProgramsModeSelectionDialogAsync));
 
-        public Task<bool> RemoveProgramsDialogAsync(RemoveProgramsViewModel viewModel) => Show(nameof(RemoveProgramsDialogAsync));
+        public Task<bool> RemoveProgramsDialogAsync(RemoveProgramsViewModel viewModel) => Show(nameof(RemoveProgramsDialogAsync), viewModel);
 
         /// <summary>The waiting dialog shows while the scan runs and hands its finds to the tab.</summary>
         public async Task<bool> ShowWaitingDialog(ProgramsTabViewModel viewModel)
@@ -112,7 +112,7 @@ namespace MIVOVEX.Core.Util
             return Show(viewModel.GameUpdates_Found_Title, string.Join(", ", viewModel.Programs.Select(x => x.Title)), viewModel.ConfirmActionText);
         }
 
-        private async Task<bool> Show(string title, string content = null, string primary = "OK", string secondary = null)
+        private async Task<bool> Show(string title, object content = null, string primary = "OK", string secondary = null)
         {
             var dialog = new ContentDialog { Title = title, Content = content, PrimaryButtonText = primary, SecondaryButtonText = secondary };
             var answer = await dialog.ShowAsync();
