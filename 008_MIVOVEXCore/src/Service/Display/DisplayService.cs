@@ -98,7 +98,7 @@ namespace MIVOVEX.Core.Service.Display
             if (container is DisplayColorSettings color)
             {
                 var colorDone = true;
-                foreach (var request in settings.Select(s => ColorRequest(color, s.Type)).Where(r => r.Item2 != null).Distinct())
+                foreach (var request in settings.Select(s => ColorRequest(color, s.Type)).Where(r => r.Item2 != null).GroupBy(r => r.Item1).Select(g => g.First()))
                 {
                     colorDone &= await Done(request.Item1, request.Item2);
                 }
