@@ -70,20 +70,27 @@ namespace MIVOVEX.ML.BackgroundSysTray
                     _broadcasts.Add(broadcast);
                     _displayChanges = WinapiDisplayChanges();
                     _window = System.Windows.Forms.Control.FromHandle(hRecipient) as SystemTrayForm;
-                    _watcher = _watcher ?? new System.Threading.Timer(Watch, null, 250, 250);
+                    if (_watcher == null)
+                    {
+                        NativeMethods.GetSystemPowerStatus(out var power);
+                        _acLineStatus = power.ACLineStatus;
+                        _watcher = new System.Threading.Timer(Watch, null, 250, 250);
+                    }
                 }
             }
             return handle;
         }
 
         // Where the OS is not Windows, stubs/winapi cannot post to the window: this watcher delivers
-        // what Windows would, a device arrival when the display configuration changed and WM_HOTKEY
-        // for a key press.
+        // what Windows would, a device arrival when the display configuration changed, WM_HOTKEY
+        // for a key press, and a change of the power source as SystemEvents.PowerModeChanged's
+        // StatusChange (which Mono never raises).
         private const int WM_DEVICECHANGE = 0x0219, DBT_DEVICEARRIVAL = 0x8000, WM_HOTKEY = 0x0312;
         private static readonly List<IntPtr> _broadcasts = new List<IntPtr>();
         private static System.Threading.Timer _watcher;
         private static SystemTrayForm _window;
         private static uint _displayChanges;
+        private static byte _acLineStatus;
 
         [System.Runtime.InteropServices.DllImport("user32.dll")]
         private static extern uint WinapiDisplayChanges();
@@ -115,6 +122,12 @@ namespace MIVOVEX.ML.BackgroundSysTray
             }
             // As SendMessage's route above: straight to WndProc.
             messages.ForEach(window.CallWndProc);
+            NativeMethods.GetSystemPowerStatus(out var power);
+            if (power.ACLineStatus != _acLineStatus)
+            {
+                _acLineStatus = power.ACLineStatus;
+                PowerManager.SystemPowerChangeEvent(window, new Microsoft.Win32.PowerModeChangedEventArgs(Microsoft.Win32.PowerModes.StatusChange));
+            }
         }
 
         public static uint GetLastError()

@@ -92,10 +92,6 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 _hotplugNotificationMonitor = RegisterHotPlugNotification(_formHandle, NativeConstants.GUID_DEVINTERFACE_MONITOR);
                 SystemEvents.DisplaySettingsChanged += new EventHandler(DisplayHotplug.DisplaySettingsChangeEvent);
                 SystemEvents.PowerModeChanged += new PowerModeChangedEventHandler(PowerManager.SystemPowerChangeEvent);
-                if (Environment.OSVersion.Platform != PlatformID.Win32NT)
-                {
-                    WatchPowerSource();
-                }
                 // Window-handle delivery sends power-setting changes to WndProc as
                 // WM_POWERBROADCAST messages.
                 _hPowerSettingsChangeEvent = NativeMethods.RegisterPowerSettingNotification(_formHandle, ref GUID_POWERSCHEME_PERSONALITY, DEVICE_NOTIFY_WINDOW_HANDLE);
@@ -108,26 +104,6 @@ namespace MIVOVEX.ML.BackgroundSysTray
             }
         }
         #endregion
-
-        /// <summary>
-        /// Mono raises no SystemEvents.PowerModeChanged: elsewhere than on Windows the power source
-        /// is read each second and a change is handled as that event's StatusChange.
-        /// </summary>
-        private void WatchPowerSource()
-        {
-            NativeMethods.GetSystemPowerStatus(out var last);
-            var timer = new Timer { Interval = 1000 };
-            timer.Tick += (sender, e) =>
-            {
-                NativeMethods.GetSystemPowerStatus(out var now);
-                if (now.ACLineStatus != last.ACLineStatus)
-                {
-                    last = now;
-                    PowerManager.SystemPowerChangeEvent(this, new PowerModeChangedEventArgs(PowerModes.StatusChange));
-                }
-            };
-            timer.Start();
-        }
 
         #region Properties
         public HotKeyManager HotKeyManager => _hotKey;
