@@ -71,7 +71,8 @@ namespace MIVOVEX.ML.BackgroundSysTray
         private HotKeyActionID _hotKeyActionID;
         private HotKeyDownEnum _hotKeyDownEnum;
         private int _hotKeyDownIntVal;
-        private bool _toggleEnable;
+        // Hot keys start on: the constructor registers them.
+        private bool _toggleEnable = true;
         private bool _success = true;
 
         #region Constructor and Destructor
@@ -133,7 +134,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         }
 
         /// <summary>
-        /// Each action is reset to Ctrl plus its default key, one at a time, and the collection is
+        /// Each action is reset to Ctrl+Alt plus its default key, one at a time, and the collection is
         /// read again afterwards so the caller gets the stored state.
         /// </summary>
         public async Task<HotKeyCollectionPayload> RestoreHotKeysToDefault()
@@ -221,8 +222,11 @@ namespace MIVOVEX.ML.BackgroundSysTray
                     ////
                     // For Hotkey Registration from webbridge
                     ////
+                    // While hot keys are on, the running manager's events replace their registration;
+                    // while they are off, events that register nothing take the new key.
                     var enable = false;
-                    _hotKey = new HotKeyManager(Handle, _appdataDBPath, enable, true);
+                    if (!_toggleEnable)
+                        _hotKey = new HotKeyManager(Handle, _appdataDBPath, enable, true);
                     // The key and modifier are read from fields that SetHotKeyAsync fills in
                     // before it sends the message. Those fields must be written before the send,
                     // or the previous request's values would be registered.
@@ -390,9 +394,8 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 _hotKeyActionID   = payload.HotKeyAction;
                 if (bDefaultKeys)
                 { 
-                    // hard-coded: assert cotrol to default control setting.
-                    _hotKeyDownEnum   = HotKeyDownEnum.KeyDownCtrl;
-                    // Default bindings always use the Ctrl modifier.
+                    // The default bindings use Ctrl+Alt, as at the first start.
+                    _hotKeyDownEnum   = HotKeyDownEnum.KeyDownCtrlAlt;
                     _hotKeyDownIntVal = GetDefaultKeys(_hotKeyActionID);
                 }
                 else

@@ -465,7 +465,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 {
                     valueSet.Add("response", e.Message);
                     valueSet.Add("exception", e);
-                    valueSet.Add("Status", "Failed");
+                    valueSet["Status"] = "Failed";
                 }
                 // A response is serialized only when a handler produced a value. TerminateApp and
                 // an unparsed request return just the Status entry.
@@ -559,7 +559,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
             {
                 valueSet.Add("response", e.Message);
                 valueSet.Add("exception", e);
-                valueSet.Add("Status", "Failed");
+                valueSet["Status"] = "Failed";
             }
         }
         #endregion

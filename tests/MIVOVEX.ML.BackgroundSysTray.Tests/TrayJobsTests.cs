@@ -1,4 +1,8 @@
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
+using MIVOVEX.DataAccessLibrary;
+using ML.CommonLibrary.Model.DataAccess;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -9,6 +13,17 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
     {
         private const string Success = "{\"Success\":true}";
         private const string HotKeySuccess = "{\"Error\":null,\"Success\":true}";
+
+        [DllImport("libwinapi.so")]
+        private static extern int WinapiPressHotKey(int modifiers, int vk);
+
+        /// <summary>A key pressed with the front end's hotkeys' switch on; true when the tray reports the action done.</summary>
+        private static bool Press(Tray tray, int modifiers, int vk)
+        {
+            new DataAccess().SavePreferencesAsync(new PreferencesTable { Name = "EnableHotKeys", Value = "True" }).Wait();
+            Assert.Equal(1, WinapiPressHotKey(modifiers, vk));
+            return tray.Push("IGEData", "HotKeyDown") != null;
+        }
 
         [Fact]
         public void Start_OneInstanceRuns_ASecondStartMakesItReconnectAndExits()
@@ -77,14 +92,27 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
         }
 
         [Fact]
-        public void SetHotKey_StoresTheKey()
+        public void SetHotKey_StoresTheKeyThatWorksAtOnce()
         {
             using (var tray = Tray.Running())
             {
-                Assert.Equal(HotKeySuccess, tray.Reply("SetHotKey", "{\"HotKeyAction\":1,\"HotKeyEnum\":3,\"HotKeyIntValue\":65}"));
+                Assert.Equal(HotKeySuccess, tray.Reply("SetHotKey", "{\"HotKeyAction\":1,\"HotKeyEnum\":6,\"HotKeyIntValue\":65}"));
 
                 var keys = JObject.Parse(tray.Reply("GetHotKeys"))["HotKeyPayloads"];
                 Assert.Equal("A", (string)keys[1]["HotKeyStrValue"]);
+                Assert.True(Press(tray, 6, 65)); // Ctrl+Shift+A
+            }
+        }
+
+        [Fact]
+        public void RotateHotKey_TheFirstPressAfterTheStartTurnsTheDisplay()
+        {
+            using (var tray = Tray.Running())
+            {
+                Assert.True(Press(tray, 3, 40)); // Ctrl+Alt+Down
+
+                var displays = JObject.Parse(tray.Reply("Display_Info", "{\"Overwrite\":true}"))["DisplayPayloads"];
+                Assert.Equal(3, (int)displays.Single(d => (bool)d["Primary"])["CurrentDisplayMode"]["Orientation"]);
             }
         }
 
@@ -108,7 +136,8 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
 
                 var keys = JObject.Parse(tray.Reply("RestoreDefaultHotKeys"))["HotKeyPayloads"];
 
-                Assert.Equal("Up", (string)keys[1]["HotKeyStrValue"]);
+                Assert.Equal(("Up", 3), ((string)keys[1]["HotKeyStrValue"], (int)keys[1]["HotKeyEnum"]));
+                Assert.True(Press(tray, 3, 38)); // Ctrl+Alt+Up, as at the first start
             }
         }
 
@@ -125,7 +154,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
         }
 
         [Fact]
-        public void UnknownRequest_AnswersFailed()
+        public void UnknownRequest_AndOneWhoseHandlerThrows_AnswerFailed()
         {
             using (var tray = Tray.Running())
             {
@@ -133,6 +162,8 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
 
                 Assert.Equal("Failed", message["Status"]);
                 Assert.False(message.ContainsKey("response"));
+                message = tray.Send("InitializeLocalization").Message;
+                Assert.Equal(("Failed", "Object reference not set to an instance of an object"), (message["Status"], message["response"]));
             }
         }
     }

@@ -58,8 +58,8 @@ namespace MIVOVEX.ML.BackgroundSysTray.HotKey
         }
 
         /// <summary>
-        /// Returns false when no stored row exists for this action. This only updates the database
-        /// and the in-memory values; it does not register the new combination with Windows.
+        /// Returns false when no stored row exists for this action. An event that registered its key
+        /// replaces that registration with the new combination.
         /// </summary>
         public async Task<bool> SetHotKey(KeyboardModifier keyMod, Keys keyVal)
         {
@@ -83,6 +83,11 @@ namespace MIVOVEX.ML.BackgroundSysTray.HotKey
 
             _keyModifier = keyMod;
             _keyValue = keyVal;
+            if (_bRegisterOnInitialize)
+            {
+                NativeMethodManager.UnregisterHotKey(_trayWindowHandle, (int)_actionID);
+                return NativeMethodManager.RegisterHotKey(_trayWindowHandle, (int)_actionID, (int)_keyModifier, _keyValue);
+            }
             return true;
         }
 

@@ -426,10 +426,8 @@ namespace MIVOVEX.ML.BackgroundSysTray.HotKey
 
             // initialize display and let's see if we get adapters
             var AllDisplayAdapters = DisplayManager.DisplayAdaptersList;
-            // The enumeration is asynchronous and is not awaited, so the lookup below may run
-            // before the adapters are listed.
             if (AllDisplayAdapters == null || AllDisplayAdapters.Count <= 0)
-                DisplayManager.EnumAllDisplayDevices(true);
+                DisplayManager.EnumDisplayDevicesAsync(true);
 
             //get the primary monitor
             string pMonitorTargetID = DisplayManager.GetPrimaryDisplayID().ToString(System.Globalization.CultureInfo.InvariantCulture);
