@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Igloo.Models;
 
 namespace Igloo
@@ -12,6 +13,9 @@ namespace Igloo
 
         public static nint InitializeOfflinePackage(string offlinePackageZipPath)
         {
+            // The package's igloo.igdb replaces the store's: LiteDB must not read it with the log of the store it replaces.
+            var log = Path.Combine(DefaultDirPath, "igloo-log.igdb");
+            if (File.Exists(offlinePackageZipPath) && File.Exists(log)) File.Delete(log);
             return Zip.Extract(offlinePackageZipPath, DefaultDirPath);
         }
 

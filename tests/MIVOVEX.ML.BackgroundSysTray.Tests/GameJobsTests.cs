@@ -84,10 +84,12 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
         public void InvokeIGLOO_WithTheServerStopped_OfflineDataAndAnOfflinePackage()
         {
             Igloo(0);
-            string package = Path.Combine(_game.Machine.Root, "offline.zip");
+            // The user's earlier data, without LiteDB's log; a second copy is sent later over the store the first one made.
+            string package = Path.Combine(_game.Machine.Root, "offline.zip"), second = package + ".2";
             using (var zip = ZipFile.Open(package, ZipArchiveMode.Create))
-                foreach (var file in new[] { "igloo.igdb", "igloo-log.igdb", "Detector/Detector.dll" }.Where(f => File.Exists(Path.Combine(_game.Storage, f))))
+                foreach (var file in new[] { "igloo.igdb", "Detector/Detector.dll" })
                     zip.CreateEntryFromFile(Path.Combine(_game.Storage, file), file);
+            File.Copy(package, second);
             _game.Machine.StopServer();
             try
             {
@@ -101,6 +103,8 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
                 Directory.Delete(Path.Combine(_game.Storage, "Detector"), true);
                 var detected = Igloo(0, offlinePackage: package);
                 Assert.Equal(1001, (int)detected["DetectedGameLists"].Single()["TitleId"]);
+                Assert.True((bool)Igloo(2, 1001)["Success"]);
+                Assert.Equal(1001, (int)Igloo(0, offlinePackage: second)["DetectedGameLists"].Single()["TitleId"]);
             }
             finally
             {
