@@ -285,6 +285,28 @@ namespace MIVOVEX.App.Tests
                 Assert.Empty(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
             });
         }
+
+        [Fact]
+        public void ProgramMenu_CaptureEntry_StartsAndStopsARecordingWithTheActiveCaptureProfile()
+        {
+            string recording = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyVideos), "Capture.mp4");
+            FrontEnd.OnUi(async () =>
+            {
+                if (!(await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Any())
+                {
+                    await Programs.AddAutoProgramsAsync(await Programs.ScanForProgramsAsync(false), false);
+                }
+                var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
+                await item.InitializeViewModelAsync();
+                var capture = ServiceLocator.GetService<Core.Service.Home.ICaptureService>();
+                await Run(item.TitanSDKCommand);
+                Assert.True(capture.IsRecording);
+                Assert.Contains("size=1920x1080 fps=60", File.ReadAllText(recording));
+                await Run(item.TitanSDKCommand);
+                Assert.False(capture.IsRecording);
+                Assert.Contains("duration_ms=", File.ReadAllText(recording));
+            });
+        }
     }
 
     /// <summary>What the screens set, read back after the front end starts again.</summary>

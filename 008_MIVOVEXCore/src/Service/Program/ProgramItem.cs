@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
+using MIVOVEX.Core.Service.Home;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.DataAccess.Interface;
 using ML.CommonLibrary.Model.Game;
@@ -127,8 +128,30 @@ namespace MIVOVEX.Core.Service.Program
 
         public bool IsOptimizable() => Metadata.IsOptimizable;
 
-        // Capture belongs to the capture screen's service.
-        public Task<TitanSDKPayload> TitanSDKCommandAsync() => throw new NotSupportedException();
+        /// <summary>
+        /// Starts a recording with the active capture profile when none runs (as the tray keeps it),
+        /// else stops the one that runs, through the capture screen's service; the answer names the
+        /// command sent.
+        /// </summary>
+        public async Task<TitanSDKPayload> TitanSDKCommandAsync()
+        {
+            var capture = ServiceLocator.GetService<ICaptureService>();
+            if (!await capture.Initialized())
+            {
+                await capture.InitializeCaptureItems();
+            }
+            await capture.SetCurrentRecordingState();
+            bool start = !capture.IsRecording;
+            if (start)
+            {
+                await capture.StartRecording();
+            }
+            else
+            {
+                await capture.StopRecording();
+            }
+            return new TitanSDKPayload { sdkCommand = start ? CaptureSDKCommand.LoadTitan : CaptureSDKCommand.TITAN_CMDID_INVALID, Status = capture.IsRecording == start };
+        }
 
         private async Task<IProgramSettings> Save(ProgramProfileTable table, bool initial)
         {
