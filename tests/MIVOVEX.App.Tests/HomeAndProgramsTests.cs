@@ -307,6 +307,45 @@ namespace MIVOVEX.App.Tests
                 Assert.Contains("duration_ms=", File.ReadAllText(recording));
             });
         }
+
+        [Fact]
+        public void Dialogs_HaveWhatTheyAreHanded_AScannedGameUnticked_DetailsEditedFromTheProgramsMenu()
+        {
+            FrontEnd.OnUi(async () =>
+            {
+                await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+                var games = new ProgramsTabViewModel(ProgramType.Game);
+                await games.InitializeViewModelAsync();
+                // The add dialog's page unticks the game found, the edit dialog's page takes the program it is handed.
+                IProgramMetadata handed = null;
+                Action<ContentDialog> page = dialog =>
+                {
+                    (dialog.Content as AddProgramsViewModel)?.ProgramItems.ForEach(x => x.IsSelected = false);
+                    handed = dialog.Content as IProgramMetadata ?? handed;
+                };
+                ContentDialog.Opened += page;
+                try
+                {
+                    await Run(games.ScanForProgramCommand);
+                    Assert.Empty(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+                    await Programs.AddAutoProgramsAsync(await Programs.ScanForProgramsAsync(false), false);
+                    var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
+                    await item.InitializeViewModelAsync();
+                    await Run(item.OpenGameDetailsCommand);
+                }
+                finally
+                {
+                    ContentDialog.Opened -= page;
+                }
+                var edit = new EditGameDetailsViewModel { Data = handed };
+                await edit.InitializeViewModelAsync();
+                Assert.True(edit.RefreshDialog(), "refresh");
+                edit.Name = "Renamed Game";
+                await Run(edit.SaveCommand);
+                Assert.Equal("Renamed Game", (await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single().Name);
+                await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+            });
+        }
     }
 
     /// <summary>What the screens set, read back after the front end starts again.</summary>

@@ -59,9 +59,9 @@ namespace MIVOVEX.Core.Util
         public Task<bool> ShowLegalDialogAsync(LandingLegalViewModel viewModel) =>
             Show(viewModel.Title, viewModel.Description, viewModel.ConfirmActionText, viewModel.DeclineActionText);
 
-        public Task<bool> AddProgramsDialogAsync(AddProgramsViewModel viewModel) => Show(nameof(AddProgramsDialogAsync));
+        public Task<bool> AddProgramsDialogAsync(AddProgramsViewModel viewModel) => Show(nameof(AddProgramsDialogAsync), viewModel);
 
-        public Task<bool> AddProgramsModeSelectionDialogAsync(AddProgramsModeViewModel viewModel) => Show(nameof(AddProgramsModeSelectionDialogAsync));
+        public Task<bool> AddProgramsModeSelectionDialogAsync(AddProgramsModeViewModel viewModel) => Show(nameof(AddProgramsModeSelectionDialogAsync), viewModel);
 
         public Task<bool> RemoveProgramsDialogAsync(RemoveProgramsViewModel viewModel) => Show(nameof(RemoveProgramsDialogAsync), viewModel);
 
@@ -82,13 +82,13 @@ namespace MIVOVEX.Core.Util
 
         public Task ShowSearchDialogAsync() => Show(nameof(ShowSearchDialogAsync));
 
-        public Task ShowCustomSettingDialog(ISettingContainer container) => Show(nameof(ShowCustomSettingDialog));
+        public Task ShowCustomSettingDialog(ISettingContainer container) => Show(nameof(ShowCustomSettingDialog), container);
 
-        public Task ShowEditGameDetailsDialog(IProgramMetadata data) => Show(nameof(ShowEditGameDetailsDialog));
+        public Task ShowEditGameDetailsDialog(IProgramMetadata data) => Show(nameof(ShowEditGameDetailsDialog), data);
 
         public Task ShowDriverHistoryDialogAsync() => Show(nameof(ShowDriverHistoryDialogAsync));
 
-        public Task ShowUpdateDetailsDialogAsync(UpdateItemViewModel updateItem) => Show(nameof(ShowUpdateDetailsDialogAsync), null, updateItem.UpdatesDialog_Install_Button, null);
+        public Task ShowUpdateDetailsDialogAsync(UpdateItemViewModel updateItem) => Show(nameof(ShowUpdateDetailsDialogAsync), updateItem, updateItem.UpdatesDialog_Install_Button, null);
 
         public Task ShowSendReportDialogAsync() =>
             Show(TranslatedText.FromId(TranslationId.SendReportDialog_Title).Text, null, TranslatedText.FromId(TranslationId.SendReportDialog_Send_Button).Text, null);
