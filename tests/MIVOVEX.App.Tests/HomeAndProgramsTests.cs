@@ -346,6 +346,33 @@ namespace MIVOVEX.App.Tests
                 await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
             });
         }
+
+        [Fact]
+        public void ProgramItem_AProfileActivatedAfterThePageReadIt_SavedStaysActive_ItsValuesGoToTheDriver()
+        {
+            string driverProfiles = Path.Combine(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "LocalMachine", "software/intel/display/igfxcui/3d", "values.xml");
+            FrontEnd.OnUi(async () =>
+            {
+                if (!(await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Any())
+                {
+                    await Programs.AddAutoProgramsAsync(await Programs.ScanForProgramsAsync(false), false);
+                }
+                var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
+                await item.InitializeViewModelAsync();
+                await Run(item.CreateProfileCommand);
+                var custom = item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.USER_CREATED);
+                await Until(() => custom.IsActive);
+                await Run(item.ActivateProfileCommand, item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.CUSTOM_DEFAULT));
+                await Run(item.ActivateProfileCommand, custom);
+                string before = File.ReadAllText(driverProfiles);
+
+                custom.AdvancedSettings.Items.Single(x => x.Type == SettingType.Global_vertical_sync).Value = VerticalSync.AlwaysOn;
+                await Run(item.SaveChangesCommand, custom);
+                Assert.Equal(custom.Identifier, await (await Programs.GetProgramAsync(item.Identifier)).GetActiveProfileIdentifierAsync());
+                Assert.NotEqual(before, File.ReadAllText(driverProfiles));
+                await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+            });
+        }
     }
 
     /// <summary>What the screens set, read back after the front end starts again.</summary>

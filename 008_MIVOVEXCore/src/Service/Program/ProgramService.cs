@@ -40,6 +40,9 @@ namespace MIVOVEX.Core.Service.Program
         public async Task<bool> ApplySettingsAsync(ISettingContainer container, IEnumerable<ISetting> targetSettings = null)
         {
             var settings = (ProgramSettings)container;
+            // The row keeps the activation the store holds now, which may have changed since it was read.
+            int active = await GetActiveProgramSettingsProfileIdentifierAsync(settings.Table.ProgramId).ConfigureAwait(false);
+            settings.Table.IsActive = active == settings.Identifier ? 1 : 0;
             await Task.Run(() => Database.SaveProfileTableAsync(settings.Table)).ConfigureAwait(false);
             if (settings.Table.ProfileName == PresetProgramSettings.GLOBAL)
             {
@@ -54,7 +57,7 @@ namespace MIVOVEX.Core.Service.Program
                 ServiceLocator.GetService<IMessenger>().Send(new OnChangedGlobalSetting());
                 return reply.IsSuccess && reply.Payload.status;
             }
-            if (settings.Type == SettingsProfileType.USER_CREATED && await GetActiveProgramSettingsProfileIdentifierAsync(settings.Table.ProgramId).ConfigureAwait(false) == settings.Identifier)
+            if (settings.Type == SettingsProfileType.USER_CREATED && active == settings.Identifier)
             {
                 return await SetDriverProfile(settings.Table).ConfigureAwait(false);
             }
