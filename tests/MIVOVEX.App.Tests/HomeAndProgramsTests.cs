@@ -285,6 +285,94 @@ namespace MIVOVEX.App.Tests
                 Assert.Empty(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
             });
         }
+
+        [Fact]
+        public void ProgramMenu_CaptureEntry_StartsAndStopsARecordingWithTheActiveCaptureProfile()
+        {
+            string recording = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyVideos), "Capture.mp4");
+            FrontEnd.OnUi(async () =>
+            {
+                if (!(await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Any())
+                {
+                    await Programs.AddAutoProgramsAsync(await Programs.ScanForProgramsAsync(false), false);
+                }
+                var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
+                await item.InitializeViewModelAsync();
+                var capture = ServiceLocator.GetService<Core.Service.Home.ICaptureService>();
+                await Run(item.TitanSDKCommand);
+                Assert.True(capture.IsRecording);
+                Assert.Contains("size=1920x1080 fps=60", File.ReadAllText(recording));
+                await Run(item.TitanSDKCommand);
+                Assert.False(capture.IsRecording);
+                Assert.Contains("duration_ms=", File.ReadAllText(recording));
+            });
+        }
+
+        [Fact]
+        public void Dialogs_HaveWhatTheyAreHanded_AScannedGameUnticked_DetailsEditedFromTheProgramsMenu()
+        {
+            FrontEnd.OnUi(async () =>
+            {
+                await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+                var games = new ProgramsTabViewModel(ProgramType.Game);
+                await games.InitializeViewModelAsync();
+                // The add dialog's page unticks the game found, the edit dialog's page takes the program it is handed.
+                IProgramMetadata handed = null;
+                Action<ContentDialog> page = dialog =>
+                {
+                    (dialog.Content as AddProgramsViewModel)?.ProgramItems.ForEach(x => x.IsSelected = false);
+                    handed = dialog.Content as IProgramMetadata ?? handed;
+                };
+                ContentDialog.Opened += page;
+                try
+                {
+                    await Run(games.ScanForProgramCommand);
+                    Assert.Empty(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+                    await Programs.AddAutoProgramsAsync(await Programs.ScanForProgramsAsync(false), false);
+                    var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
+                    await item.InitializeViewModelAsync();
+                    await Run(item.OpenGameDetailsCommand);
+                }
+                finally
+                {
+                    ContentDialog.Opened -= page;
+                }
+                var edit = new EditGameDetailsViewModel { Data = handed };
+                await edit.InitializeViewModelAsync();
+                Assert.True(edit.RefreshDialog(), "refresh");
+                edit.Name = "Renamed Game";
+                await Run(edit.SaveCommand);
+                Assert.Equal("Renamed Game", (await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single().Name);
+                await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+            });
+        }
+
+        [Fact]
+        public void ProgramItem_AProfileActivatedAfterThePageReadIt_SavedStaysActive_ItsValuesGoToTheDriver()
+        {
+            string driverProfiles = Path.Combine(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "LocalMachine", "software/intel/display/igfxcui/3d", "values.xml");
+            FrontEnd.OnUi(async () =>
+            {
+                if (!(await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Any())
+                {
+                    await Programs.AddAutoProgramsAsync(await Programs.ScanForProgramsAsync(false), false);
+                }
+                var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
+                await item.InitializeViewModelAsync();
+                await Run(item.CreateProfileCommand);
+                var custom = item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.USER_CREATED);
+                await Until(() => custom.IsActive);
+                await Run(item.ActivateProfileCommand, item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.CUSTOM_DEFAULT));
+                await Run(item.ActivateProfileCommand, custom);
+                string before = File.ReadAllText(driverProfiles);
+
+                custom.AdvancedSettings.Items.Single(x => x.Type == SettingType.Global_vertical_sync).Value = VerticalSync.AlwaysOn;
+                await Run(item.SaveChangesCommand, custom);
+                Assert.Equal(custom.Identifier, await (await Programs.GetProgramAsync(item.Identifier)).GetActiveProfileIdentifierAsync());
+                Assert.NotEqual(before, File.ReadAllText(driverProfiles));
+                await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+            });
+        }
     }
 
     /// <summary>What the screens set, read back after the front end starts again.</summary>
