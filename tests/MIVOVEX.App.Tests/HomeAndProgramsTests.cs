@@ -442,7 +442,7 @@ namespace MIVOVEX.App.Tests
             }
             finally
             {
-                Directory.Delete(home, true);
+                try { Directory.Delete(home, true); } catch (IOException) { }
             }
         }
     }

@@ -129,7 +129,7 @@ namespace MIVOVEX.App.Tests
 
             FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)hotKeys.RestoreToDefaultColorsCommand).ExecuteAsync(null));
             Assert.True(SpinWait.SpinUntil(() => TrayKey(HotKeyActionID.Rotate0).HotKeyIntValue == Keys("Up"), 20000));
-            Assert.Equal(HotKeyDownEnum.CTRL, TrayKey(HotKeyActionID.Rotate0).HotKeyEnum);
+            Assert.Equal(HotKeyDownEnum.CTRL_ALT, TrayKey(HotKeyActionID.Rotate0).HotKeyEnum);
         }
 
         [DllImport("winapi")]

@@ -45,7 +45,7 @@ namespace MIVOVEX.App.Tests
             }
             finally
             {
-                Directory.Delete(home, true);
+                try { Directory.Delete(home, true); } catch (IOException) { }
             }
         }
 
@@ -105,12 +105,12 @@ namespace MIVOVEX.App.Tests
                 Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Custom 1", 20000), "the active profile was not read back");
                 Assert.Equal(30f, video.SelectedProfile.Model.Brightness);
                 Run(video.SelectProfileCommand, video.InitialProfiles.First(p => p.Name == "Darken Video"));
-                Assert.Equal("-15", MediaKey("ProcAmpBrightness"));
+                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == "-15", 20000), "the brightness was not applied");
 
                 Run(video.RestoreToDefaults);
                 Assert.Equal(new[] { "Default" }, video.Profiles.Select(p => p.Name));
                 Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Default", 20000));
-                Assert.Equal("0", MediaKey("ProcAmpBrightness"));
+                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == "0", 20000), "the brightness was not applied");
             });
         }
 
