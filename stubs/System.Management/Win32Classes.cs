@@ -61,7 +61,8 @@ namespace System.Management
                     ("SystemName", Environment.MachineName),
                     ("Architecture", Architecture()),
                     ("CurrentClockSpeed", (uint?)Number(Field(first, "cpu MHz"))),
-                    ("MaxClockSpeed", (uint?)(Number(Read($"/sys/devices/system/cpu/cpu{Field(first, "processor")}/cpufreq/cpuinfo_max_freq")) / 1000)),
+                    // Without cpufreq (e.g. in a virtual machine) the rate /proc/cpuinfo gives.
+                    ("MaxClockSpeed", (uint?)(Number(Read($"/sys/devices/system/cpu/cpu{Field(first, "processor")}/cpufreq/cpuinfo_max_freq")) / 1000 ?? Number(Field(first, "cpu MHz")))),
                     ("NumberOfCores", (uint?)Number(Field(first, "cpu cores"))),
                     ("NumberOfEnabledCore", cores > 0 ? (uint?)cores : null),
                     ("NumberOfLogicalProcessors", (uint)socket.Count()));

@@ -426,6 +426,9 @@ static void init_machine(struct machine *m)
             p->dpst_level = plan == 2 ? 5 : 3;
             p->base_low_rr = 48;
         }
+    /* The driver's registry holds the lock-display value (off), as a driver that supports it does. */
+    m->n_dword = 1;
+    snprintf(m->dword[0].name, sizeof m->dword[0].name, "LockDisplayConfig");
 }
 
 /* ---------------------------------------------------------------- state file */

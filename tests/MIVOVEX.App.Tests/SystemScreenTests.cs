@@ -186,6 +186,7 @@ namespace MIVOVEX.App.Tests
             Assert.True(SpinWait.SpinUntil(() => _system.Hardware.Items.Count > 0, 20000));
             Assert.Contains(_system.Hardware.Items, i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_SystemMemory).Text && i.Detail.Contains("GB"));
             Assert.Contains(_system.Hardware.Items, i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_Processor).Text && i.Detail != "-");
+            Assert.Contains(_system.Hardware.Items, i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_ProcessorClockSpeed).Text && i.Detail.EndsWith("MHz"));
 
             FrontEnd.OnUi(() => _system.GPUPerformance.InitializeViewModelAsync());
             Assert.Equal(cards, _system.GPUPerformance.Items.Count(i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_GraphicsProcessor).Text));
