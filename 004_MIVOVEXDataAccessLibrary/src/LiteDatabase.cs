@@ -1,4 +1,6 @@
 using LiteDB;
+using ML.CommonLibrary.Model.DataAccess;
+using ML.CommonLibrary.Model.Game;
 using System.IO;
 using System.Threading;
 
@@ -17,6 +19,16 @@ namespace MIVOVEX.DataAccessLibrary
         private static FileStream _lockFile;
         private static int _users;
         private bool _released;
+
+        // LiteDB 5.0.21's shared BsonMapper lists a type before it has mapped the type's members, so
+        // a table's first uses on two threads at once can find none: the tables are mapped first.
+        static LiteDatabase()
+        {
+            foreach (var table in new[] { typeof(PreferencesTable), typeof(HotKeyTable), typeof(CaptureSettingsTable), typeof(DisplayColorTable), typeof(VideoSettingsTable),
+                typeof(ProgramTable), typeof(ProgramProfileTable), typeof(ProgramGraphicsAssetsTable), typeof(UpdateModel), typeof(TELVIRIXConfigurationTable),
+                typeof(TELVIRIXGameTable), typeof(TELVIRIXGameInfoModel), typeof(TELVIRIXVersionModel) })
+                BsonMapper.Global.ToDocument(table, System.Activator.CreateInstance(table));
+        }
 
         public LiteDatabase(ConnectionString connectionString) : base(Enter(connectionString))
         {

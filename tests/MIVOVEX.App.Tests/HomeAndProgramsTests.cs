@@ -114,19 +114,21 @@ namespace MIVOVEX.App.Tests
                 await preferences.InitializeViewModelAsync();
                 Assert.Equal(ThemeProfiles.Nebula, preferences.ThemeSelected.Themes);
                 Assert.True(preferences.Promotion);
+                // A new machine: the tray icon hidden, as the tray's start keeps it; the display lock offered, off.
+                Assert.Equal((false, true, false), (preferences.TrayIcon, preferences.ShowLockDisplay, preferences.LockDisplay));
                 preferences.ThemeSelected = preferences.AppThemeItems.Single(x => x.Themes == ThemeProfiles.Gamer);
                 preferences.Promotion = false;
-                preferences.TrayIcon = false;
+                preferences.TrayIcon = true;
                 var service = ServiceLocator.GetService<Core.Service.Preferences.IPreferencesService>();
-                await Until(() => service.GetSelectedTheme().Themes == ThemeProfiles.Gamer && !service.GetPromotionValue().Result && !service.GetTrayIconEnabledValue().Result);
+                await Until(() => service.GetSelectedTheme().Themes == ThemeProfiles.Gamer && !service.GetPromotionValue().Result && service.GetTrayIconEnabledValue().Result);
 
                 var again = new PreferencesViewModel();
                 await again.InitializeViewModelAsync();
                 Assert.Equal(ThemeProfiles.Gamer, again.ThemeSelected.Themes);
                 Assert.False(again.Promotion);
-                Assert.False(again.TrayIcon);
+                Assert.True(again.TrayIcon);
                 // What the tray reads at its start.
-                Assert.Equal("False", (await ServiceLocator.GetService<IDatabaseService>().Database.GetPreferencesSettingAsync("EnableTrayIcon")).Value);
+                Assert.Equal("True", (await ServiceLocator.GetService<IDatabaseService>().Database.GetPreferencesSettingAsync("EnableTrayIcon")).Value);
                 again.ThemeSelected = again.AppThemeItems.Single(x => x.Themes == ThemeProfiles.Nebula);
                 again.Promotion = true;
                 await Until(() => service.GetSelectedTheme().Themes == ThemeProfiles.Nebula && service.GetPromotionValue().Result);

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.IO.Pipes;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
@@ -23,15 +21,13 @@ using MIVOVEX.Core.ViewModel.System;
 using ML.CommonLibrary.Model.Bridge;
 using ML.CommonLibrary.Model.HotKey;
 using ML.CommonLibrary.Model.Power;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace MIVOVEX.App.Tests
 {
     /// <summary>
     /// One started front end for the system screen's jobs; the tray it starts finds the driver
-    /// update assistant's service (its pipe, under TMPDIR) played here.
+    /// update assistant's stand-in (its pipe under TMPDIR), which offers processor microcode.
     /// </summary>
     public sealed class SystemScreen : IDisposable
     {
@@ -39,44 +35,32 @@ namespace MIVOVEX.App.Tests
         private readonly string _oldTmp = Environment.GetEnvironmentVariable("TMPDIR");
         internal readonly FrontEnd FrontEnd;
         internal SystemViewModel System;
-        internal int? Installed;
+        private Process _assistant;
 
         public SystemScreen()
         {
             Directory.CreateDirectory(Tmp);
-            new Thread(DriverUpdateAssistant) { IsBackground = true }.Start();
+            File.WriteAllText(Path.Combine(Tmp, "offers.json"), "[{\"Category\":\"Processor\",\"Name\":\"Processor Microcode\",\"Version\":\"0x2c\",\"ReleaseDate\":\"2026-02-01\",\"Description\":\"Microcode\",\"LongDescription\":\"Microcode: fixes\"}]");
             Environment.SetEnvironmentVariable("TMPDIR", Tmp);
+            StartAssistant();
             FrontEnd = new FrontEnd();
             Assert.True(SpinWait.SpinUntil(() => ServiceLocator.GetService<IAllInitializationService>().Initialized(), 60000), "the components were not read");
             FrontEnd.OnUi(async () => { System = new SystemViewModel(); await System.InitializeViewModelAsync(); });
         }
 
-        /// <summary>A scan finds one driver update until it is installed.</summary>
-        private void DriverUpdateAssistant()
+        /// <summary>(Re)starts the assistant: a new one has installed nothing.</summary>
+        internal void StartAssistant()
         {
-            while (true)
-            {
-                using (var pipe = new NamedPipeServerStream(Path.Combine(Tmp, "CoreFxPipe_DSAService"), PipeDirection.InOut, 1))
-                {
-                    pipe.WaitForConnection();
-                    var call = JObject.Parse(new StreamReader(pipe).ReadLine());
-                    if ((string)call["Method"] == "Install")
-                        Installed = (int)call["Args"][1];
-                    var update = Installed == null ? new AvailableUpdate { Id = 42, IsUpdate = true, Name = "Graphics driver", Version = "31.0.101.2", ReleaseDate = "2026-02-01", Description = "New driver", LongDescription = "New driver: fixes" } : null;
-                    object reply = (string)call["Method"] == "Install" ? (object)new DriverUpdateResult { Success = true } : new DriverUpdateInfo
-                    {
-                        SessionId = 7,
-                        SystemInventories = new List<SystemInventory> { new SystemInventory { Name = "Graphics driver", DriverVersion = "30.0.100.1", DriverDate = "2025-11-05", ShortDescription = "Installed" } },
-                        Devices = new List<Device> { new Device { Id = 1, Name = "Graphics", DownloadUrl = "https://downloads.example/gfx.exe", AvailableUpdate = update } }
-                    };
-                    new StreamWriter(pipe) { AutoFlush = true }.WriteLine(JsonConvert.SerializeObject(reply));
-                }
-            }
+            _assistant?.Kill();
+            _assistant = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DriverUpdateAssistant.exe")}\" \"{Tmp}/offers.json\"")
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            _assistant.StandardOutput.ReadLine();
         }
 
         public void Dispose()
         {
             FrontEnd.Dispose();
+            _assistant.Kill();
             Environment.SetEnvironmentVariable("TMPDIR", _oldTmp);
             Directory.Delete(Tmp, true);
         }
@@ -171,7 +155,7 @@ namespace MIVOVEX.App.Tests
 
             // One adapter per graphics card that WMI lists (this machine's /sys/class/drm), each with its driver and APIs.
             var cards = Directory.Exists("/sys/class/drm") ? Directory.GetFileSystemEntries("/sys/class/drm").Count(c => Regex.IsMatch(Path.GetFileName(c), @"^card\d+$")) : 0;
-            _screen.Installed = null;
+            _screen.StartAssistant();
             FrontEnd.OnUi(() => _system.Drivers.InitializeViewModelAsync());
             Assert.Equal(cards, _system.Drivers.GraphicsItems.Count);
             Assert.All(_system.Drivers.GraphicsItems, a => Assert.Contains(a.Items, i => i.Title.Text == TranslatedText.FromId(TranslationId.System_Item_Title_GraphicsDriver).Text));
@@ -206,12 +190,13 @@ namespace MIVOVEX.App.Tests
         [Fact]
         public void Updates_AvailableAndPast_DetailsAndInstallThroughTheTray()
         {
-            _screen.Installed = null;
+            _screen.StartAssistant();
             var updates = new UpdateViewModel();
             FrontEnd.OnUi(() => updates.InitializeViewModelAsync());
+            // The processor reports no version: the microcode is offered all the same.
             var update = Assert.Single(updates.AvailableUpdates);
-            Assert.Equal(("Graphics driver", "Version: 31.0.101.2", new DateTime(2026, 2, 1)), (update.Name, update.VersionText, update.Model.ReleaseDate));
-            Assert.Equal("30.0.100.1", Assert.Single(updates.PastUpdates).Model.Version);
+            Assert.Equal(("Processor Microcode", "Version: 0x2c", new DateTime(2026, 2, 1)), (update.Name, update.VersionText, update.Model.ReleaseDate));
+            Assert.Contains(updates.PastUpdates, u => u.Model.ShortDescription == "Win32_Processor");
             MainViewModel main = null;
             FrontEnd.OnUi(() => Task.FromResult(main = new MainViewModel()));
             Assert.True(SpinWait.SpinUntil(() => main.UpdateAvailable, 20000), "the main screen shows no update badge");
@@ -219,7 +204,6 @@ namespace MIVOVEX.App.Tests
             FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)update.ShowUpateDetailsCommand).ExecuteAsync(null));
             Assert.Equal("Primary", ServiceLocator.GetService<IUIDialogService>().GetResult());
             FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)update.DownloadCommand).ExecuteAsync(null));
-            Assert.Equal(42, _screen.Installed);
             Assert.True(SpinWait.SpinUntil(() => updates.AvailableUpdates.Count == 0, 20000), "the installed update is still offered");
 
             // The assistant's download page goes to the desktop's opener (played here).

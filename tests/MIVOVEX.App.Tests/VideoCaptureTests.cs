@@ -224,7 +224,7 @@ namespace MIVOVEX.App.Tests
         }
 
         [Fact]
-        public void Capture_Recording_IntoTheChosenFolder_StartsAndStops()
+        public void Capture_Recording_IntoTheChosenFolderAtTheChosenFrameRate_StartsAndStops()
         {
             using (new FrontEnd())
             {
@@ -241,11 +241,13 @@ namespace MIVOVEX.App.Tests
                     Environment.SetEnvironmentVariable("FILEPICKER_PATH", null);
                 }
                 Assert.True(SpinWait.SpinUntil(() => capture.SelectedProfile?.Model.FolderPath == folder, 20000), "the folder was not taken");
+                var settings = capture.SelectedProfile.Settings;
+                Set(settings, "Titan_FPS", settings.AdvItemsMap["Titan_FPS"].Model.Options.Single(o => o.Label == "30"));
 
                 Run(capture.ToggleRecording);
                 Assert.True(capture.IsRecording);
                 var recording = Path.Combine(folder, "Capture.mp4");
-                Assert.Contains("size=1920x1080 fps=60", File.ReadAllText(recording));
+                Assert.Contains("size=1920x1080 fps=30", File.ReadAllText(recording));
                 Thread.Sleep(200);
                 Run(capture.ToggleRecording);
                 Assert.False(capture.IsRecording);

@@ -24,14 +24,11 @@ namespace MIVOVEX.DataAccessLibrary.Tests
             Assert.Equal("False", preference.Value);
         }
 
-        /// <summary>This assembly run as a program (as the tray or the front end): saves preferences args[0]0..29.</summary>
+        /// <summary>This assembly run as a program (as the tray or the front end): saves preferences args[0]0..29, several at once.</summary>
         private static void Main(string[] args)
         {
             IDataAccess database = new DataAccess();
-            for (int i = 0; i < 30; i++)
-            {
-                database.SavePreferencesAsync(new PreferencesTable { Name = args[0] + i, Value = "v" + i }).GetAwaiter().GetResult();
-            }
+            Parallel.For(0, 30, i => database.SavePreferencesAsync(new PreferencesTable { Name = args[0] + i, Value = "v" + i }).GetAwaiter().GetResult());
         }
 
         [Fact]

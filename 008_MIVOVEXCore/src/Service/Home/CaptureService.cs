@@ -351,7 +351,7 @@ namespace MIVOVEX.Core.Service.Home
             Type = profile.Type;
             var size = (CustomTuple<int, int>)profile.VideoResolution.Value;
             Setting<CaptureEnumConverter<FPSEnum>>(nameof(FPS), SettingType.Titan_FPS).Category(SettingCategory.TitanSDK)
-                .Option(new[] { FPSEnum.e30, FPSEnum.e60 }.Select(f => OptionValue<CaptureEnumConverter<FPSEnum>>.Create(new CaptureEnumConverter<FPSEnum>(f), f.ToString().Substring(1)))).Create();
+                .Option(new[] { FPSEnum.e30, FPSEnum.e60 }.Select(f => new CaptureEnumConverter<FPSEnum>(f)).Select(f => OptionValue<CaptureEnumConverter<FPSEnum>>.Create(f, f.Value.ToString()))).Create();
             Setting<bool>(nameof(EnableMouse), SettingType.Titan_EnableMouse).Category(SettingCategory.TitanSDK).Create();
             Setting<int>(nameof(Bitrate), SettingType.Titan_Bitrate).Category(SettingCategory.TitanSDK)
                 .StickyPoint(CaptureBitrate.GetBitrateList(CaptureBitrate.GetBitrateValues((uint)size.Width, (uint)size.Height, 60))).Create();

@@ -68,7 +68,7 @@ namespace MIVOVEX.Core.Service.Preferences
             await Task.Run(() => DesktopBridgeUtil.Call<TrayIconReturnPayload>(BridgeCommand.TrayIcon, new TrayIconPayload { Value = value })).ConfigureAwait(false);
         }
 
-        public Task<bool> GetTrayIconEnabledValue() => ReadBool("EnableTrayIcon", true);
+        public Task<bool> GetTrayIconEnabledValue() => ReadBool("EnableTrayIcon", false);
 
         public async Task<bool> GetShowGamingEnabledValue()
         {

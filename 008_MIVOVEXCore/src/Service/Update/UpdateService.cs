@@ -100,7 +100,7 @@ namespace MIVOVEX.Core.Service.Update
 
         public Task ProcessUpdateSystemHotplug(AppServiceRequestReceivedEventArgs args) => ServiceLocator.GetService<ISystemInformationService>().RefreshAsync();
 
-        private IEnumerable<Device> Available() => (_info?.Devices ?? new List<Device>()).Where(d => d.AvailableUpdate != null && d.AvailableUpdate.IsUpdate);
+        private IEnumerable<Device> Available() => (_info?.Devices ?? new List<Device>()).Where(d => d.AvailableUpdate != null);
     }
 
     /// <summary>One available or installed driver.</summary>
