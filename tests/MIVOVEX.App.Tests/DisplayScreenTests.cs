@@ -310,12 +310,18 @@ namespace MIVOVEX.App.Tests
         }
 
         [Fact]
-        public void DisplayChangePushed_RefreshesTheScreen()
+        public void DisplayChangePushed_RefreshesTheScreen_AndTheVideoAndCaptureScreens()
         {
             Assert.True(Until(() => _display.Displays.Count == 2));
+            var told = new System.Collections.Concurrent.ConcurrentBag<string>();
+            var messenger = ServiceLocator.GetService<GalaSoft.MvvmLight.Messaging.IMessenger>();
+            messenger.Register<Core.Service.Video.RefreshVideoMessage>(told, m => told.Add("video"), true);
+            messenger.Register<Core.Service.Home.DisplayChangedCaptureRefreshMessage>(told, m => told.Add("capture"), true);
             // Another client of the tray turns the HDMI monitor; the tray pushes UpdateDisplay.
             Assert.True(DesktopBridgeUtil.Call<DisplayResultPayload>(BridgeCommand.Display_Set_Mode_Rotation, new DisplaySetModeOrientationPayload(Hdmi, DCRotation.Rotate180)).Result.IsSuccess);
             Assert.True(Until(() => Tile(Hdmi).Rotation == DCRotation.Rotate180));
+            Assert.True(Until(() => told.Contains("video") && told.Contains("capture")));
+            messenger.Unregister(told);
             DesktopBridgeUtil.Call<DisplayResultPayload>(BridgeCommand.Display_Set_Mode_Rotation, new DisplaySetModeOrientationPayload(Hdmi, DCRotation.Rotate0)).Wait();
             Assert.True(Until(() => Tile(Hdmi).Rotation == DCRotation.Rotate0));
         }

@@ -301,11 +301,12 @@ namespace MIVOVEX.App.Tests
                 var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
                 await item.InitializeViewModelAsync();
                 var capture = ServiceLocator.GetService<Core.Service.Home.ICaptureService>();
+                var screen = ServiceLocator.GetService<Core.ViewModel.Home.CaptureViewModel>();
                 await Run(item.TitanSDKCommand);
-                Assert.True(capture.IsRecording);
+                Assert.True(capture.IsRecording && screen.IsRecording);
                 Assert.Contains("size=1920x1080 fps=60", File.ReadAllText(recording));
                 await Run(item.TitanSDKCommand);
-                Assert.False(capture.IsRecording);
+                Assert.False(capture.IsRecording || screen.IsRecording);
                 Assert.Contains("duration_ms=", File.ReadAllText(recording));
             });
         }

@@ -1,11 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Input;
 using System.Xml.Linq;
 using MIVOVEX.Core.Model;
 using MIVOVEX.Core.Service;
+using MIVOVEX.Core.Service.Database;
+using MIVOVEX.Core.Service.HotKey;
+using MIVOVEX.Core.Service.Home;
 using MIVOVEX.Core.ViewModel;
 using MIVOVEX.Core.ViewModel.Home;
 using MIVOVEX.Core.ViewModel.IndividualSettings.Capture;
@@ -252,6 +256,30 @@ namespace MIVOVEX.App.Tests
                 Run(capture.ToggleRecording);
                 Assert.False(capture.IsRecording);
                 Assert.Contains("duration_ms=", File.ReadAllText(recording));
+            }
+        }
+
+        [DllImport("winapi")]
+        private static extern int WinapiPressHotKey(int modifiers, int vk);
+
+        [Fact]
+        public void Capture_TheScreenFollowsARecordingOfTheCaptureHotKeys()
+        {
+            using (new FrontEnd())
+            {
+                var capture = Page<CaptureViewModel>();
+                // The tray's key records into the active profile's folder as it stands (it creates none).
+                var folder = Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "recordings")).FullName;
+                FrontEnd.OnUi(() => ServiceLocator.GetService<ICaptureService>().SetFolderPath(folder));
+                // What the system screen's switch calls, waited for: the tray has rebuilt its keys when it answers.
+                FrontEnd.OnUi(() => ServiceLocator.GetService<IHotKeyService>().ToggleHotKey(true));
+                // The tray's start, done in the background, ends by storing that nothing records.
+                Assert.True(SpinWait.SpinUntil(() => ServiceLocator.GetService<IDatabaseService>().Database.GetPreferencesSettingAsync("EnableScreenRecording").Result.Id > 0, 20000));
+
+                Assert.Equal(1, WinapiPressHotKey(3, 0x74)); // Ctrl+Alt+F5
+                Assert.True(SpinWait.SpinUntil(() => capture.IsRecording, 20000), "the screen did not follow the start");
+                Assert.Equal(1, WinapiPressHotKey(3, 0x75)); // Ctrl+Alt+F6
+                Assert.True(SpinWait.SpinUntil(() => !capture.IsRecording, 20000), "the screen did not follow the stop");
             }
         }
     }

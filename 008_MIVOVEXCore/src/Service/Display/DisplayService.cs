@@ -10,7 +10,9 @@ using GalaSoft.MvvmLight.Messaging;
 using MIVOVEX.Core.Model;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
+using MIVOVEX.Core.Service.Home;
 using MIVOVEX.Core.Service.Localization;
+using MIVOVEX.Core.Service.Video;
 using MIVOVEX.Core.Util;
 using MIVOVEX.Core.ViewModel.Display;
 using MIVOVEX.Core.ViewModel.System;
@@ -326,11 +328,17 @@ namespace MIVOVEX.Core.Service.Display
 
         public Task ProcessDisplayHotplug(AppServiceRequestReceivedEventArgs args) => _ignoreHotplug ? Task.CompletedTask : RefreshDisplaysOnHotplugAsync();
 
-        /// <summary>Reads the displays again and has the display screen show them.</summary>
+        /// <summary>Reads the displays again and has the display screen show them; the video and capture screens refresh too.</summary>
         public async Task RefreshDisplaysOnHotplugAsync()
         {
             await RefreshAsync();
-            ServiceLocator.GetService<IDispatcherHelper>().InvokeOnUi(() => ServiceLocator.GetService<IMessenger>().Send(new RefreshDisplays()));
+            ServiceLocator.GetService<IDispatcherHelper>().InvokeOnUi(() =>
+            {
+                var messenger = ServiceLocator.GetService<IMessenger>();
+                messenger.Send(new RefreshDisplays());
+                messenger.Send(new RefreshVideoMessage());
+                messenger.Send(new DisplayChangedCaptureRefreshMessage());
+            });
         }
 
         private IEnumerable<DisplayModePayload> PrimaryModes() =>

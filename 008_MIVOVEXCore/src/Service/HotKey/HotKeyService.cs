@@ -6,6 +6,7 @@ using GalaSoft.MvvmLight.Messaging;
 using MIVOVEX.Core.Model;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
+using MIVOVEX.Core.Service.Home;
 using MIVOVEX.Core.Service.Localization;
 using MIVOVEX.Core.ViewModel.System;
 using ML.CommonLibrary.Constants;
@@ -21,7 +22,8 @@ namespace MIVOVEX.Core.Service.HotKey
     /// The hot keys the tray keeps (GetHotKeys, SetHotKey, ToggleHotKeys, RestoreDefaultHotKeys) as
     /// the hot key screen's rows; whether they are on is the store's EnableHotKeys preference, which
     /// the tray reads at a press. The tray's pushes (a press, the keys toggled) become a
-    /// HotKeyActivatedMessage.
+    /// HotKeyActivatedMessage; after a capture key's press the capture service reads the recording
+    /// state again and a CaptureRecordingChangedMessage is sent.
     /// </summary>
     public class HotKeyService : IHotKeyService, IProcessHotKeys
     {
@@ -86,7 +88,16 @@ namespace MIVOVEX.Core.Service.HotKey
             return Task.FromResult(new SettingHelp(name, help));
         }
 
-        public Task ProcessHotKeyHotplug(AppServiceRequestReceivedEventArgs args) => SendHotKeyActivatedMessage();
+        public async Task ProcessHotKeyHotplug(AppServiceRequestReceivedEventArgs args)
+        {
+            if (args.Request.Message.TryGetValue("Result", out object action) && Enum.TryParse(action as string, out HotKeyActionID id)
+                && (id == HotKeyActionID.Capture || id == HotKeyActionID.Stream))
+            {
+                await ServiceLocator.GetService<ICaptureService>().SetCurrentRecordingState();
+                ServiceLocator.GetService<IMessenger>().Send(new CaptureRecordingChangedMessage());
+            }
+            await SendHotKeyActivatedMessage();
+        }
 
         public Task SendHotKeyActivatedMessage()
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Messaging;
 using MIVOVEX.Core.Service.Database;
 using MIVOVEX.Core.Service.DesktopBridge;
 using MIVOVEX.Core.Service.Home;
@@ -130,8 +131,8 @@ namespace MIVOVEX.Core.Service.Program
 
         /// <summary>
         /// Starts a recording with the active capture profile when none runs (as the tray keeps it),
-        /// else stops the one that runs, through the capture screen's service; the answer names the
-        /// command sent.
+        /// else stops the one that runs, through the capture screen's service, which then reads the
+        /// tray's state again and tells the capture screen; the answer names the command sent.
         /// </summary>
         public async Task<TitanSDKPayload> TitanSDKCommandAsync()
         {
@@ -150,6 +151,8 @@ namespace MIVOVEX.Core.Service.Program
             {
                 await capture.StopRecording();
             }
+            await capture.SetCurrentRecordingState();
+            ServiceLocator.GetService<IMessenger>().Send(new CaptureRecordingChangedMessage());
             return new TitanSDKPayload { sdkCommand = start ? CaptureSDKCommand.LoadTitan : CaptureSDKCommand.TITAN_CMDID_INVALID, Status = capture.IsRecording == start };
         }
 
