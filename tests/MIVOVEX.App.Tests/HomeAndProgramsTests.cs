@@ -291,7 +291,8 @@ namespace MIVOVEX.App.Tests
         [Fact]
         public void ProgramMenu_CaptureEntry_StartsAndStopsARecordingWithTheActiveCaptureProfile()
         {
-            string recording = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyVideos), "Capture.mp4");
+            // A folder of this test's home: Mono's MyVideos keeps the home the test process started with.
+            string folder = Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "menu-recordings")).FullName, recording = Path.Combine(folder, "Capture.mp4");
             FrontEnd.OnUi(async () =>
             {
                 if (!(await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Any())
@@ -301,6 +302,8 @@ namespace MIVOVEX.App.Tests
                 var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
                 await item.InitializeViewModelAsync();
                 var capture = ServiceLocator.GetService<Core.Service.Home.ICaptureService>();
+                await capture.InitializeCaptureItems();
+                await capture.SetFolderPath(folder);
                 var screen = ServiceLocator.GetService<Core.ViewModel.Home.CaptureViewModel>();
                 await Run(item.TitanSDKCommand);
                 Assert.True(capture.IsRecording && screen.IsRecording);
