@@ -278,8 +278,11 @@ namespace Detection
             if (!Directory.Exists(dbPath))
                 return Common.Exit(ReturnCode.CACHE_LOCATION_PERMISSION_DENIED);
 
-            foreach (var ent in ZipFile.OpenRead(zipLocation).Entries)
+            using (var archive = ZipFile.OpenRead(zipLocation))
+            foreach (var ent in archive.Entries)
             {
+                if (string.IsNullOrEmpty(ent.Name))
+                    continue;
                 var outputFilePath = dbPath;
                 if (ent.FullName.Contains(@"\") || ent.FullName.Contains("/")) // profiles
                 {
