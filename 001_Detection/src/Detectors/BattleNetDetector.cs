@@ -167,6 +167,13 @@ namespace Detection.Detectors
                         line = lines[i + 1];
                         gameLocation = FindGameInstallPath(line);
 
+                        // keeps the path from the drive letter on, if one is present
+                        badFolderRegex = Regex.Match(gameLocation ?? string.Empty, @"\w:\/.*");
+                        if (badFolderRegex.Success)
+                        {
+                            gameLocation = badFolderRegex.Value;
+                        }
+
                         // add only if the value is valid
                         if (!string.IsNullOrWhiteSpace(gameLocation))
                         {
