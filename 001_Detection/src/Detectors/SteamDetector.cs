@@ -77,8 +77,12 @@ namespace Detection.Detectors
                     }
 
                     var installDirectory = ReadAppManifestFile(appManifestFilePath);
-                    // If the manifest has no installdir, Path.Combine ignores the null part and
-                    // the check falls on the common folder itself.
+                    // If the manifest has no installdir, this library is skipped.
+                    if (installDirectory == null)
+                    {
+                        Logger.Warning($"No install directory in app manifest file ({appManifestFilePath})");
+                        continue;
+                    }
                     var installPath = Path.Combine(steamLibrary, "steamapps", "common", installDirectory);
 
                     Logger.Verbose($"Checking game install path {installPath}");
