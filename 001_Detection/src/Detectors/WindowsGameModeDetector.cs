@@ -28,9 +28,10 @@ namespace Detection.Detectors
             Loggers.Logger.Info("Detection started");
 
             // The default registry view follows the process bitness. If the key is missing,
-            // parentKey is null and the loop below throws.
+            // parentKey is null and detection returns false.
             var parentKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Default)
                 .OpenSubKey("System\\GameConfigStore\\Children\\");
+            if (parentKey == null) return false;
             foreach (var k in parentKey.GetSubKeyNames())
             {
                 Loggers.Logger.Verbose("Checking entry " + k);
