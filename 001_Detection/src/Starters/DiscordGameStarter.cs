@@ -19,9 +19,9 @@ namespace Detection.Starters
 					UseShellExecute = true
 				});
 
-				// Reading ExitCode on a process that is still running throws, and the catch turns
-				// that into GAME_START_FAIL.
-				return (process == null || process.ExitCode > 0 ? Common.Exit(ReturnCode.GAME_START_FAIL) : Common.Exit(ReturnCode.OK));
+				// Reading ExitCode on a process that is still running throws, so it is read only
+				// once the process has exited.
+				return (process == null || (process.HasExited && process.ExitCode > 0) ? Common.Exit(ReturnCode.GAME_START_FAIL) : Common.Exit(ReturnCode.OK));
 			}
 			catch (Exception)
 			{
