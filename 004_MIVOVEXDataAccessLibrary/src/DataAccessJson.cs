@@ -413,6 +413,7 @@ namespace MIVOVEX.DataAccessLibrary
             {
                 LoggingServices.Instance.WriteLine<DataAccess>(
                     "VerifyTables. Exception:" + exception.Message + exception.InnerException, LogLevel.Error);
+                return Task.FromResult(false);
             }
 
             return Task.FromResult(true);
