@@ -2819,11 +2819,10 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
                 int maxWidth = displayAdapter.OptimalMode.Width;
                 int maxHeight = displayAdapter.OptimalMode.Height;
 
-                if (driverModes != null)
+                if (driverModes != null && driverModes.Count > 0)
                 {
-                    // The largest driver-reported size becomes the limit for OS modes. Max throws
-                    // on an empty list, which ends the build and returns what was collected so
-                    // far.
+                    // The largest driver-reported size becomes the limit for OS modes. An empty
+                    // list keeps the preferred size as the limit.
                     maxWidth = driverModes.Max(t => t.Width);
                     maxHeight = driverModes.Max(t => t.Height);
                 }
@@ -5020,9 +5019,9 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
                     return false;
                 }
 
-                // The count starts at 1 and counts every table entry in the same clone group,
+                // The count starts at 0 and counts every table entry in the same clone group,
                 // including this display.
-                int outGrpIDFindCount = 1;
+                int outGrpIDFindCount = 0;
 
                 foreach (var item in cloneIDTable)
                 {
