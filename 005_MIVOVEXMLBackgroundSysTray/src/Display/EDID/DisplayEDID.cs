@@ -581,6 +581,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display.EDID
                                 {
                                     int length = (byte)(oEDID_VERSION1_BLOCK2.ucEDID_Extendedblock[i] & PIXELOFFSET);
                                     GetModeFromShortVideoDescriptor(i, length);
+                                    i = i + length;
                                 }
                                 else
                                 {
