@@ -173,7 +173,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// <summary>
         /// Builds the wide-gamut coefficient table from the panel's chromaticity. Slot 0 and slot 9
         /// both get the same gamut-to-709 matrix, slot 27 gets it combined with the 709 YUV matrix,
-        /// and slot 18 with the 601 YUV matrix. Each block is MAXCustomWGMatrixArraySize floats,
+        /// and slot 18 with the 601 YUV matrix. Each block is CSC_MATRIX_COEFFICIENTS floats,
         /// copied row by row out of the 3x3 arrays.
         /// </summary>
         private void CalculateCSCCoeffs(CUI_ESC_GET_SET_CSC_COEFFICIENTS_ARGS_WG CSCArgs)
@@ -207,17 +207,17 @@ namespace MIVOVEX.ML.BackgroundSysTray
 
             matrixmult_3x3(XYZ_TO_RGB709, XYZ_709SOURCEGAMUT, ref RGBGamut_TO_RGB709Source);
             int counter = 9;
-            Array.Copy(RGBGamut_TO_RGB709Source, 0, CSCArgs.stCustomWGParams.flCSCCoefecients, counter, MAXCustomWGMatrixArraySize);
+            Buffer.BlockCopy(RGBGamut_TO_RGB709Source, 0, CSCArgs.stCustomWGParams.flCSCCoefecients, counter * sizeof(float), CSC_MATRIX_COEFFICIENTS * sizeof(float));
             counter = 0;
-            Array.Copy(RGBGamut_TO_RGB709Source, 0, CSCArgs.stCustomWGParams.flCSCCoefecients, counter, MAXCustomWGMatrixArraySize);
+            Buffer.BlockCopy(RGBGamut_TO_RGB709Source, 0, CSCArgs.stCustomWGParams.flCSCCoefecients, counter * sizeof(float), CSC_MATRIX_COEFFICIENTS * sizeof(float));
 
             matrixmult_3x3(RGBGamut_TO_RGB709Source, YUV_To_RGB_709, ref RGBGamutTo709_YUV);
             counter = 27;
-            Array.Copy(RGBGamutTo709_YUV, 0, CSCArgs.stCustomWGParams.flCSCCoefecients, counter, MAXCustomWGMatrixArraySize);
+            Buffer.BlockCopy(RGBGamutTo709_YUV, 0, CSCArgs.stCustomWGParams.flCSCCoefecients, counter * sizeof(float), CSC_MATRIX_COEFFICIENTS * sizeof(float));
 
             matrixmult_3x3(RGBGamut_TO_RGB709Source, YUV_To_RGB_601, ref RGBGamutTo601_YUV);
             counter = 18;
-            Array.Copy(RGBGamutTo601_YUV, 0, CSCArgs.stCustomWGParams.flCSCCoefecients, counter, MAXCustomWGMatrixArraySize);
+            Buffer.BlockCopy(RGBGamutTo601_YUV, 0, CSCArgs.stCustomWGParams.flCSCCoefecients, counter * sizeof(float), CSC_MATRIX_COEFFICIENTS * sizeof(float));
         }
 
         /// <summary>
@@ -257,8 +257,8 @@ namespace MIVOVEX.ML.BackgroundSysTray
             int counter;
             float[,] coeffArray = new float[3, 3];
             // The first nine hue/saturation coefficients are read row-major into the 3x3 array.
-            // The flat source therefore has to hold at least MAXCustomWGMatrixArraySize entries.
-            Array.Copy(HueSaturationArgs.stConfigParams.flCSCCoefecients, coeffArray, MAXCustomWGMatrixArraySize);
+            // The flat source therefore has to hold at least CSC_MATRIX_COEFFICIENTS entries.
+            Buffer.BlockCopy(HueSaturationArgs.stConfigParams.flCSCCoefecients, 0, coeffArray, 0, CSC_MATRIX_COEFFICIENTS * sizeof(float));
 
             // For every level except 5 the product is hue/saturation times gamut. The order
             // matters, because matrix multiplication does not commute.
@@ -268,27 +268,27 @@ namespace MIVOVEX.ML.BackgroundSysTray
             }
             else
             {
-                Array.Copy(coeffArray, HueSatxRGBGamut_TO_RGB709Source, MAXCustomWGMatrixArraySize);
+                Array.Copy(coeffArray, HueSatxRGBGamut_TO_RGB709Source, CSC_MATRIX_COEFFICIENTS);
             }
             counter = 9;
-            Array.Copy(HueSatxRGBGamut_TO_RGB709Source, 0, WGArgs.stCustomWGParams.flCSCCoefecients, counter, MAXCustomWGMatrixArraySize);
+            Buffer.BlockCopy(HueSatxRGBGamut_TO_RGB709Source, 0, WGArgs.stCustomWGParams.flCSCCoefecients, counter * sizeof(float), CSC_MATRIX_COEFFICIENTS * sizeof(float));
             counter = 0;
-            Array.Copy(HueSatxRGBGamut_TO_RGB709Source, 0, WGArgs.stCustomWGParams.flCSCCoefecients, counter, MAXCustomWGMatrixArraySize);
+            Buffer.BlockCopy(HueSatxRGBGamut_TO_RGB709Source, 0, WGArgs.stCustomWGParams.flCSCCoefecients, counter * sizeof(float), CSC_MATRIX_COEFFICIENTS * sizeof(float));
 
             matrixmult_3x3(HueSatxRGBGamut_TO_RGB709Source, YUV_To_RGB_709, ref RGBGamutTo709_YUV);
             counter = 27;
-            Array.Copy(RGBGamutTo709_YUV, 0, WGArgs.stCustomWGParams.flCSCCoefecients, counter, MAXCustomWGMatrixArraySize);
+            Buffer.BlockCopy(RGBGamutTo709_YUV, 0, WGArgs.stCustomWGParams.flCSCCoefecients, counter * sizeof(float), CSC_MATRIX_COEFFICIENTS * sizeof(float));
 
             matrixmult_3x3(HueSatxRGBGamut_TO_RGB709Source, YUV_To_RGB_601, ref RGBGamutTo601_YUV);
             counter = 18;
-            Array.Copy(RGBGamutTo709_YUV, 0, WGArgs.stCustomWGParams.flCSCCoefecients, counter, MAXCustomWGMatrixArraySize);
+            Buffer.BlockCopy(RGBGamutTo601_YUV, 0, WGArgs.stCustomWGParams.flCSCCoefecients, counter * sizeof(float), CSC_MATRIX_COEFFICIENTS * sizeof(float));
         }
         private void ClearLUTCoeffs(CUI_ESC_GET_SET_CSC_COEFFICIENTS_ARGS_WG CSCArgs)
         {
-            // Only the first CUI_ESC_NUM_GE_LUT_COEFFICIENTS entries of the CSC coefficient array
-            // are zeroed, not the GE LUT weights.
+            // All CUI_ESC_NUM_GE_LUT_COEFFICIENTS GE LUT weights are zeroed; the CSC coefficients
+            // are left untouched.
             for (int counter = 0; counter < CUI_ESC_NUM_GE_LUT_COEFFICIENTS; counter++)
-                CSCArgs.stCustomWGParams.flCSCCoefecients[counter] = 0.0f;
+                CSCArgs.stCustomWGParams.flGELUTCoefficients[counter] = 0.0f;
         }
         /// <summary>
         /// Lowers every gamut-expansion weight by the larger of the hue and saturation effects,
@@ -410,8 +410,8 @@ namespace MIVOVEX.ML.BackgroundSysTray
         }
 
         /// <summary>
-        /// The order matters. The coefficient table is cleared, then recomputed, then the LUT
-        /// weights are filled, and only then reduced. ChangeWeights subtracts from whatever
+        /// The order matters. The LUT weights are cleared, the coefficient table recomputed, then
+        /// the LUT weights are filled, and only then reduced. ChangeWeights subtracts from whatever
         /// FillLUTCoeffs left, so swapping those two calls changes the result.
         /// </summary>
         private void SetHueSaturationWG(global::ML.CommonLibrary.Model.Display.DisplayColorData colorData, float hue, float saturation, int gamutExpansionLevel)
@@ -422,8 +422,14 @@ namespace MIVOVEX.ML.BackgroundSysTray
             if (colorData.ColorFeatures.WideGamutSuported)
             {
                 CUI_ESC_GET_SET_CSC_COEFFICIENTS_ARGS_WG WGArgs = new CUI_ESC_GET_SET_CSC_COEFFICIENTS_ARGS_WG();
-                // The status from this read is overwritten before it is checked.
+                // A failed read ends the method before anything is written.
                 ntStatus = GetWideGamutMatrix(ref WGArgs);
+                if (ntStatus != NativeMethods.NTStatus.Success)
+                {
+                    LoggingServices.Instance.WriteLine<SystrayAppContext>("SetHueSaturationWG. Driver Escape Failed."
+                                                                           , LogLevel.Error);
+                    return;
+                }
 
                 ClearLUTCoeffs(WGArgs);
                 CalculateCSCCoeffsEx(WGArgs, _HueSaturationCSC, gamutExpansionLevel);
