@@ -563,9 +563,13 @@ namespace MIVOVEX.ML.BackgroundSysTray
             powerConsData.PwrSrcType = PWR_SRC_FLAG.PWR_DC;
 
 
-            // The status of the get is overwritten by the set, so a failed read is only logged and
-            // the set still goes ahead with whatever the struct holds.
+            // A failed read is logged and its status returned; the set is only sent after a
+            // successful read.
             NativeMethods.NTStatus status = GetPowerConservationData(ref powerConsData);
+            if (status != NativeMethods.NTStatus.Success)
+            {
+                return status;
+            }
 
 
             PowerFeatures features = ParsePowerFeatures(powerConsData.OpParameters.FeatureSettingsParam.Policy.Enabled.PowerFeatures);
@@ -618,6 +622,10 @@ namespace MIVOVEX.ML.BackgroundSysTray
 
 
             NativeMethods.NTStatus status = GetPowerConservationData(ref powerConsData);
+            if (status != NativeMethods.NTStatus.Success)
+            {
+                return status;
+            }
 
 
             powerConsData.OpParameters.FeatureSettingsParam.DpsParams.BaseLowRefreshRate = value;
