@@ -95,6 +95,11 @@ namespace MIVOVEX.ML.BackgroundSysTray
         PWRCONS_USER_POWER_PLAN _currentPlan = PWRCONS_USER_POWER_PLAN.PWRCONS_PLAN_BEST_POWER_SAVINGS;
         PWRCONS_PWR_SRC _currentPowerSrc = PWRCONS_PWR_SRC.PWRCONS_PWR_DC;
 
+        /// <summary>
+        /// Result of the last feature-settings GET made by GetFeatureSettingsPowerCons.
+        /// </summary>
+        NativeMethods.NTStatus _featureSettingsGetStatus = NativeMethods.NTStatus.Unsuccessful;
+
         #endregion //Variable
 
         #region PowerFeatures
@@ -280,6 +285,11 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 // The read-modify-write depends on _currentPlan and _currentPowerSrc, so
                 // SetPowerPlan must run first to target the intended plan and source.
                 inBuff = GetFeatureSettingsPowerCons();                
+                if (_featureSettingsGetStatus != NativeMethods.NTStatus.Success)
+                {
+                    LoggingServices.Instance.WriteLine<EscapeCallGen9>("SetPowerFeatureSettings. Driver Escape Failed.", LogLevel.Error);
+                    return _featureSettingsGetStatus;
+                }
                 powerFeatures = ParsePowerFeatures((int)inBuff.OpParameters.FeatureSettingsParam.Policy.Enabled.PowerFeatures);                               
                 // The incoming powerFeatures argument is replaced by the driver's currently
                 // enabled mask, so only the requested bit changes and other enabled features are
@@ -326,6 +336,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         {
             COM_ESC_POWER_CONSERVATION_ARGS inBuff = new COM_ESC_POWER_CONSERVATION_ARGS();
             PWRCONS_OP_FEATURE_SETTINGS_PARAM param = new PWRCONS_OP_FEATURE_SETTINGS_PARAM();
+            _featureSettingsGetStatus = NativeMethods.NTStatus.Unsuccessful;
             try
             {
                 inBuff.OldVersion = 0x00;
@@ -345,9 +356,9 @@ namespace MIVOVEX.ML.BackgroundSysTray
 
                 inBuff.OpParameters.FeatureSettingsParam.PowerPlan = _currentPlan;
 
-                // The GET status is not checked. If it fails, the buffer still holds the request
-                // fields, and callers then send it back as a SET with those contents.
+                // The GET status is recorded so that callers skip the SET when it fails.
                 NativeMethods.NTStatus status = GetPowerConservationData(ref inBuff);
+                _featureSettingsGetStatus = status;
             }
             catch(Exception ex)
             {
@@ -395,6 +406,10 @@ namespace MIVOVEX.ML.BackgroundSysTray
             {
                 COM_ESC_POWER_CONSERVATION_ARGS inBuff = new COM_ESC_POWER_CONSERVATION_ARGS();
                 inBuff = GetFeatureSettingsPowerCons();
+                if (_featureSettingsGetStatus != NativeMethods.NTStatus.Success)
+                {
+                    return _featureSettingsGetStatus;
+                }
                 // Only the user maximum aggressiveness level is changed; the rest of the current
                 // settings are written back unchanged. The level is not range-checked against
                 // NumDPSTLevels.
@@ -417,6 +432,10 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 SetPowerPlan(powerPlan, chargeType);
                 COM_ESC_POWER_CONSERVATION_ARGS inBuff = new COM_ESC_POWER_CONSERVATION_ARGS();
                 inBuff = GetFeatureSettingsPowerCons();
+                if (_featureSettingsGetStatus != NativeMethods.NTStatus.Success)
+                {
+                    return _featureSettingsGetStatus;
+                }
                 // The driver takes EPSM as a byte flag, 1 for on and 0 for off.
                 inBuff.OpParameters.FeatureSettingsParam.DpstParams.IsEPSMEnabled = enable ? (byte)0x01 : (byte)0x00;
                 inBuff.OpType = PWRCONS_OPERATION_TYPE.PWRCONS_OPTYPE_SET;
@@ -475,9 +494,13 @@ namespace MIVOVEX.ML.BackgroundSysTray
                     OpType = PWRCONS_OPERATION_TYPE.PWRCONS_OPTYPE_GET,
                     PwrSrcType = PWR_SRC_FLAG.PWR_DC
                 };
-                // The GET status is ignored. The SET below still runs on whatever the buffer holds
-                // afterwards.
-                GetPowerConservationData(ref inBuff);
+                // The SET below runs only when the GET succeeds.
+                status = GetPowerConservationData(ref inBuff);
+                if (status != NativeMethods.NTStatus.Success)
+                {
+                    LoggingServices.Instance.WriteLine<EscapeCallGen9>("SetEBLG. Driver Escape Failed.", LogLevel.Error);
+                    return status;
+                }
                 PowerFeatures features = ParsePowerFeatures((int)inBuff.OpParameters.FeatureSettingsParam.Policy.Enabled.PowerFeatures);
                 // Enhanced backlight is driven through the DFPS bit of the enabled mask.
                 features.DFPS = enable;
