@@ -44,11 +44,15 @@ namespace MIVOVEX.ML.BackgroundSysTray
             ntStatus = this.GetEscapeVersion(ref this.m_escapeVersion);
             if (ntStatus == NativeMethods.NTStatus.Success)
             {
-                // Only the log message depends on this match. The status from the version query is
-                // returned either way, so a different escape version still counts as success.
+                // Success is reported only when both the escape version and the file version
+                // match. Any other version is reported as an invalid adapter.
                 if (2 == this.m_escapeVersion.EscapeVersion && 1 == (int)this.m_escapeVersion.FileVersion)
                 {
                     LoggingServices.Instance.WriteLine<SystrayAppContext>(string.Format("{0}: {1} {2}.", "DetectHardware", "Found Legacy Driver", "Gen 9 hardware"), LogLevel.MESSAGE, (Exception)null);
+                }
+                else
+                {
+                    ntStatus = NativeMethods.NTStatus.InvalidDisplayAdapter;
                 }
             }
             return ntStatus;
@@ -576,10 +580,13 @@ namespace MIVOVEX.ML.BackgroundSysTray
             NativeMethods.NTStatus status = NativeMethods.NTStatus.NotImplemented;
             CUI_ESC_TOPOLOGY driverTopology = GetCUITopology(topology);
             
-            // The status from ValidateAndAdviseConfig is overwritten at once. The result depends
-            // only on GetRRConvert, which gets the topology that validation may have adjusted.
+            // GetRRConvert runs only when ValidateAndAdviseConfig succeeds, and gets the topology
+            // that validation may have adjusted.
             status = ValidateAndAdviseConfig(ref driverTopology);
-            status = GetRRConvert(driverTopology, ref targetModeTimings);
+            if (status == NativeMethods.NTStatus.Success)
+            {
+                status = GetRRConvert(driverTopology, ref targetModeTimings);
+            }
 
             return status;
         }
