@@ -51,8 +51,9 @@ namespace MIVOVEX.ML.BackgroundSysTray
                             int retDataSize = 4;
                             IntPtr retData = IntPtr.Zero;
 
+                            // With no buffer only the size is read; success means the value exists.
                             var error = NativeMethods.RegQueryValueEx(hKey, "Inst", 0, ref dataType, retData, ref retDataSize);
-                            if (error == NativeMethods.WinError.ERROR_SUCCESS && retData != IntPtr.Zero)
+                            if (error == NativeMethods.WinError.ERROR_SUCCESS)
                             {
                                 hasPrimaryDisplay = true;
                             }
