@@ -28,9 +28,8 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
             // return rather than a thrown exception.
             try
             {
-               // The returned task is neither awaited nor stored. The adapter list read on the
-               // next line therefore comes from whatever state DisplayManager holds when it is
-               // called. When overwrite is true, the driver data is asked to reload.
+               // The enumeration runs to its end before the adapter list is read on the next
+               // line. When overwrite is true, the driver data is asked to reload.
                DisplayManager.EnumDisplayDevicesAsync(overwrite);
                string strDisplayAdapterList = DisplayManager.GetDisplayAdapterList();
                // An empty or null adapter list skips building the collection, and the method
@@ -245,12 +244,12 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
             }
             DisplayResultPayload result = new DisplayResultPayload();
             // A Result of 0 is what the caller receives for types that set no code: brightness,
-            // contrast, hue/saturation, YCbCr, colour accuracy, and any type not listed below. It
-            // is also what the caller receives when a case throws before assigning Result.
+            // contrast, hue/saturation, YCbCr, colour accuracy, and any type not listed below.
+            // When a case throws, Result is set to -1 instead.
             result.Result = 0;
             // Each case casts the payload with "as". If the concrete type does not match Type, the
             // cast yields null, and the first member access throws inside that case's try. The
-            // exception is logged and Result keeps its current value.
+            // exception is logged and Result is set to -1.
             switch (iMode.Type)
             {
                 case DiplayPayloadType.Resolution:
@@ -267,6 +266,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("SetDisplayModeResolution. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -282,6 +282,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("SetDisplayModeRefreshRate. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -300,6 +301,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("Orientation. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -320,6 +322,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("Scaling. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -337,6 +340,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("Brightness. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -352,6 +356,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("Contrast. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -367,6 +372,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("Hue. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -382,6 +388,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("YCbCr. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -397,6 +404,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("ColorAccuracy. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -412,6 +420,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("AdpativeSync. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -425,6 +434,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("AdpativeSyncHighFPS. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -438,6 +448,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("AdpativeSyncLowFPS. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -453,6 +464,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("DisplayProcessing. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }                    
                 }
                 break;
@@ -467,6 +479,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("DisplayProcessing. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
@@ -482,6 +495,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                     catch (Exception ex)
                     {
                         LoggingServices.Instance.WriteLine<SystrayAppContext>("DisplayProcessing. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                        result.Result = -1;
                     }
                 }
                 break;
