@@ -184,7 +184,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.RequestHandlers
                 if (LSBSettings.EnableAudio == 1)
                 {
                     LSBSettings.StrAudioDeviceName = string.Empty;
-                    LSBSettings.AudioBitrate = payload.AudioBitrate != 0 ? payload.AudioBitrate * 1000 : 128;
+                    LSBSettings.AudioBitrate = payload.AudioBitrate != 0 ? payload.AudioBitrate * 1000 : 128 * 1000;
                 }
 
                 LSBSettings.PresetId = 0;
