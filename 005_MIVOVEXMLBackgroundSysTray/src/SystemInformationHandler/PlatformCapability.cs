@@ -107,6 +107,10 @@ namespace MIVOVEX.ML.BackgroundSysTray.SystemInformationHandler
                 return GenCore;
             }
             GetSystemInformation();
+            if (!_bSysInformationCached)
+            {
+                return CoreFamily.Unknown;
+            }
 
             // Reset before the switch so every path below assigns the generation from scratch.
             GenCore = CoreFamily.Unknown;
