@@ -60,7 +60,8 @@ namespace Igloo
         {
             var packagePath = Path.Combine(LibsDirPath, "Core.zip");
             var result = DownloadFile("telvirix/downloadcore", packagePath);
-            if (result == IntPtr.Zero) Zip.Extract(packagePath, LibsDirPath);
+            if (result != IntPtr.Zero) return;
+            Zip.Extract(packagePath, LibsDirPath);
 
             var runner = new Runner(RunnerDirPath, CacheDirPath);
             if (currentVersion == null)
@@ -102,7 +103,7 @@ namespace Igloo
             {
                 var fileInfo = new FileInfo(outputPath);
                 fileInfo.Directory.Create();
-                using (Stream destStream = File.OpenWrite(outputPath))
+                using (Stream destStream = File.Create(outputPath))
                 using (var responseStream = response.GetResponseStream())
                 {
                     if (responseStream != null)
