@@ -168,7 +168,7 @@ namespace Igloo
         {
             JavaScriptSerializer serializer = new JavaScriptSerializer();
             return serializer.Deserialize<List<dynamic>>(System.IO.File.ReadAllText(cacheFile))
-                .Select(s => new GameInfo(s)).ToList();
+                ?.Select(s => new GameInfo(s)).ToList();
         }
 
         private List<T> ParseCache<T>(string cacheFile)
