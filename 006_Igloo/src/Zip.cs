@@ -12,9 +12,15 @@ namespace Igloo
             {
                 using (var archive = ZipFile.OpenRead(archivePath))
                 {
+                    var destinationRoot = Path.GetFullPath(destinationDirectoryPath);
+                    if (!destinationRoot.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                        destinationRoot += Path.DirectorySeparatorChar;
+
                     foreach (var entry in archive.Entries)
                     {
-                        var destinationPath = Path.Combine(destinationDirectoryPath, entry.FullName);
+                        var destinationPath = Path.GetFullPath(Path.Combine(destinationDirectoryPath, entry.FullName));
+                        if (!destinationPath.StartsWith(destinationRoot, StringComparison.Ordinal))
+                            continue;
 
                         var parentDirPath = Path.GetDirectoryName(destinationPath);
                         if (!Directory.Exists(parentDirPath))
