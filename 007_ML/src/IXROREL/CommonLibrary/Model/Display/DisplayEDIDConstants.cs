@@ -107,7 +107,7 @@ namespace ML.CommonLibrary.Model.Display
          */
         public static readonly EDIDVIDEOMODE[] EDIDVIDEOMODES=
         {
-            new EDIDVIDEOMODE(1,DisplayEDIDConstants.PAR_4_3,PR_1X,new EDID_MODE(640,480,75,0 )),//#1
+            new EDIDVIDEOMODE(1,DisplayEDIDConstants.PAR_4_3,PR_1X,new EDID_MODE(640,480,60,0 )),//#1
             new EDIDVIDEOMODE(2,DisplayEDIDConstants.PAR_4_3,PR_1X,new EDID_MODE(720,480,60,0)),
             new EDIDVIDEOMODE(3,PAR_16_9,PR_1X,new EDID_MODE(720,480,60,0)),
             new EDIDVIDEOMODE(4,PAR_16_9,PR_1X,new EDID_MODE(1280,720,60,0)),
