@@ -68,32 +68,32 @@ namespace ML.CommonLibrary.Logging
             // Information minimum.
             if (logLevel.GetHashCode() == LogEventLevel.Verbose.GetHashCode() && Log.Logger.IsEnabled(LogEventLevel.Verbose))
             {
-                Log.Logger.Verbose(message);
+                Log.Logger.Verbose(exception, message);
             }
 
             if (logLevel.GetHashCode() == LogEventLevel.Debug.GetHashCode() && Log.Logger.IsEnabled(LogEventLevel.Debug))
             {
-                Log.Logger.Debug(message);
+                Log.Logger.Debug(exception, message);
             }
 
             if (logLevel.GetHashCode() == LogEventLevel.Error.GetHashCode() && Log.Logger.IsEnabled(LogEventLevel.Error))
             {
-                Log.Logger.Error(message);
+                Log.Logger.Error(exception, message);
             }
 
             if (logLevel.GetHashCode() == LogEventLevel.Fatal.GetHashCode() && Log.Logger.IsEnabled(LogEventLevel.Fatal))
             {
-                Log.Logger.Fatal(message);
+                Log.Logger.Fatal(exception, message);
             }
 
             if (logLevel.GetHashCode() == LogEventLevel.Information.GetHashCode() && Log.Logger.IsEnabled(LogEventLevel.Information))
             {
-                Log.Logger.Information(message);
+                Log.Logger.Information(exception, message);
             }
 
             if (logLevel.GetHashCode() == LogEventLevel.Warning.GetHashCode() && Log.Logger.IsEnabled(LogEventLevel.Warning))
             {
-                Log.Logger.Warning(message);
+                Log.Logger.Warning(exception, message);
             }
         }
     }
