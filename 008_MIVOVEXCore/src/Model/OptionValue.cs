@@ -118,9 +118,8 @@ namespace MIVOVEX.Core.Model
 
         public override int GetHashCode()
         {
-            // This uses the reference hash, so two equal options usually hash differently; avoid
-            // using them as keys in hashed collections.
-            return base.GetHashCode();
+            // The hash follows the value, matching Equals; a null value hashes to zero.
+            return this.Value?.GetHashCode() ?? 0;
         }
     }
 }
