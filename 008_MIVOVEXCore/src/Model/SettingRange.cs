@@ -36,8 +36,8 @@ namespace MIVOVEX.Core.Model
             : base(container, identifier, type, propertyName)
         {
             // Assigning SliderOptions already rebuilds TypedRange through the setter; the lines
-            // below then overwrite it with step 1, so this constructor ends with a step of 1
-            // whatever the step parameter says.
+            // below then overwrite it with the step parameter, so this constructor ends with
+            // the step the caller asked for.
             this.SliderOptions = stickyPoints;
             // Fallback range 0..1 by 0.1 when no sticky points are given.
             Range defaultRange = new Range(0, 1, 0.1);
@@ -46,7 +46,7 @@ namespace MIVOVEX.Core.Model
                 var range = GetRangeFromPoints(stickyPoints);
                 defaultRange = range;
             }
-            this.TypedRange = new Range<T>(defaultRange.Minimum, defaultRange.Maximum, 1);
+            this.TypedRange = new Range<T>(defaultRange.Minimum, defaultRange.Maximum, step);
         }
 
         public override IEnumerable<double> SliderOptions
