@@ -56,7 +56,7 @@ namespace MIVOVEX.Core.Service.Localization
         Navigation_Menu_Title_Preferences,
         [TranslationInfo("Navigation", "Updates", "Updates menu item title")]
         Navigation_Menu_Title_Updates,
-        [TranslationInfo("Navigation", "Updates", "Power menu item title")]
+        [TranslationInfo("Navigation", "Power", "Power menu item title")]
         Navigation_Menu_Title_Power,
 
         [TranslationInfo("General", "SETTINGS", "Column header for settings")]
