@@ -43,6 +43,8 @@ namespace MIVOVEX.Core.ViewModel
     public class AsyncBaseViewModel : BaseViewModel
     {
         private bool _init;
+        private Task _initTask;
+        private readonly object _initLock = new object();
 
         public AsyncBaseViewModel() : base()
         {
@@ -60,10 +62,11 @@ namespace MIVOVEX.Core.ViewModel
 
         public async Task InitializeViewModelAsync()
         {
-            // Skips the call while a run is already going, and returns without waiting for that
-            // run to finish.
+            // While a run is already going, waits for that run to finish instead of starting another.
             if(!InitializeCommand.IsExecuting)
                 await InitializeCommand.ExecuteAsync(null);
+            else
+                await InternalInitializeViewModelAsync();
         }
 
         protected virtual async Task OnInitializeViewModelAsync()
@@ -72,17 +75,26 @@ namespace MIVOVEX.Core.ViewModel
         }
 
         /// <summary>
-        /// IsInitialized only becomes true after the override finishes, so calls that start before
-        /// then will run the override again.
+        /// IsInitialized only becomes true after the override finishes; calls that start before
+        /// then share the run already going.
         /// </summary>
-        private async Task InternalInitializeViewModelAsync()
+        private Task InternalInitializeViewModelAsync()
+        {
+            lock (_initLock)
+            {
+                if (_initTask == null || _initTask.IsFaulted || _initTask.IsCanceled)
+                    _initTask = RunInitializeAsync();
+                return _initTask;
+            }
+        }
+
+        private async Task RunInitializeAsync()
         {
             if (IsInitialized) return;
             await OnInitializeViewModelAsync();
-            // The notification is sent before _init is set, so a listener that reads IsInitialized
-            // as soon as it is notified can still see false.
-            SafeRaisePropertyChanged(nameof(IsInitialized));
+            // _init is set before the notification, so a listener reading IsInitialized sees true.
             _init = true;
+            SafeRaisePropertyChanged(nameof(IsInitialized));
         }
 
     }
@@ -116,8 +128,8 @@ namespace MIVOVEX.Core.ViewModel
                 // contend with this getter.
                 lock (_instance)
                 {
-                    // Each read made before initialization finishes starts one more
-                    // initialization; later runs return at once once IsInitialized is true.
+                    // Each read made before initialization finishes joins the run already
+                    // going; later calls return at once once IsInitialized is true.
                     if (!_instance.IsInitialized)
                     {
                         if (_instance.AllowBackgroundThreadInitialization)
