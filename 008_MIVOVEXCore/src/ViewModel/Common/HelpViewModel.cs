@@ -177,8 +177,10 @@ namespace MIVOVEX.Core.ViewModel.Common
             {
                 _help = await GetService<IHotKeyService>().GetHelpAsync(_hotkeyModel);
             }
-            // IsImageAvailable, IsBeforeAfterTextVisible, Help and the HelpInfo texts are not
-            // re-notified here.
+            // The HelpInfo texts are not re-notified here.
+            SafeRaisePropertyChanged("Help");
+            SafeRaisePropertyChanged("IsImageAvailable");
+            SafeRaisePropertyChanged("IsBeforeAfterTextVisible");
             SafeRaisePropertyChanged("Name");
             SafeRaisePropertyChanged("ImageSourceUri");
             SafeRaisePropertyChanged("Description");
@@ -189,7 +191,7 @@ namespace MIVOVEX.Core.ViewModel.Common
         }  
                 
         /// <summary>
-        /// Logs a path that cannot be parsed, then falls back to new Uri(string.Empty).
+        /// Logs a path that cannot be parsed, then falls back to null.
         /// </summary>
         protected Uri GetSafeUri(string path)
         {
@@ -201,7 +203,7 @@ namespace MIVOVEX.Core.ViewModel.Common
             {
                 LoggingServices.Instance.WriteLine<SettingHelpViewModel>($"GetInstalledGames. failed to load help image {path} . Exception: {ex.InnerException}{ex.Message}", ML.CommonLibrary.Logging.LogLevel.Critical);
             }
-            return new Uri(string.Empty);
+            return null;
         }
 
         protected async Task OnLearnMoreAsync()
