@@ -151,12 +151,14 @@ namespace MIVOVEX.Core.ViewModel.Common
         public ISettingContainer Model => _model;
 
         /// <summary>
-        /// Rebuilds only the regular items; the advanced items, both maps and the dependency map
-        /// stay as they were.
+        /// Rebuilds the regular items, their map and the dependency map; the advanced items and
+        /// their map stay as they were.
         /// </summary>
         public virtual void RefreshItems()
         {
             _items.Clear();
+            _itemsMap.Clear();
+            _dependsMap.Clear();
 
             foreach (var setting in _model.Properties)
             {
@@ -168,7 +170,11 @@ namespace MIVOVEX.Core.ViewModel.Common
 
                 var itemVM = new SettingItemViewModel(this, setting);
                 _items.Add(itemVM);
+                _itemsMap[setting.Identifier] = itemVM;
             }
+
+            // Re-register dependencies of regular and advanced items
+            AddToCollections(Enumerable.Empty<ISetting>(), isAdvancedSettings: false);
 
             // Reassigns the same instance so PropertyChanged for Items is raised after the
             // rebuild.
@@ -197,12 +203,12 @@ namespace MIVOVEX.Core.ViewModel.Common
 
             var trigger = Observable.FromEventPattern<SettingChangedEventArgs>(this, nameof(SettingChanged));
 
-            // Throttle waits until no change has arrived for the delay, then applies only the last
-            // changed setting; earlier changes in a burst are not passed as targets.
+            // Changes are collected until no change has arrived for the delay, then every setting
+            // changed in the burst is applied as a target.
             _updateStream = trigger
-                .Throttle(delay)
+                .Publish(t => t.Buffer(t.Throttle(delay)))
                 .ObserveOn(this.GetService<IDispatcherHelper>())
-                .Subscribe(x => { InternalApplySettingsAsync(x.EventArgs.Setting.Model).Forget(); });
+                .Subscribe(x => { InternalApplySettingsAsync(x.Select(e => e.EventArgs.Setting.Model).Distinct().ToArray()).Forget(); });
         }
 
         /// <summary>
@@ -327,7 +333,7 @@ namespace MIVOVEX.Core.ViewModel.Common
             //
             // Initialize dependencies
             //
-            foreach (var item in _items)
+            foreach (var item in _items.Concat(_advancedItems))
             {
                 if (item.Model.HasSettingDependencies)
                 {
