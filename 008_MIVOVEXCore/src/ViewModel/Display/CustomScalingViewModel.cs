@@ -143,10 +143,13 @@ namespace MIVOVEX.Core.ViewModel.Display
                     await service.RefreshCustomScaleSettings(deviceID);
 
                     // Assigning through the properties writes back to the service and resizes the
-                    // preview. X is set before Y, so the first write pairs the new X with the
-                    // previous Y.
-                    XScale = service.GetXScaleValue();
-                    YScale = service.GetYScaleValue();
+                    // preview. Both values are read first, so every write pairs the new X with the
+                    // new Y.
+                    int xScale = service.GetXScaleValue();
+                    int yScale = service.GetYScaleValue();
+                    _yScale = yScale;
+                    XScale = xScale;
+                    YScale = yScale;
                 }
             }
             catch (Exception exception)
