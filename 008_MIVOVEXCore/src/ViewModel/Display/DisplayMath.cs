@@ -95,9 +95,8 @@ namespace MIVOVEX.Core.ViewModel.Display
                     return;
                 }
 
-                // Scaling runs first, and the loop then overwrites the layout with raw resolution
-                // and position values.
-                ScaleDisplays();
+                // The loop sets the layout from raw resolution and position values, and scaling
+                // then runs on it.
 
                 for (var i = 0; i < _model._profiles.Count; i++)
                 {
@@ -107,6 +106,11 @@ namespace MIVOVEX.Core.ViewModel.Display
                     _model._profiles[i].Layout.PositionX = monitorScale.XPosition;
                     _model._profiles[i].Layout.PositionY = monitorScale.YPosition;
                 }
+
+                // The layout now holds the resolutions themselves, so a resolution change needs
+                // no further correction.
+                _model._isResolutionChange = false;
+                ScaleDisplays();
             }
             catch(Exception ex)
             {
@@ -336,9 +340,8 @@ namespace MIVOVEX.Core.ViewModel.Display
 
                 while (notAttachedCount > 0)
                 {
-                    // The loop stops only when a pass attaches every display. If no candidate
-                    // distance falls below uint.MaxValue, minMonitor stays null and the count
-                    // never changes.
+                    // The loop stops when a pass attaches every display, or when no candidate
+                    // distance falls below uint.MaxValue and minMonitor stays null.
                     _model.AttachedLeftAlones.Clear();
                     //Get the displays that aren't attached to primary display except primary. 
                     double minDistance = uint.MaxValue;
@@ -381,6 +384,10 @@ namespace MIVOVEX.Core.ViewModel.Display
 
                         GetAttachments();
                         notAttachedCount = _model.Displays.Count - _model.AttachedMonitorList.Count;
+                    }
+                    else
+                    {
+                        break;
                     }
                 }
             }
