@@ -59,7 +59,7 @@ namespace MIVOVEX.Core.ViewModel.Display
         #region Public Methods
         public void RefreshItems()
         {
-            Settings.RefreshItems();
+            Settings?.RefreshItems();
         }
 
         #endregion
