@@ -603,11 +603,11 @@ namespace MIVOVEX.Core.ViewModel.Display
             try
             {
                 MenuFlyoutItem item = (MenuFlyoutItem)sender;
-                // The key is the second word of the item text built in InitFlyoutItems, for
+                // The key is the last word of the item text built in InitFlyoutItems, for
                 // example a key of "2" from label + " 2".
                 string[] temp = item.Text.Split(' ');
                 DisplayProfileViewModel display;
-                bool val = _possibleExtendableDisplays.TryGetValue(temp[1], out display);
+                bool val = _possibleExtendableDisplays.TryGetValue(temp[temp.Length - 1], out display);
                 IDisplayService displayService = GetService<IDisplayService>();
                 // This display is passed first and the chosen target second.
                 await displayService.ExtendDisplays(OSName, display.Model.UniqueDisplayID);
@@ -629,7 +629,7 @@ namespace MIVOVEX.Core.ViewModel.Display
             {
                 MenuFlyoutItem item = (MenuFlyoutItem)sender;
                 string[] temp = item.Text.Split(' ');
-                bool val = _possibleDisableDisplays.TryGetValue(temp[1], out DisplayProfileViewModel display);
+                bool val = _possibleDisableDisplays.TryGetValue(temp[temp.Length - 1], out DisplayProfileViewModel display);
                 IDisplayService displayService = GetService<IDisplayService>();
                 await displayService.DoNotShowMonitor(display.Model.UniqueDisplayID);
 
@@ -655,7 +655,7 @@ namespace MIVOVEX.Core.ViewModel.Display
             {
                 MenuFlyoutItem item = (MenuFlyoutItem)sender;
                 string[] temp = item.Text.Split(' ');
-                bool val = _possibleMirrorableDisplays.TryGetValue(temp[1], out DisplayProfileViewModel display);
+                bool val = _possibleMirrorableDisplays.TryGetValue(temp[temp.Length - 1], out DisplayProfileViewModel display);
                 IDisplayService displayService = GetService<IDisplayService>();
                 // The chosen display's id is passed first and this display's OSName second, which
                 // is the reverse of the order used by ExtendDisplays.
