@@ -801,7 +801,7 @@ namespace MIVOVEX.Core.ViewModel.Display
                                 }
                             } // check clone case
                             //
-                            else if (i == _currentCloneIndex)
+                            else if (i == (array.Key == CurrentNumber ? _currentCloneIndex : 0))
                             {
                                 var displayGeneral = array.Value[i].Display.Model as IDisplayGeneralSettings;
 
@@ -823,10 +823,10 @@ namespace MIVOVEX.Core.ViewModel.Display
                                     // Only the current selected clone should
                                     // be added to the collection and the flyout icons are set to true.
                                     //
-                                    array.Value[_currentCloneIndex].InitFlyoutItems();
-                                    array.Value[_currentCloneIndex].IsCloneSelected = true;
+                                    array.Value[i].InitFlyoutItems();
+                                    array.Value[i].IsCloneSelected = true;
 
-                                    lst.Add(array.Value[_currentCloneIndex]);
+                                    lst.Add(array.Value[i]);
                                 }
                                 catch (Exception ex)
                                 {
@@ -1302,23 +1302,20 @@ namespace MIVOVEX.Core.ViewModel.Display
         {
             try
             {
-                var index = 0;
-                // The index counts positions in ClonesOfCurrent, and the refresh below then shows
-                // the clone at that index.
+                // The stored index is the clicked clone's position in its full group, and the
+                // refresh below then shows the clone at that index.
                 foreach (var item in ClonesOfCurrent)
                 {
                     if (item == clickedOn)
                     {
                         item.IsCloneSelected = true;
                         CurrentCloneSelected = item;
-                        _currentCloneIndex = index;
+                        _currentCloneIndex = _displays[item.Model.OSMonitorName].IndexOf(item);
                     }
                     else
                     {
                         item.IsCloneSelected = false;
                     }
-
-                    index++;
                 }
 
                 await RefreshDisplaysAsync();
