@@ -53,9 +53,9 @@ namespace MIVOVEX.Core.ViewModel.Display.Profiles
                 // When the service returns null, Settings stays null and RefreshItems will throw.
                 if (colorSettings != null)
                 {
-                    // Assigns the field, not the property, so no change notification is raised
+                    // Assigns the property, so a change notification is raised
                     // here.
-                    _allColorSettings = new DisplaySettingContainerViewModel(colorSettings, SettingCategory.DisplayColor);
+                    Settings = new DisplaySettingContainerViewModel(colorSettings, SettingCategory.DisplayColor);
                     // Edits are sent only after 100 ms without further changes.
                     _allColorSettings.SetThrottledSettingsUpdateDelay(TimeSpan.FromMilliseconds(100));
                 }
