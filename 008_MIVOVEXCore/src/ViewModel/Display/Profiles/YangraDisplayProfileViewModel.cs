@@ -166,16 +166,15 @@ namespace MIVOVEX.Core.ViewModel.Display.Profiles
         {
             try
             {
-                // The label is split on spaces; element 1 is the key only if the translated label
-                // is a single word and the key has no spaces. For example "Monitor 2" gives key
-                // "2".
-                var splittedfield = item.Text.Split(' ');
+                // The key is the label text after the monitor label and one space. For example
+                // "Monitor 2" gives key "2".
+                var labelPrefix = TranslatedText.FromId(TranslationId.Display_Monitor_Label).Text + " ";
                 // Field should be Monitor displayname
-                if (splittedfield.Length >= 2)
+                if (item.Text.StartsWith(labelPrefix, StringComparison.Ordinal))
                 {
                     // The TryGetValue result is not checked; a missing key leaves DispVM null and
                     // the call below throws into the catch.
-                    bool result = _possibleCollageDisplays.TryGetValue(splittedfield[1], out DisplayProfileViewModel DispVM);
+                    bool result = _possibleCollageDisplays.TryGetValue(item.Text.Substring(labelPrefix.Length), out DisplayProfileViewModel DispVM);
                     var displayService = GetService<Service.Display.IDisplayService>();
                     await displayService.CollageDisplayHorizontal(DispVM.Model.UniqueDisplayID, OSName);
                 }
@@ -193,11 +192,11 @@ namespace MIVOVEX.Core.ViewModel.Display.Profiles
         {
             try
             {
-                var splittedfield = item.Text.Split(' ');
+                var labelPrefix = TranslatedText.FromId(TranslationId.Display_Monitor_Label).Text + " ";
                 // Field should be Monitor displayname
-                if (splittedfield.Length >= 2)
+                if (item.Text.StartsWith(labelPrefix, StringComparison.Ordinal))
                 {
-                    bool result = _possibleCollageDisplays.TryGetValue(splittedfield[1], out DisplayProfileViewModel DispVM);
+                    bool result = _possibleCollageDisplays.TryGetValue(item.Text.Substring(labelPrefix.Length), out DisplayProfileViewModel DispVM);
                     var displayService = GetService<Service.Display.IDisplayService>();
                     await displayService.CollageDisplayVertical(DispVM.Model.UniqueDisplayID, OSName);
                 }
