@@ -87,6 +87,8 @@ namespace MIVOVEX.Core.ViewModel.EasterEggs
                 Message = "IGCCEasterEgg Case",
                 Subject = "IGCCEasterEgg Case"
             };
+            try
+            {
             // The send is started before BeginTask, so the status display tracks this same task.
             Task<SupportCaseReturnCollection> sendInfoTask = systemService.SendIssueReportAsync(model);
             await tasksViewModel.BeginTask(
@@ -135,6 +137,11 @@ namespace MIVOVEX.Core.ViewModel.EasterEggs
                 }
             }
             else
+            {
+                await Dialogs.ShowMessage(TranslatedText.FromId(TranslationId.SendReportDialog_ReportFailed_Message), TranslatedText.FromId(TranslationId.SendReportDialog_ReportFailed_Title));
+            }
+            }
+            catch (Exception)
             {
                 await Dialogs.ShowMessage(TranslatedText.FromId(TranslationId.SendReportDialog_ReportFailed_Message), TranslatedText.FromId(TranslationId.SendReportDialog_ReportFailed_Title));
             }
