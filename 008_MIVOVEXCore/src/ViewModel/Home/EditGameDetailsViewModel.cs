@@ -115,6 +115,8 @@ namespace MIVOVEX.Core.ViewModel.Home
             // URI, is logged and reported as false instead of thrown.
             try
             {
+                ArtEdited = false;
+                ImagePath = null;
                 BitmapImage bitmap = new BitmapImage();
                 bitmap.UriSource = new Uri(Data.IconSourcePath);
                 ImageSource = bitmap;
