@@ -1259,6 +1259,11 @@ namespace MIVOVEX.Core.ViewModel.Home
                     // awaiting it, so the selection changes after this method returns.
                     SelectedProfile = _oldProfile;
                 }
+                else if (_hasOptimizationClicked)
+                {
+                    // The recommended profile is active, so the activation succeeded.
+                    _hasOptimizationClicked = false;
+                }
 
                 SafeRaisePropertyChanged(nameof(IsRecommendedProfileActive));
             }
