@@ -351,7 +351,7 @@ namespace MIVOVEX.Core.ViewModel.Home
 
         /// <summary>
         /// If the selected profile has unsaved edits, the user is asked whether to save them.
-        /// Discarding leaves the edits in place on the view model.
+        /// Discarding reverts the edits to their last saved state.
         /// </summary>
         public async Task CheckSelectedProfileModifications()
         {
@@ -366,6 +366,11 @@ namespace MIVOVEX.Core.ViewModel.Home
                         if (confirmed)
                         {
                             await SaveChangesAsync(profile);
+                        }
+                        else
+                        {
+                            profile.CustomSettings.RevertChanges();
+                            profile.AdvancedSettings.RevertChanges();
                         }
                     }
                 }
