@@ -179,6 +179,11 @@ namespace MIVOVEX.Core.ViewModel.Home
                 // is counted only if the mode is neither of those two values.
                 bool skipToTempAA = false;
 
+                // Before initialization has finished, or after it failed, there are no settings to
+                // count.
+                if (_customSettings == null)
+                    return (increment);
+
                 // Calculate from the latest GraphicsSettings (enabled settings only).
                 foreach (ISetting setting in _customSettings.Model.Properties)
                 {
