@@ -182,6 +182,7 @@ namespace MIVOVEX.Core.ViewModel.Home
             if (service != null)
             {
                 _corporateUser = await service.GetCorporateUserFlag();
+                this.SafeRaisePropertyChanged(nameof(CorporateUser));
             }
         }
         /// <summary>
