@@ -56,7 +56,12 @@ namespace MIVOVEX.Core.ViewModel.IndividualSettings.Display
         /// </summary>
         public override void RefreshItems()
         {
+            foreach (var dependents in _dependsMap.Values)
+            {
+                dependents.ExceptWith(_items);
+            }
             _items.Clear();
+            _itemsMap.Clear();
             foreach (var setting in _model.Properties)
             {
                 // The same filter as the initial load: matching category (or no category filter)
@@ -65,6 +70,22 @@ namespace MIVOVEX.Core.ViewModel.IndividualSettings.Display
                 {
                     var settingItemViewModel = new DisplaySettingItemViewModel(this, setting);
                     _items.Add(settingItemViewModel);
+                    _itemsMap[setting.Identifier] = settingItemViewModel;
+                }
+            }
+
+            foreach (var viewModel in _items)
+            {
+                if (viewModel.Model.HasSettingDependencies)
+                {
+                    foreach (var dependingOnSetting in viewModel.Model.GetSettingDependencies())
+                    {
+                        if (!_dependsMap.ContainsKey(dependingOnSetting.Identifier))
+                        {
+                            _dependsMap.Add(dependingOnSetting.Identifier, new HashSet<SettingItemViewModel>());
+                        }
+                        _dependsMap[dependingOnSetting.Identifier].Add(viewModel);
+                    }
                 }
             }
 
@@ -103,9 +124,8 @@ namespace MIVOVEX.Core.ViewModel.IndividualSettings.Display
                 }
             }
 
-            // Dependencies are always indexed from the basic items, even when advanced settings
-            // are being added, so advanced items never register here.
-            foreach (var viewModel in _items)
+            // Dependencies are indexed from the collection that matches the settings being added.
+            foreach (var viewModel in isAdvancedSettings ? _advancedItems : _items)
             {
                 if (viewModel.Model.HasSettingDependencies)
                 {
