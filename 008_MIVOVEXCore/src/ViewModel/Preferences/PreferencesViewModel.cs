@@ -168,9 +168,10 @@ namespace MIVOVEX.Core.ViewModel.Preferences
                 SafeRaisePropertyChanged(nameof(Notification));
 
                 // This writes the field directly, not through TrayIcon, so loading neither calls
-                // SetNotificationTrayIcon nor shows the tray icon dialog. No change is raised for
-                // TrayIcon here.
+                // SetNotificationTrayIcon nor shows the tray icon dialog. The change for TrayIcon
+                // is raised here.
                 _trayIconToggle = await svc.GetTrayIconEnabledValue();
+                SafeRaisePropertyChanged(nameof(TrayIcon));
                 _showGaming = await svc.GetShowGamingEnabledValue();
                 SafeRaisePropertyChanged(nameof(ShowGaming));
 
