@@ -68,8 +68,8 @@ namespace MIVOVEX.Core.ViewModel.Support
         {
             get
             {
-                // ReportGenerationDescAvailable derives from this value but no change notice is
-                // raised for it here.
+                // ReportGenerationDescAvailable derives from this value, so the setter raises a
+                // change notice for it as well.
                 return _reportGenerationDesc;
             }
 
@@ -77,6 +77,7 @@ namespace MIVOVEX.Core.ViewModel.Support
             {
                 _reportGenerationDesc = value;
                 this.SafeRaisePropertyChanged(nameof(Support_System_CreateReport_Description));
+                this.SafeRaisePropertyChanged(nameof(ReportGenerationDescAvailable));
             }
         }
 
@@ -260,9 +261,8 @@ namespace MIVOVEX.Core.ViewModel.Support
         {
             ISystemInformationService service = this.GetService<ISystemInformationService>();
             await service.RefreshDriverUpdate();
-            // A diagnostic change message always marks an update as available, without querying
-            // the update service as initialization does.
-            this.DriverUpdateAvailable = true;
+            // A diagnostic change message re-queries the update service as initialization does.
+            this.DriverUpdateAvailable = await this.GetService<IUpdateService>().UpdatesAvailable();
         }
 
         /// <summary>
