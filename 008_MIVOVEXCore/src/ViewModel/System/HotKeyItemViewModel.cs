@@ -42,6 +42,7 @@ namespace MIVOVEX.Core.ViewModel.System
                 _selected = false;
                 IsHeader = header;
                 HotKeyDown = hotKeyEnum;
+                SetPreviousModifierValues();
                 HotKeyType = hotKeyType;
 
                 HotKeyFirstItems = new CustomObservableCollection<string>();
