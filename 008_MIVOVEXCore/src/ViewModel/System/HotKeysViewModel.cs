@@ -111,8 +111,8 @@ namespace MIVOVEX.Core.ViewModel.System
         }
 
         /// <summary>
-        /// Setting this pushes the new state to the service and blocks on RefreshHotKeys so every
-        /// item's IsEnabled matches before the change is announced.
+        /// Setting this pushes the new state to the service and runs RefreshHotKeys without blocking,
+        /// announcing the change once every item's IsEnabled matches.
         /// </summary>
         public bool HotKeySetting_Toggle
         {
@@ -131,16 +131,21 @@ namespace MIVOVEX.Core.ViewModel.System
                     {
                         GetService<IHotKeyService>().ToggleHotKey(false);
                     }
-                    // Wait() blocks the calling thread until the refresh finishes; RefreshHotKeys
-                    // catches its own errors, so this does not throw from there.
-                    RefreshHotKeys().Wait();
-                    SafeRaisePropertyChanged(nameof(HotKeySetting_Toggle));
+                    // The refresh is awaited off the setter so the calling thread is not blocked;
+                    // RefreshHotKeys catches its own errors, so this does not throw from there.
+                    RefreshHotKeysAndRaiseToggleChanged();
                 }
             }
         }
 
 
 
+
+        private async void RefreshHotKeysAndRaiseToggleChanged()
+        {
+            await RefreshHotKeys();
+            SafeRaisePropertyChanged(nameof(HotKeySetting_Toggle));
+        }
 
         public global::System.Windows.Input.ICommand SelectCommand { get; }
         public global::System.Windows.Input.ICommand BeginEditCommand { get; }
