@@ -43,9 +43,9 @@ namespace MIVOVEX.Core.ViewModel.Video
         }
 
         /// <summary>
-        /// Throws while Model is null, that is before initialization or after Cleanup or Dispose.
+        /// Returns false while Model is null, that is before initialization or after Cleanup or Dispose.
         /// </summary>
-        public bool IsVisible => Model.bshowOnLoad;
+        public bool IsVisible => Model != null && Model.bshowOnLoad;
 
 
 
