@@ -344,8 +344,12 @@ namespace Igloo.Core.Data.Database.Collections
             var result = Get(out var game, titleId);
             if (result.IsError()) return result;
 
-            // Requires a stored detection status; a null TelvirixGameDetectionStatus throws here
-            // instead of returning a code.
+            // Requires a stored detection status; a missing one returns GAME_DETECTION_NOT_EXISTS.
+            if (game.TelvirixGameDetectionStatus == null)
+            {
+                Logger.Error($"Missing TELVIRIXGameDetection record for {titleId} in database");
+                return (IntPtr)ReturnCode.GAME_DETECTION_NOT_EXISTS;
+            }
             game.TelvirixGameDetectionStatus.GameVersion = version;
             result = Update(game);
             if (result.IsError())
