@@ -27,6 +27,7 @@ namespace Igloo.Core.Data.Database
                 // Existence is captured before LiteDatabase opens the file, since opening it would
                 // create the file and hide that it is new.
                 var dbFileInfo = new FileInfo(credentialManager.DbLocation);
+                dbFileInfo.Directory?.Create();
                 Connection = new LiteDatabase($"Filename={credentialManager.DbLocation};Password={credentialManager.DbPassword}");
 
                 Games = new GamesCollection(Connection);
