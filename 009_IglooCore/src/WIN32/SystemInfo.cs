@@ -97,14 +97,14 @@ namespace Igloo.Core.WIN32
 
             foreach (var managementObject in managementObjectCollection)
             {
-                // Any null property (for example AdapterRAM on some virtual adapters) throws here
-                // and aborts the whole list.
+                // A null property (for example AdapterRAM on some virtual adapters) is kept as null,
+                // or as 0 for AdapterRAM.
                 var instance = new VideoController()
                 {
-                    Name = managementObject["Name"].ToString(),
-                    DriverVersion = managementObject["DriverVersion"].ToString(),
-                    DriverDateString = managementObject["DriverDate"].ToString(),
-                    AdapterRAM = Convert.ToUInt32(managementObject["AdapterRAM"].ToString())
+                    Name = managementObject["Name"]?.ToString(),
+                    DriverVersion = managementObject["DriverVersion"]?.ToString(),
+                    DriverDateString = managementObject["DriverDate"]?.ToString(),
+                    AdapterRAM = Convert.ToUInt32(managementObject["AdapterRAM"]?.ToString())
                 };
                 instances.Add(instance);
             }
