@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Threading;
 using Microsoft.Win32;
 using Xunit;
@@ -97,6 +98,20 @@ namespace Detector.Tests
             Assert.False(game["Detected"].AsBoolean);
             Assert.Equal(0, game["TelvirixGameDetectionStatus"]["State"].AsInt32);
             Assert.Equal(3118, detector.ConfirmGameDetection(999).ToInt32()); // GAME_DETECTION_RECORD_IS_MISSING
+        }
+
+        [Fact]
+        public void CreateGameCacheLocationUnpacksAZipThatListsItsProfileFolder()
+        {
+            var store = Machine.NewStore(Machine.Game(107, "", (11, "/none/game.exe", 1)));
+            var zip = Path.Combine(Machine.NewFolder(), "game.zip");
+            using (var archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+            {
+                archive.CreateEntry("2/");
+                archive.CreateEntry("2/a.ini");
+            }
+
+            Assert.Equal(0, Machine.Connect(store).CreateGameCacheLocation(107, zip).ToInt32());
         }
 
         [Fact]
