@@ -70,6 +70,11 @@ namespace Detector.Tests
             Assert.Equal(0, Common.DetermineDetectorType(DetectionAction.ActionNames.Steam, "4242;game.exe", out var detector).ToInt32());
             Assert.True(detector.Detect());
             Assert.Equal(new[] { exe }, detector.ExecutableLocations);
+
+            // a manifest with no installdir in the Steam folder skips that library only
+            File.WriteAllText(Path.Combine(steam, "steamapps", "appmanifest_4242.acf"), "\"AppState\"\n{\n}\n");
+            Common.DetermineDetectorType(DetectionAction.ActionNames.Steam, "4242;game.exe", out detector);
+            Assert.True(detector.Detect());
         }
 
         [Fact]
