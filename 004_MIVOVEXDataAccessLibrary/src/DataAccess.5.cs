@@ -98,10 +98,9 @@ namespace MIVOVEX.DataAccessLibrary
 						{
 							using (SqliteDataReader query = await selectCommand.ExecuteReaderAsync())
 							{
-								// Every column read here except the profile type goes through
-								// GetInt32 or GetString with no IsDBNull check, so a NULL in any
-								// of them throws and the outer catch returns only the rows read
-								// before it.
+								// A NULL in a column that the legacy table lets be empty reads
+								// as 0 (or null for the date), as the program migration reads
+								// its rows, so no row is lost.
 								while (query.Read())
 								{
 									table = new ProgramProfileTable();
@@ -112,18 +111,18 @@ namespace MIVOVEX.DataAccessLibrary
 									// GetValueOrDefault, with the named member used as the
 									// fallback, so the migration keeps running when the legacy
 									// table holds a number the enum does not define.
-									table.AntiAliasing = ((int)query.GetInt32(3)).GetValueOrDefault(ML.CommonLibrary.Model.Game.D3DModel.AntiAliasing.ForceOn);
-									table.AntiAliasingType = ((int)query.GetInt32(4)).GetValueOrDefault(ML.CommonLibrary.Model.Settings.AntiAliasingTypes.MultiSample);
-									table.AntiAliasingSamplingLevel = query.GetInt32(5);
-									table.AnisotropicFiltering = ((int)query.GetInt32(6)).GetValueOrDefault(ML.CommonLibrary.Model.Game.D3DModel.AnisotropicFiltering.ForceOn);
-									table.AnisotropicFilteringLevel = ((int)query.GetInt32(7)).GetValueOrDefault(ML.CommonLibrary.Model.Settings.AnisotropicFilterLevel.x2);
+									table.AntiAliasing = (query.IsDBNull(3) ? 0 : query.GetInt32(3)).GetValueOrDefault(ML.CommonLibrary.Model.Game.D3DModel.AntiAliasing.ForceOn);
+									table.AntiAliasingType = (query.IsDBNull(4) ? 0 : query.GetInt32(4)).GetValueOrDefault(ML.CommonLibrary.Model.Settings.AntiAliasingTypes.MultiSample);
+									table.AntiAliasingSamplingLevel = query.IsDBNull(5) ? 0 : query.GetInt32(5);
+									table.AnisotropicFiltering = (query.IsDBNull(6) ? 0 : query.GetInt32(6)).GetValueOrDefault(ML.CommonLibrary.Model.Game.D3DModel.AnisotropicFiltering.ForceOn);
+									table.AnisotropicFilteringLevel = (query.IsDBNull(7) ? 0 : query.GetInt32(7)).GetValueOrDefault(ML.CommonLibrary.Model.Settings.AnisotropicFilterLevel.x2);
 									// Column 8 (TextureFiltering) is selected but never read; only
 									// the mode in column 9 is carried into the migrated record.
-									table.TextureFilteringMode = ((int)query.GetInt32(9)).GetValueOrDefault(ML.CommonLibrary.Model.Settings.TextureFilterMode.Off);
-									table.AdaptiveTessellation = query.GetInt32(10);
-									table.VerticalSync = ((int)query.GetInt32(11)).GetValueOrDefault(ML.CommonLibrary.Model.Game.D3DModel.VerticalSync.Use3DApplicationSetting);
-									table.FramePacing = query.GetInt32(12);
-									table.ModifiedDate = query.GetString(13);
+									table.TextureFilteringMode = (query.IsDBNull(9) ? 0 : query.GetInt32(9)).GetValueOrDefault(ML.CommonLibrary.Model.Settings.TextureFilterMode.Off);
+									table.AdaptiveTessellation = query.IsDBNull(10) ? 0 : query.GetInt32(10);
+									table.VerticalSync = (query.IsDBNull(11) ? 0 : query.GetInt32(11)).GetValueOrDefault(ML.CommonLibrary.Model.Game.D3DModel.VerticalSync.Use3DApplicationSetting);
+									table.FramePacing = query.IsDBNull(12) ? 0 : query.GetInt32(12);
+									table.ModifiedDate = query.IsDBNull(13) ? null : query.GetString(13);
 									// The legacy table stores the profile type as text; it is
 									// turned into the typed value here, so unrecognised strings
 									// get whatever GetSettingType returns for them.
