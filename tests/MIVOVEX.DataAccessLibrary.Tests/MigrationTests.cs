@@ -34,6 +34,8 @@ namespace MIVOVEX.DataAccessLibrary.Tests
                 Execute(db, "INSERT INTO TelvirixGameDetection (TitleID, DetectionStatus, ExecutableLocation) VALUES (@p0, @p1, @p2);", 77, 1, @"C:\Games\racer.exe".Encrypt());
                 Execute(db, "INSERT INTO Program (Id, Name, Type, IconSourcePath, TELVIRIXGameId, ActiveProfileId, IsIntelOptimized, IsOptimizable, IsDemo, ModifiedDate) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9);", 5, "Racer", "Game", @"C:\Art\racer.png".Encrypt(), "77", 9, 1, 1, 0, "1/1/2020");
                 Execute(db, "INSERT INTO ProgramProfile (Id, Name, ProfileType, IsActive, ProgramId, AntiAliasing, AntiAliasingType, AntiAliasingSamplingLevel, AnisotropicFiltering, AnisotropicFilteringLevel, TextureFiltering, TextureFilteringMode, AdaptiveTessellation, VerticalSync, FramePacing, ModifiedDate) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15);", 9, "Fast", "Custom", 1, 5, 1, 99, 0, 0, 4, 0, 1, 0, 2, 0, "1/1/2020");
+                // a row that leaves every column it may empty
+                Execute(db, "INSERT INTO ProgramProfile (Id, Name, ProfileType, IsActive, ProgramId) VALUES (@p0, @p1, @p2, @p3, @p4);", 10, "Bare", "Custom", 0, 5);
                 Execute(db, "INSERT INTO TelvirixConfiguration (ConfigurationName, Value) VALUES (@p0, @p1);", "TelvirixCacheLocation", "/cache");
                 Execute(db, "INSERT INTO PreferencesSettings (Id, Name, Value) VALUES (@p0, @p1, @p2);", 1, "EnableHotKeys", "True");
                 Execute(db, "INSERT INTO HotKeySettings (Id, Name, KeyboardModifier, IntValue, StrValue) VALUES (@p0, @p1, @p2, @p3, @p4);", 1, "Capture", 3, 67, "67");
@@ -62,6 +64,7 @@ namespace MIVOVEX.DataAccessLibrary.Tests
             Assert.Equal(("Fast", SettingsProfileType.Custom, 5), (profile.ProfileName, profile.ProfileType, profile.ProgramId));
             // a stored number the enum lacks falls back to the named member
             Assert.Equal(ML.CommonLibrary.Model.Settings.AntiAliasingTypes.MultiSample, profile.AntiAliasingType);
+            Assert.Equal("Bare", (await store.GetProfileDataForProgramAsync(10)).ProfileName);
             Assert.Equal("/cache", await store.GetTELVIRIXConfigurationNameAsync("TelvirixCacheLocation"));
             using (var lite = OpenStore())
             {
