@@ -30,7 +30,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         /// <summary>
         /// Synchronization object to serialize access to NamedPipeServerStream between threads.
         /// </summary>
-        private readonly object _namedPiperServerThreadLock = new object();
+        private readonly object _namedPipeServerThreadLock = new object();
 
         private static readonly bool IsWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
 
@@ -170,7 +170,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
             {
                 _namedPipeServerStream.EndWaitForConnection(iAsyncResult);
 
-                lock (_namedPiperServerThreadLock)
+                lock (_namedPipeServerThreadLock)
                 {
                     SecondInstanceConnected?.Invoke(this, EventArgs.Empty);
                 }
@@ -197,22 +197,22 @@ namespace MIVOVEX.ML.BackgroundSysTray
         {
             // create pipe access control to enable app to operate on differen user accounts
             // Create a network service account SecurityIdentifier
-            var accountLocalServiceSid = new SecurityIdentifier(WellKnownSidType.NetworkServiceSid, null);
+            var networkServiceSid = new SecurityIdentifier(WellKnownSidType.NetworkServiceSid, null);
 
             // Create a Everyone group SecurityIdentifier
-            var workEveryoneSid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+            var everyoneSid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
 
             // create PipeSecurity object needed for pipe security
             PipeSecurity pipeSecurity = new PipeSecurity();
 
             // create pipe access rule denying network service access to the pipe
-            PipeAccessRule pipeAccessRule = new PipeAccessRule(accountLocalServiceSid, PipeAccessRights.ReadWrite, AccessControlType.Deny);
+            PipeAccessRule pipeAccessRule = new PipeAccessRule(networkServiceSid, PipeAccessRights.ReadWrite, AccessControlType.Deny);
 
             // add that pipe access rule to PipeSecurity object
             pipeSecurity.AddAccessRule(pipeAccessRule);
 
             // create pipe access rule allowing everyone access to the pipe
-            pipeAccessRule = new PipeAccessRule(workEveryoneSid, PipeAccessRights.ReadWrite, AccessControlType.Allow);
+            pipeAccessRule = new PipeAccessRule(everyoneSid, PipeAccessRights.ReadWrite, AccessControlType.Allow);
 
             // add that pipe access rule to PipeSecurity object
             pipeSecurity.AddAccessRule(pipeAccessRule);
