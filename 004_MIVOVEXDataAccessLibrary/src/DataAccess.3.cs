@@ -650,10 +650,10 @@ namespace MIVOVEX.DataAccessLibrary
         {
             try
             {
-                var lstProutamTables = await MigrationGetAllProfileTableAsync();
-                if (lstProutamTables is not null && lstProutamTables.Count > 0)
+                var lstProfileTables = await MigrationGetAllProfileTableAsync();
+                if (lstProfileTables is not null && lstProfileTables.Count > 0)
                 {
-                    foreach (ProgramProfileTable item in lstProutamTables)
+                    foreach (ProgramProfileTable item in lstProfileTables)
                     {
                         await SaveProfileTableAsync(item);
                     }
