@@ -24,7 +24,7 @@ namespace MIVOVEX
         /// <summary>
         /// The starting theme; Instance applies it once, straight after construction.
         /// </summary>
-        public ThemeProfiles _currentProfile = ThemeProfiles.UnschoolingTheme;
+        public ThemeProfiles _currentProfile = ThemeProfiles.DefaultTheme;
         private bool _imageVisible;
         private Brush _currentBackGroundStyle;
         

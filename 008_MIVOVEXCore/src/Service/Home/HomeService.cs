@@ -29,7 +29,7 @@ namespace MIVOVEX.Core.Service.Home
                 return new FeatureImage(stored.Value);
             }
             var theme = ServiceLocator.GetService<IPreferencesService>()?.GetSelectedTheme();
-            return new FeatureImage("ms-appx:///Assets/Themes/" + (int)(theme?.Themes ?? ThemeProfiles.UnschoolingTheme) + "/background.png");
+            return new FeatureImage("ms-appx:///Assets/Themes/" + (int)(theme?.Themes ?? ThemeProfiles.DefaultTheme) + "/background.png");
         }
 
         public Task SetBackgroundImageAsync(string path) =>

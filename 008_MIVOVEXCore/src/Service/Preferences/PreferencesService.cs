@@ -46,7 +46,7 @@ namespace MIVOVEX.Core.Service.Preferences
         public AppThemeSelector GetSelectedTheme()
         {
             string value = Read("Theme").GetAwaiter().GetResult();
-            var theme = int.TryParse(value, out int stored) ? (ThemeProfiles)stored : ThemeProfiles.UnschoolingTheme;
+            var theme = int.TryParse(value, out int stored) ? (ThemeProfiles)stored : ThemeProfiles.DefaultTheme;
             return new AppThemeSelector((int)theme, Themes[theme], theme);
         }
 

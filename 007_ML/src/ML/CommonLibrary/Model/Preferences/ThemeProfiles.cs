@@ -8,6 +8,6 @@ namespace ML.CommonLibrary.Model.Preferences
         Nebula, Acrylic, IceLake,
         Gamer, Creator, Waves, Outrun,
         // The front end's starting theme.
-        UnschoolingTheme = Nebula
+        DefaultTheme = Nebula
     }
 }
