@@ -136,7 +136,7 @@ namespace MIVOVEX.Core.ViewModel.Home
 
         #endregion
 
-        #region Task Helper FunctionsAnchor
+        #region Task Helper Functions
 
         public async Task<bool> GetAppStartedStatusAsync(ApplicationDataContainer settings)
         {
