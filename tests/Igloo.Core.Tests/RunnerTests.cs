@@ -148,7 +148,7 @@ namespace Igloo.Core.Tests
             Assert.Equal(201L, Assert.Single(games)["TitleId"]);
         }
 
-        /// <summary>The listing rates each game for this machine's processor (WMI, issue #4).</summary>
+        /// <summary>The listing rates each game for this machine's processor (WMI).</summary>
         [Fact]
         public void ListDetectedGamesReadsBackTheStoredDetectionWithItsStatus()
         {
