@@ -86,7 +86,7 @@ namespace Windows.Devices.Power
         private static int? Sum(IEnumerable<string> batteries, string name)
         {
             var values = batteries.Select(d => long.TryParse(Read(d, name), out var v) ? v : (long?)null).Where(v => v != null).ToList();
-            return values.Count == 0 ? (int?)null : (int)(values.Sum(v => v.Value) / 1000);
+            return values.Count == 0 ? null : (int)(values.Sum(v => v.Value) / 1000);
         }
 
         private static string Read(string directory, string name)

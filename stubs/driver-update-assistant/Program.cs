@@ -41,7 +41,7 @@ namespace DriverUpdateAssistant
                     var callArgs = (JArray)call["Args"] ?? new JArray();
                     object reply = (string)call["Method"] == "Scan"
                         ? Scan(JsonConvert.DeserializeObject<List<Offer>>(File.ReadAllText(offersFile)))
-                        : (object)Install((ulong?)callArgs.ElementAtOrDefault(0) ?? 0, (int?)callArgs.ElementAtOrDefault(1) ?? 0);
+                        : Install((ulong?)callArgs.ElementAtOrDefault(0) ?? 0, (int?)callArgs.ElementAtOrDefault(1) ?? 0);
                     new StreamWriter(pipe) { AutoFlush = true }.WriteLine(JsonConvert.SerializeObject(reply));
                     Console.WriteLine($"DSAService: {call["Method"]} {callArgs.ToString(Formatting.None)}");
                 }

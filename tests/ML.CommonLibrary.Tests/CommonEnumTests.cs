@@ -57,7 +57,7 @@ namespace ML.CommonLibrary.Tests
                 BitrateValues at60 = CaptureBitrate.GetBitrateValues(size.Item1, size.Item2, 60);
                 Assert.True(at60.defaultBitrate > at30.defaultBitrate);
                 Assert.True(at30.defaultBitrate > last);
-                Assert.Contains((double)at60.defaultBitrate, CaptureBitrate.GetBitrateList(at60));
+                Assert.Contains(at60.defaultBitrate, CaptureBitrate.GetBitrateList(at60));
                 Assert.All(CaptureBitrate.GetBitrateList(at30), b => Assert.InRange(b, at30.minBitrate, at30.maxBitrate));
                 last = at30.defaultBitrate;
             }

@@ -93,7 +93,7 @@ namespace Detection.Database
             {
                 TitleID = titleId,
                 DetectionStatus = status["State"].AsInt32,
-                ActionID = action.IsDocument && action["ActionId"].IsNumber ? action["ActionId"].AsInt32 : (int?)null,
+                ActionID = action.IsDocument && action["ActionId"].IsNumber ? action["ActionId"].AsInt32 : null,
                 ActionArguments = action.IsDocument ? action["Arguments"].AsString : null,
                 ExecutableLocation = status["ExecutableLocation"].AsString,
                 StartupParameters = StartupArgumentsToJson(status["StartupArguments"]),

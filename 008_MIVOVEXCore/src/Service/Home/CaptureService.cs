@@ -238,7 +238,7 @@ namespace MIVOVEX.Core.Service.Home
         public CaptureSettings(ISettingsOwner owner, CaptureSettingsTable row) : base(owner, row.Id, row.Name)
         {
             Type = Enum.TryParse(row.Type, out SettingsProfileType type) ? type : SettingsProfileType.Custom;
-            VideoResolution = new CaptureEnumConverter<VideoResolutionEnum>(Resolutions.FirstOrDefault(r => (int)((CustomTuple<int, int>)new CaptureEnumConverter<VideoResolutionEnum>(r).Value).Height == row.Height));
+            VideoResolution = new CaptureEnumConverter<VideoResolutionEnum>(Resolutions.FirstOrDefault(r => ((CustomTuple<int, int>)new CaptureEnumConverter<VideoResolutionEnum>(r).Value).Height == row.Height));
             CaptureType = (TypeofCapture)row.CaptureType;
             EnableStreaming = row.EnableStreaming == 1;
             StreamURL = row.StreamURL ?? string.Empty;

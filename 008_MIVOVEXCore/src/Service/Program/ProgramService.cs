@@ -344,7 +344,7 @@ namespace MIVOVEX.Core.Service.Program
                     {
                         var answer = await ServiceLocator.GetService<IUIDialogService>().ShowReplaceProgramDialog(program, twice.Count).ConfigureAwait(false);
                         replace = answer.Item1;
-                        replaceAll = answer.Item2 ? replace : (bool?)null;
+                        replaceAll = answer.Item2 ? replace : null;
                     }
                     if (!replace)
                     {
