@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using MIVOVEX.ML.BackgroundSysTray.Display;
@@ -33,6 +34,16 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             DisplayManager.EnumDisplayDevicesAsync(false);
             var mode = DisplayManager.GetDisplayAdapter(hdmi).CurrentMode;
             Assert.Equal((1280, 720), (mode.Width, mode.Height));
+        }
+
+        [Fact]
+        public void ModeListOfADisplayWhoseDriverListsNoModesHoldsItsPreferredMode()
+        {
+            var adapter = new DisplayAdapter { OptimalMode = new DisplayMode { Width = 1920, Height = 1080 } };
+            var osModes = new[] { (1920, 1080), (1280, 720) }.Select(m => new DisplayMode { Width = m.Item1, Height = m.Item2, RefreshRate = 60 }).ToList();
+
+            var modes = DisplayManager.CreateMasterModeList(adapter, osModes, new List<DisplayMode>(), osModes.Take(1).ToList());
+            Assert.Contains(modes, m => m.Width == 1920 && m.Height == 1080);
         }
     }
 }
