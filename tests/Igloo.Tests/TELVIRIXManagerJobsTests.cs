@@ -68,6 +68,45 @@ namespace Igloo.Tests
         }
 
         [Fact]
+        public void AFailedCoreDownloadIsTriedAgain()
+        {
+            Call(m => IntPtr.Zero);
+            string core = Path.Combine(_machine.DataDir, "Core.zip");
+            File.Move(core, core + ".away");
+            _machine.SetCoreVersion(2);
+            try
+            {
+                Call(m => IntPtr.Zero);
+                File.Move(core + ".away", core);
+                int Fetched() => _machine.Requests.Count(r => r != null && r.Contains("/downloadcore ") && r.EndsWith(" 200"));
+                int before = Fetched();
+                Call(m => IntPtr.Zero);
+                Assert.Equal(before + 1, Fetched());
+            }
+            finally
+            {
+                if (File.Exists(core + ".away")) File.Move(core + ".away", core);
+                _machine.SetCoreVersion(1);
+            }
+        }
+
+        [Fact]
+        public void WithoutACoreAListIsAnErrorNotAnException()
+        {
+            _machine.StopServer();
+            try
+            {
+                var games = default(List<GameInfo>);
+                Assert.Equal(-1, Call(m => m.ListSupportedGames(out games)));
+                Assert.Null(games);
+            }
+            finally
+            {
+                _machine.StartServer();
+            }
+        }
+
+        [Fact]
         public void ListSupportedGamesGivesTheServersGames()
         {
             var games = default(List<GameInfo>);
