@@ -884,12 +884,11 @@ namespace MIVOVEX.Core.ViewModel.Display.Profiles
             {
                 MenuFlyoutItem item = (MenuFlyoutItem)sender;
                 // Each option's text is the translated label, a space, then the dictionary key, so
-                // s[1] is the key only when the label has no space in it; a multi-word label makes
-                // the lookup miss, leaving key null and landing in the catch below.
+                // the key is the last word, however many words the label has.
                 string[] s = item.Text.Split(' '); //  Display 2 : IGO_PRIMARY
                 // The result of TryGetValue is not checked, so a failed lookup surfaces as a null
                 // reference on the next call and is only logged.
-                bool isPresent = _possibleExtendableDisplays.TryGetValue(s[1], out var key);
+                bool isPresent = _possibleExtendableDisplays.TryGetValue(s[s.Length - 1], out var key);
                 IDisplayService displayService = GetService<IDisplayService>();
                 await displayService.ExtendDisplays(this.OSName, key.Model.UniqueDisplayID);
             }
@@ -937,11 +936,10 @@ namespace MIVOVEX.Core.ViewModel.Display.Profiles
             try
             {
                 MenuFlyoutItem item = (MenuFlyoutItem)sender;
-                // Same text-split lookup as in ExtendDisplays: the key is the second
-                // space-separated word of the item text, which depends on the
-                // Display_Monitor_Label translation being a single word.
+                // Same text-split lookup as in ExtendDisplays: the key is the last
+                // space-separated word of the item text.
                 string[] s = item.Text.Split(' '); //  Display 2 : IGO_PRIMARY
-                bool isPresent = _possibleDisableDisplays.TryGetValue(s[1], out var key);
+                bool isPresent = _possibleDisableDisplays.TryGetValue(s[s.Length - 1], out var key);
                 IDisplayService displayService = GetService<IDisplayService>();
                 await displayService.DoNotShowMonitor(key.Model.UniqueDisplayID);
                 await GetService<ITelemetryService>().WriteEvent(TelemetryTypeID.UserInterface, "Display_Canvas_Gear_DisableInClone");
@@ -967,7 +965,7 @@ namespace MIVOVEX.Core.ViewModel.Display.Profiles
                 // Same text-split lookup as the extend handler; the display key is recovered from
                 // the visible item text rather than stored on the item.
                 string[] s = item.Text.Split(' '); //  Display 2 : IGO_PRIMARY
-                bool isPresent = _possibleMirrorableDisplays.TryGetValue(s[1], out var key);
+                bool isPresent = _possibleMirrorableDisplays.TryGetValue(s[s.Length - 1], out var key);
                 IDisplayService displayService = GetService<IDisplayService>();
                 // The argument order is the chosen display's ID first and this display's OSName
                 // second, the reverse of ExtendDisplays; keep that order when changing either
