@@ -39,7 +39,7 @@ namespace MIVOVEX.Core.ViewModel.Display.Profiles
         }
         public void RefreshItems()
         {
-            Settings.RefreshItems();
+            Settings?.RefreshItems();
         }
 
         protected override async Task OnInitializeViewModelAsync()
@@ -50,7 +50,7 @@ namespace MIVOVEX.Core.ViewModel.Display.Profiles
                 // Blocks on the async call, so initialization finishes synchronously and the final
                 // await adds nothing.
                 var colorSettings = (IColorSettings)service.GetColorSettingsAsync(Model.UniqueDisplayID).GetAwaiter().GetResult();
-                // When the service returns null, Settings stays null and RefreshItems will throw.
+                // When the service returns null, Settings stays null and RefreshItems does nothing.
                 if (colorSettings != null)
                 {
                     // Assigns the property, so a change notification is raised
