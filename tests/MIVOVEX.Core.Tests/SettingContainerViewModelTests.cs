@@ -49,7 +49,7 @@ namespace MIVOVEX.Core.Tests
         }
 
         [Fact]
-        public void ThrottledChangesAreAppliedOnceWithTheLastSetting()
+        public void ThrottledChangesAreAppliedOnceWithEverySettingChanged()
         {
             _vm.SetThrottledSettingsUpdateDelay(TimeSpan.FromMilliseconds(500));
             Item(SettingType.Global_frame_pacing).Value = true;
@@ -59,7 +59,7 @@ namespace MIVOVEX.Core.Tests
             Assert.True(SpinWait.SpinUntil(() => _owner.Applied.Count > 0, 5000));
             Thread.Sleep(600);
             var applied = Assert.Single(_owner.Applied);
-            Assert.Same(Item(SettingType.Global_anti_aliasing).Model, Assert.Single(applied));
+            Assert.Equal(new[] { Item(SettingType.Global_frame_pacing).Model, Item(SettingType.Global_anti_aliasing).Model }, applied);
         }
 
         [Fact]
