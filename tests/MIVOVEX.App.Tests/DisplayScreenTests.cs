@@ -210,6 +210,7 @@ namespace MIVOVEX.App.Tests
         {
             Assert.True(Until(() => _display.Displays.Count == 2));
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(new AutoLayoutDisplays(1000, 500));
+            Assert.True(Tile(Panel).Layout.Width + Tile(Hdmi).Layout.Width <= 1000, "the tiles are scaled to the canvas");
             FrontEnd.OnUi(() =>
             {
                 var hdmi = Tile(Hdmi);
