@@ -379,6 +379,34 @@ namespace MIVOVEX.App.Tests
                 await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
             });
         }
+
+        [Fact]
+        public void ProgramItem_EditsDiscardedOnSwitchingProfiles_AreReverted()
+        {
+            FrontEnd.OnUi(async () =>
+            {
+                if (!(await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Any())
+                {
+                    await Programs.AddAutoProgramsAsync(await Programs.ScanForProgramsAsync(false), false);
+                }
+                var item = new ProgramItemViewModel((await Programs.GetAvailableProgramsAsync(ProgramType.Game)).Single());
+                await item.InitializeViewModelAsync();
+                var profile = item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.CUSTOM_DEFAULT);
+                await Run(item.ActivateProfileCommand, profile);
+                var vsync = profile.AdvancedSettings.Items.Single(x => x.Type == SettingType.Global_vertical_sync);
+                object saved = vsync.Model.Value;
+                vsync.Value = VerticalSync.AlwaysOn;
+                Assert.True(profile.IsModified);
+                var optimized = item.CustomProfiles.Single(x => x.ProfileType == SettingsProfileType.INTEL_OPTIMIZED);
+                Environment.SetEnvironmentVariable("CONTENTDIALOG_ANSWER", "Secondary");
+                await Run(item.SelectProfileCommand, optimized);
+                Environment.SetEnvironmentVariable("CONTENTDIALOG_ANSWER", "Primary");
+                // Discarded: the edit is undone, so it is neither asked about again nor saved later.
+                Assert.Equal((false, saved), (profile.IsModified, vsync.Model.Value));
+                await Until(() => optimized.IsActive);
+                await Programs.RemoveProgramsAsync(await Programs.GetAvailableProgramsAsync(ProgramType.Game));
+            });
+        }
     }
 
     /// <summary>What the screens set, read back after the front end starts again.</summary>
