@@ -1421,10 +1421,10 @@ namespace MIVOVEX.Core.ViewModel.Display
             {
                 var initializationService = ServiceLocator.GetService<IAllInitializationService>();
 
-                var profileHabanero = initializationService.GetCoreFamily();
+                var coreFamily = initializationService.GetCoreFamily();
                 // Relies on CoreFamily ordering: Yangra and every later family use the Yangra
                 // profile type, earlier families use the legacy one.
-                if (profileHabanero >= CoreFamily.Yangra)
+                if (coreFamily >= CoreFamily.Yangra)
                 {
                     profile = new YangraDisplayProfileViewModel(this, displayInfo);
                 }
