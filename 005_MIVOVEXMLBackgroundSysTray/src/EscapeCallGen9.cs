@@ -154,7 +154,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
         public override NativeMethods.NTStatus GetRegistryDWORD(MIVOVEXRegAccess regDword, ref uint retValue)
         {
             NativeMethods.NTStatus ntStatus = NativeMethods.NTStatus.InvalidDisplayAdapter;
-            CUI_ESC_REGISTRY_DWORD_ARGS councilEscapeRegistryDwordArgs = new CUI_ESC_REGISTRY_DWORD_ARGS()
+            CUI_ESC_REGISTRY_DWORD_ARGS escapeRegistryDwordArgs = new CUI_ESC_REGISTRY_DWORD_ARGS()
             {
                 Action = GET_REG_VALUE,
                 pwszValueName = regDword.ValueName,
@@ -162,17 +162,17 @@ namespace MIVOVEX.ML.BackgroundSysTray
             };
             GFX_ESCAPE_HEADER displayHeader = this.GetDisplayHeader(CUI_COM_FUNCTIONS.COM_ESC_CUI_REGISTRY_DWORD);
             ntStatus = DriverInterface<CUI_ESC_REGISTRY_DWORD_ARGS>.InvokeDriverEscape(displayHeader,
-                                                                                       ref councilEscapeRegistryDwordArgs,
+                                                                                       ref escapeRegistryDwordArgs,
                                                                                        false);
             // dwValue is copied out even when the escape fails, so callers must check the returned
             // status before trusting retValue.
-            retValue = (uint)councilEscapeRegistryDwordArgs.dwValue;
+            retValue = (uint)escapeRegistryDwordArgs.dwValue;
             return ntStatus;
         }
         public override NativeMethods.NTStatus GetRegistryBinary(MIVOVEXRegAccess regBinary, ref byte[] retValue)
         {
             NativeMethods.NTStatus ntStatus = NativeMethods.NTStatus.InvalidDisplayAdapter;
-            CUI_ESC_REGISTRY_BINARY_ARGS councilEscapeRegistryBinaryArgs = new CUI_ESC_REGISTRY_BINARY_ARGS()
+            CUI_ESC_REGISTRY_BINARY_ARGS escapeRegistryBinaryArgs = new CUI_ESC_REGISTRY_BINARY_ARGS()
             {
                 Action = GET_REG_VALUE,
                 pwszValueName = regBinary.ValueName,
@@ -181,17 +181,17 @@ namespace MIVOVEX.ML.BackgroundSysTray
             };
             GFX_ESCAPE_HEADER displayHeader = this.GetDisplayHeader(CUI_COM_FUNCTIONS.COM_ESC_CUI_REGISTRY_BINARY);
             ntStatus = DriverInterface<CUI_ESC_REGISTRY_BINARY_ARGS>.InvokeDriverEscape(displayHeader,
-                                                                                        ref councilEscapeRegistryBinaryArgs,
+                                                                                        ref escapeRegistryBinaryArgs,
                                                                                         false);
             // The buffer is returned whatever the status is. On failure it may be null or hold
             // stale data.
-            retValue = councilEscapeRegistryBinaryArgs.buffer;
+            retValue = escapeRegistryBinaryArgs.buffer;
             return ntStatus;
         }
         public override NativeMethods.NTStatus SetRegistryDWORD(MIVOVEXRegAccess regDword, uint value)
         {
             NativeMethods.NTStatus ntStatus = NativeMethods.NTStatus.InvalidDisplayAdapter;
-            CUI_ESC_REGISTRY_DWORD_ARGS councilEscapeRegistryDwordArgs = new CUI_ESC_REGISTRY_DWORD_ARGS()
+            CUI_ESC_REGISTRY_DWORD_ARGS escapeRegistryDwordArgs = new CUI_ESC_REGISTRY_DWORD_ARGS()
             {
                 Action = SET_REG_VALUE,
                 pwszValueName = regDword.ValueName,
@@ -200,14 +200,14 @@ namespace MIVOVEX.ML.BackgroundSysTray
             };
             GFX_ESCAPE_HEADER displayHeader = this.GetDisplayHeader(CUI_COM_FUNCTIONS.COM_ESC_CUI_REGISTRY_DWORD);
             ntStatus = DriverInterface<CUI_ESC_REGISTRY_DWORD_ARGS>.InvokeDriverEscape(displayHeader,
-                                                                                       ref councilEscapeRegistryDwordArgs,
+                                                                                       ref escapeRegistryDwordArgs,
                                                                                        false);
             return ntStatus;
         }
         public override NativeMethods.NTStatus SetRegistryBinary(MIVOVEXRegAccess regBinary, byte[] value)
         {
             NativeMethods.NTStatus ntStatus = NativeMethods.NTStatus.InvalidDisplayAdapter;
-            CUI_ESC_REGISTRY_BINARY_ARGS councilEscapeRegistryBinaryArgs = new CUI_ESC_REGISTRY_BINARY_ARGS()
+            CUI_ESC_REGISTRY_BINARY_ARGS escapeRegistryBinaryArgs = new CUI_ESC_REGISTRY_BINARY_ARGS()
             {
                 Action = SET_REG_VALUE,
                 pwszValueName = regBinary.ValueName,
@@ -217,10 +217,10 @@ namespace MIVOVEX.ML.BackgroundSysTray
             };
             // The outgoing buffer is fixed at 2048 bytes. regBinary.Size must not be larger than
             // that or than value.Length, or Array.Copy throws before any escape is sent.
-            Array.Copy(value, councilEscapeRegistryBinaryArgs.buffer, (long)regBinary.Size);
+            Array.Copy(value, escapeRegistryBinaryArgs.buffer, (long)regBinary.Size);
             GFX_ESCAPE_HEADER displayHeader = this.GetDisplayHeader(CUI_COM_FUNCTIONS.COM_ESC_CUI_REGISTRY_BINARY);
             ntStatus = DriverInterface<CUI_ESC_REGISTRY_BINARY_ARGS>.InvokeDriverEscape(displayHeader,
-                                                                                        ref councilEscapeRegistryBinaryArgs,
+                                                                                        ref escapeRegistryBinaryArgs,
                                                                                         false);
             return ntStatus;
         }
