@@ -1374,13 +1374,13 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
             DisplayMode prefMode = new DisplayMode();
             try
             {
-                DCTargetPreferredMode cscaTargetPrefMode = new DCTargetPreferredMode();
-                cscaTargetPrefMode.header.size = (uint)Marshal.SizeOf(typeof(DCTargetPreferredMode));
-                cscaTargetPrefMode.header.adapterId = targetInfo.adapterId;
-                cscaTargetPrefMode.header.id = targetInfo.id;
-                cscaTargetPrefMode.header.type = DCDeviceInfoType.GetTargetPreferredMode;
+                DCTargetPreferredMode targetPrefMode = new DCTargetPreferredMode();
+                targetPrefMode.header.size = (uint)Marshal.SizeOf(typeof(DCTargetPreferredMode));
+                targetPrefMode.header.adapterId = targetInfo.adapterId;
+                targetPrefMode.header.id = targetInfo.id;
+                targetPrefMode.header.type = DCDeviceInfoType.GetTargetPreferredMode;
 
-                NativeMethods.WinError result = NativeMethods.DisplayConfigGetDeviceInfo(ref cscaTargetPrefMode);
+                NativeMethods.WinError result = NativeMethods.DisplayConfigGetDeviceInfo(ref targetPrefMode);
 
                 if ((uint)result == (uint)NativeMethods.WinError.Success)
                 {
@@ -1389,13 +1389,13 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
                     {
                         // The preferred mode is reported in native panel orientation, so width and
                         // height are swapped for portrait rotations.
-                        prefMode.Width = cscaTargetPrefMode.Height;
-                        prefMode.Height = cscaTargetPrefMode.Width;
+                        prefMode.Width = targetPrefMode.Height;
+                        prefMode.Height = targetPrefMode.Width;
                     }
                     else
                     {
-                        prefMode.Width = cscaTargetPrefMode.Width;
-                        prefMode.Height = cscaTargetPrefMode.Height;
+                        prefMode.Width = targetPrefMode.Width;
+                        prefMode.Height = targetPrefMode.Height;
                     }
 
                     // A preferred mode reported with a zero size falls back to 1920x1080, so later
@@ -1409,9 +1409,9 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
 
                     // A zero denominator would make the Hz conversion divide by zero, so 60 Hz is
                     // assumed instead.
-                    if (cscaTargetPrefMode.TargetMode.targetVideoSignalInfo.vSyncFreq.denominator != 0)
+                    if (targetPrefMode.TargetMode.targetVideoSignalInfo.vSyncFreq.denominator != 0)
                     {
-                        prefMode.RefreshRate = (int)cscaTargetPrefMode.TargetMode.targetVideoSignalInfo.vSyncFreq.GetHz();
+                        prefMode.RefreshRate = (int)targetPrefMode.TargetMode.targetVideoSignalInfo.vSyncFreq.GetHz();
                     }
                     else
                     {
@@ -3564,12 +3564,12 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
         {
             DisplayResultPayload status = new DisplayResultPayload();
             bool bValue = false;
-            uint taskerResult = 0;
+            uint numDisplays = 0;
             try
             {
                 EscapeCall escape = EscapeCall.GetEscapeInterface();
 
-                NativeMethods.NTStatus result = escape.DetectDisplays(ref taskerResult);
+                NativeMethods.NTStatus result = escape.DetectDisplays(ref numDisplays);
 
                 if ((uint)result == (uint)NativeMethods.NTStatus.Success)
                 {
@@ -3577,7 +3577,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Display
 
                     // Reports a change when the driver's display count differs from the known
                     // Intel displays.
-                    if (intelDisplays.Count() != taskerResult)
+                    if (intelDisplays.Count() != numDisplays)
                     {
                         bValue = true;
                     }
