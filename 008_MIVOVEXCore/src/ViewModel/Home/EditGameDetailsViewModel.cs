@@ -55,7 +55,7 @@ namespace MIVOVEX.Core.ViewModel.Home
 
         #endregion
 
-        #region Cornerstone Properties
+        #region Properties
 
         public ImageSource ImageSource
         {
