@@ -434,7 +434,7 @@ namespace MIVOVEX.App.Tests
                         foreach (string tool in tools)
                         {
                             Environment.SetEnvironmentVariable("FILEPICKER_PATH", tool);
-                            await ((IAsyncCommand)programs.ManualAddProgramCommand).ExecuteAsync(null);
+                            await programs.ManualAddProgramCommand.ExecuteAsync(null);
                         }
                         Environment.SetEnvironmentVariable("FILEPICKER_PATH", null);
                         // The store keeps the time to the second.
