@@ -160,21 +160,9 @@ namespace MIVOVEX.Core.ViewModel.Common
             _itemsMap.Clear();
             _dependsMap.Clear();
 
-            foreach (var setting in _model.Properties)
-            {
-                if (_category != SettingCategory.None && setting.Category != _category)
-                    continue;
-
-                if (!setting.IsSupported)
-                    continue;
-
-                var itemVM = new SettingItemViewModel(this, setting);
-                _items.Add(itemVM);
-                _itemsMap[setting.Identifier] = itemVM;
-            }
-
-            // Re-register dependencies of regular and advanced items
-            AddToCollections(Enumerable.Empty<ISetting>(), isAdvancedSettings: false);
+            // Adds the regular items again and re-registers the dependencies of regular and
+            // advanced items.
+            AddToCollections(_model.Properties, isAdvancedSettings: false);
 
             // Reassigns the same instance so PropertyChanged for Items is raised after the
             // rebuild.

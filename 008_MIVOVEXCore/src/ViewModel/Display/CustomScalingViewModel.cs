@@ -145,11 +145,9 @@ namespace MIVOVEX.Core.ViewModel.Display
                     // Assigning through the properties writes back to the service and resizes the
                     // preview. Both values are read first, so every write pairs the new X with the
                     // new Y.
-                    int xScale = service.GetXScaleValue();
-                    int yScale = service.GetYScaleValue();
-                    _yScale = yScale;
-                    XScale = xScale;
-                    YScale = yScale;
+                    _yScale = service.GetYScaleValue();
+                    XScale = service.GetXScaleValue();
+                    YScale = _yScale;
                 }
             }
             catch (Exception exception)

@@ -62,32 +62,8 @@ namespace MIVOVEX.Core.ViewModel.IndividualSettings.Display
             }
             _items.Clear();
             _itemsMap.Clear();
-            foreach (var setting in _model.Properties)
-            {
-                // The same filter as the initial load: matching category (or no category filter)
-                // and supported by the model.
-                if ((_category == SettingCategory.None || setting.Category == _category) && setting.IsSupported)
-                {
-                    var settingItemViewModel = new DisplaySettingItemViewModel(this, setting);
-                    _items.Add(settingItemViewModel);
-                    _itemsMap[setting.Identifier] = settingItemViewModel;
-                }
-            }
-
-            foreach (var viewModel in _items)
-            {
-                if (viewModel.Model.HasSettingDependencies)
-                {
-                    foreach (var dependingOnSetting in viewModel.Model.GetSettingDependencies())
-                    {
-                        if (!_dependsMap.ContainsKey(dependingOnSetting.Identifier))
-                        {
-                            _dependsMap.Add(dependingOnSetting.Identifier, new HashSet<SettingItemViewModel>());
-                        }
-                        _dependsMap[dependingOnSetting.Identifier].Add(viewModel);
-                    }
-                }
-            }
+            // The same filter and dependency registration as the initial load.
+            AddToDisplayCollections(_model.Properties, false);
 
             // Reassigning Items lets the base class raise its change notification for the rebuilt
             // list.
