@@ -473,9 +473,8 @@ namespace MIVOVEX.DataAccessLibrary
         {
             int ProgramId = 0;
 
-            // A null input or a non-positive Id returns 0 before the store is opened. Only records
-            // that already carry an Id are looked up.
-            if (programValues == null || programValues.Id <= 0)
+            // A null input returns 0 before the store is opened.
+            if (programValues == null)
             {
                 return await Task.FromResult(ProgramId);
             }
@@ -484,10 +483,8 @@ namespace MIVOVEX.DataAccessLibrary
             {
                 ProgramTable programValuesToProcess = new ProgramTable();
 
-                // This assigns the caller's instance, not a copy. The encryption below overwrites
-                // IconSourcePath and ExecutablePath on the caller's object, so after this call
-                // those fields hold encrypted text.
-                programValuesToProcess = programValues;
+                // A copy, so the encryption below leaves the caller's paths as they were.
+                programValuesToProcess.Name = programValues.Name;
                 // Empty or null paths are stored as null rather than encrypted, so an empty string
                 // never becomes a ciphertext.
                 programValuesToProcess.IconSourcePath = String.IsNullOrEmpty(programValues.IconSourcePath) ? null : DataProtection.Encrypt(programValues.IconSourcePath);

@@ -131,6 +131,7 @@ namespace MIVOVEX.DataAccessLibrary
 
                         collection.EnsureIndex(x => x.Id);
                     }
+                    success = true;
                 }
             }
             catch (Exception ex)

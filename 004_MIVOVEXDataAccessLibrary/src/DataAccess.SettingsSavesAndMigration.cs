@@ -42,9 +42,8 @@ namespace MIVOVEX.DataAccessLibrary
                 model.Type = DataProtection.Encrypt(videoTable.Type);
 
                 var data = col.FindOne(x => x.Id == incomingId);
-                // A positive incomingId with no matching row takes the update branch, where data
-                // is null.
-                if (incomingId <= 0 && (data == null || data.Id <= 0))
+                // A positive incomingId with no matching row is inserted as a new row.
+                if (incomingId <= 0 || data == null || data.Id <= 0)
                 {
                     // Id is reset to 0 so LiteDB assigns the next auto Id on insert.
                     model.Id = 0;

@@ -160,6 +160,7 @@ namespace MIVOVEX.DataAccessLibrary
 
                     try
                     {
+                        await db.OpenAsync();
                         using (SqliteDataReader reader = await SelectProgramCommand_With.ExecuteReaderAsync())
                         {
                             while (reader.Read())

@@ -29,6 +29,10 @@ namespace MIVOVEX.DataAccessLibrary.Tests
             Assert.True(await database.SaveTelvirixVersionAsync(new TELVIRIXVersionModel("DetectionGamesListVersion", "3")));
             Assert.True(await database.SaveTelvirixVersionAsync(new TELVIRIXVersionModel("DetectionGamesListVersion", "4")));
             Assert.Equal("4", (await database.GetTELVIRIXVersionAsync("DetectionGamesListVersion")).Value);
+
+            Assert.True(await database.SaveProgramGameAssetInfoAsync(new ProgramGraphicsAssetsTable { TitleId = 1234, AssetId = 1, AssetPath = "/art/a.png" }));
+            Assert.True(await database.SaveProgramGameAssetInfoAsync(new ProgramGraphicsAssetsTable { TitleId = 1234, AssetId = 1, AssetPath = "/art/b.png" }));
+            Assert.Equal("/art/b.png", Assert.Single(await database.GetProgramGameAssetInfoAsync(1234)).AssetPath);
         }
     }
 }

@@ -66,6 +66,8 @@ namespace MIVOVEX.DataAccessLibrary.Tests
             Assert.Equal(ML.CommonLibrary.Model.Settings.AntiAliasingTypes.MultiSample, profile.AntiAliasingType);
             Assert.Equal("Bare", (await store.GetProfileDataForProgramAsync(10)).ProfileName);
             Assert.Equal("/cache", await store.GetTELVIRIXConfigurationNameAsync("TelvirixCacheLocation"));
+            Assert.True(await store.DoesColumnExistAsync("Program", "TELVIRIXGameId"));
+            Assert.False(await store.DoesColumnExistAsync("Program", "Version"));
             using (var lite = OpenStore())
             {
                 Assert.Equal(0.5f, lite.GetCollection<DisplayColorTable>("DisplayColorTable").FindAll().Single().ColorAccuracy_Value);

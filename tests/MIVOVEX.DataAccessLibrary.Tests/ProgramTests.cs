@@ -19,6 +19,10 @@ namespace MIVOVEX.DataAccessLibrary.Tests
             // found again by its executable path (decrypted) under another name
             Assert.Equal(id, await database.GetProgramIdAsync("Racer 2", @"C:\Games\racer.exe"));
             Assert.Equal(id, await database.GetProgramIdFromTitleIdAsync("42"));
+            // a program without an id yet is found by its path, and keeps its plain path
+            var lookup = new ProgramTable { Name = "Racer 2", ExecutablePath = @"C:\Games\racer.exe" };
+            Assert.Equal(id, await database.GetProgramInfoAsync(lookup));
+            Assert.Equal(@"C:\Games\racer.exe", lookup.ExecutablePath);
 
             Assert.True(await database.UpdateGameNameAsync(new ProgramTable { Name = "Racer" }, "Racer Deluxe"));
             Assert.True(await database.UpdateGameArtAsync(new ProgramTable { Name = "Racer Deluxe" }, @"C:\Art\racer.png"));

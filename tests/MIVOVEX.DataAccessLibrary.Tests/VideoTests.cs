@@ -31,6 +31,9 @@ namespace MIVOVEX.DataAccessLibrary.Tests
             Assert.Equal("Brighten", (await database.GetAllVideoSettingsAsync()).Single().Name);
             Assert.True(await database.DeleteVideoProfileAsync(intel));
             Assert.Equal(0, await database.GetVideoSettingsCountAsync());
+            // saved under the id of a profile that is gone: stored anew
+            Assert.True(await database.SaveVideoSettingsAsync(new VideoSettingsTable { Name = "Mine", Type = "Custom" }, intel) > 0);
+            Assert.Equal(1, await database.GetVideoSettingsCountAsync());
         }
 
         [Fact]
