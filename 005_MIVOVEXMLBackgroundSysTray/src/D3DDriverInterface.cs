@@ -219,10 +219,9 @@ namespace MIVOVEX.ML.BackgroundSysTray
             }
             else if (antiAliasing == global::ML.CommonLibrary.Model.Game.D3DModel.AntiAliasing.AntiAliasingEnable)
             {
-                // MSAA selected maps to MSAA disabled plus CMAA override, so MSAA itself is never
-                // forced on by this method; any other type keeps the application's choice with
-                // CMAA enhance.
-                if (antiAliasingTypes == global::ML.CommonLibrary.Model.Settings.AntiAliasingTypes.AntiAliasingTypeMsaa)
+                // CMAA selected maps to MSAA disabled plus CMAA override; an MSAA type keeps the
+                // application's choice with CMAA enhance.
+                if (antiAliasingTypes == global::ML.CommonLibrary.Model.Settings.AntiAliasingTypes.CMAA)
                 {
                     appSettings.MSAAValue = D3D_MSAA.CUSTOM_MSAA_DISABLED;
                     appSettings.CMAAValue = D3D_CMAA.D3D_CMAA_OVERRIDE_APPLICATION;

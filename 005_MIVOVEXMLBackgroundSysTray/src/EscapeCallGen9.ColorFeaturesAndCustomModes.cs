@@ -149,7 +149,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 GetDisplayLACE(displayID, ref lace);
                 if (SystemInformationHandler.PlatformCapability.ALSSensorAvailable())
                 {
-                    dispColorInfo.DisplayLACESupported = false;
+                    dispColorInfo.DisplayLACESupported = lace.LACESupported;
                 }
             }
             return dispColorInfo;

@@ -78,9 +78,8 @@ namespace MIVOVEX.ML.BackgroundSysTray
             _colorSetting.Steps = stepsData;
             _regKeyName = regString;
             _float2hex = convert2Hex;
-            // The registry overrides curData at construction; an absent value sets Value to 0, not
-            // the supplied default, so for example Saturation reads 0 rather than 1 when its key
-            // is missing.
+            // The registry overrides curData at construction; an absent value sets Value to the
+            // supplied default.
             ReadReg();
         }
 
@@ -154,7 +153,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 }
                 else
                 {
-                    _colorSetting.Value = 0f;
+                    _colorSetting.Value = _colorSetting.Default;
                 }
             }
             catch (Exception e)
@@ -1080,8 +1079,7 @@ namespace MIVOVEX.ML.BackgroundSysTray
                 throw new ArgumentNullException(nameof(setSCC));
             }
 
-            // When disabled, the stored support flag is left as it was and the payload's colour
-            // values skip range checking.
+            // When disabled, the payload's colour values skip range checking.
             if (setSCC.bEnabled)
             {
                 StandardColorCorrectionSupported = setSCC.bEnabled;
@@ -1092,18 +1090,17 @@ namespace MIVOVEX.ML.BackgroundSysTray
             }
             else
             {
-                // Disabled payloads still have their colour values written raw below.
-                setSCC.bEnabled = false;
+                // Disabled payloads still have their colour values written below.
+                StandardColorCorrectionSupported = false;
             }
 
-            // These writes repeat the ones done by the setters, but as raw values without the
-            // float-to-hex encoding that ColorData uses for the same keys, and they are not range
-            // checked.
+            // These writes repeat the ones done by the setters, with the float-to-hex encoding
+            // that ColorData uses for the same keys, but they are not range checked.
             RegistryService.WriteHKLM("MediaKeys", "ProcAmpApplyAlways", StandardColorCorrectionSupported, RegistryValueKind.DWord, true);
-            RegistryService.WriteHKLM("MediaKeys", "ProcAmpBrightness", setSCC.Brightness, RegistryValueKind.DWord, true);
-            RegistryService.WriteHKLM("MediaKeys", "ProcAmpContrast", setSCC.Contrast, RegistryValueKind.DWord, true);
-            RegistryService.WriteHKLM("MediaKeys", "ProcAmpHue", setSCC.Hue, RegistryValueKind.DWord, true);
-            RegistryService.WriteHKLM("MediaKeys", "ProcAmpSaturation", setSCC.Saturation, RegistryValueKind.DWord, true);
+            RegistryService.WriteHKLM("MediaKeys", "ProcAmpBrightness", ((float)setSCC.Brightness).Float2Hex(), RegistryValueKind.DWord, true);
+            RegistryService.WriteHKLM("MediaKeys", "ProcAmpContrast", ((float)setSCC.Contrast).Float2Hex(), RegistryValueKind.DWord, true);
+            RegistryService.WriteHKLM("MediaKeys", "ProcAmpHue", ((float)setSCC.Hue).Float2Hex(), RegistryValueKind.DWord, true);
+            RegistryService.WriteHKLM("MediaKeys", "ProcAmpSaturation", ((float)setSCC.Saturation).Float2Hex(), RegistryValueKind.DWord, true);
         }
 
         /// <summary>

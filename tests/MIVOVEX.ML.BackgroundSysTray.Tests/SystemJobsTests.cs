@@ -73,6 +73,9 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
 
         private JObject Reply(string request, string payload = null) => JObject.Parse(_tray.Reply(request, payload));
 
+        /// <summary>A float the video model keeps as its bits in a DWORD.</summary>
+        private static float Float(string dword) => BitConverter.ToSingle(BitConverter.GetBytes(int.Parse(dword)), 0);
+
         [Fact]
         public void Start_AppliesTheStoredCaptureVideoPowerAnd3DSettings()
         {
@@ -80,7 +83,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             Assert.Equal("False", db.GetPreferencesSettingAsync("EnableScreenRecording").Result.Value);
             Assert.Equal("True", db.GetPreferencesSettingAsync("Lace").Result.Value);
             Assert.True(_fixture.D3DGlobalAfterStart.ApplicationProfileExist);
-            Assert.Equal(20f, BitConverter.ToSingle(BitConverter.GetBytes(int.Parse(_fixture.SharpnessAfterStart)), 0));
+            Assert.Equal(20f, Float(_fixture.SharpnessAfterStart));
         }
 
         [Fact]
@@ -99,6 +102,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             var info = Reply("SystemGetPlatformInfo", "{\"AppFolder\":\"/tmp\",\"LocalizedGB\":\"GB\",\"LocalizedMB\":\"MB\",\"LocalizedDisplayName\":\"Built-in\",\"LocalizedMHz\":\"MHz\"}");
             Assert.NotEmpty((string)info["OSName"]);
             Assert.NotEmpty((string)info["SysProcessor"]);
+            Assert.Equal(File.ReadLines("/proc/cpuinfo").First(l => l.StartsWith("vendor_id")).Split(':')[1].Trim(), (string)info["SysProcessorMfgr"]);
             Assert.Contains("Built-in", (string)info["DispMonitor"]);
             Assert.True((bool)info["HasIntelAdapter"]);
             Assert.True((bool)Reply("SystemGetPublisher")["_displayPayloadCollection"]["DisplayAvailable"]);
@@ -141,7 +145,7 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
         {
             Assert.True((bool)Reply("VideoAllSettingsSet", "{\"SCC\":{\"bEnabled\":true,\"Brightness\":30},\"TCC\":{\"Red\":90},\"Sharpness\":{},\"SkinTone\":{},\"NoiseReduction\":{}," +
                 "\"ContrastEnhancement\":{},\"FilmModeDetection\":{},\"InputRange\":{\"Range\":0}}")["Status"]);
-            Assert.Equal("30", SystemJobsTray.Registry(MediaKeys, "ProcAmpBrightness"));
+            Assert.Equal(30f, Float(SystemJobsTray.Registry(MediaKeys, "ProcAmpBrightness")));
             Assert.True((bool)Reply("Video_Set_SCC", "{\"bEnabled\":true,\"Brightness\":20,\"Contrast\":3,\"Hue\":10,\"Saturation\":2}")["Status"]);
             Assert.True((bool)Reply("Video_Set_TCC", "{\"Enabled\":true,\"Red\":100,\"Green\":110,\"Blue\":120,\"Cyan\":130,\"Magenta\":140,\"Yellow\":150}")["Status"]);
             Assert.True((bool)Reply("Video_Set_SkinToneEnhancement", "{\"Enabled\":true,\"Value\":5}")["Status"]);
@@ -154,7 +158,9 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             // An empty payload is not sent on.
             Assert.False(_tray.Send("Video_Set_SCC").Message.ContainsKey("response"));
 
-            Assert.Equal(("20", "100", "130"), (SystemJobsTray.Registry(MediaKeys, "ProcAmpBrightness"), SystemJobsTray.Registry(MediaKeys, "SatFactorRed"), SystemJobsTray.Registry(MediaKeys, "SatFactorCyan")));
+            Assert.Equal((20f, 2f, "100", "130"), (Float(SystemJobsTray.Registry(MediaKeys, "ProcAmpBrightness")), Float(SystemJobsTray.Registry(MediaKeys, "ProcAmpSaturation")), SystemJobsTray.Registry(MediaKeys, "SatFactorRed"), SystemJobsTray.Registry(MediaKeys, "SatFactorCyan")));
+            Assert.True((bool)Reply("Video_Set_SCC", "{\"bEnabled\":false}")["Status"]);
+            Assert.Equal("0", SystemJobsTray.Registry(MediaKeys, "ProcAmpApplyAlways"));
             Assert.Equal(("5", "6", "1", "1"), (SystemJobsTray.Registry(MediaKeys, "SkinTone"), SystemJobsTray.Registry(MediaKeys, "AceLevel"), SystemJobsTray.Registry(MediaKeys, "InputYUVRange"), SystemJobsTray.Registry(MediaKeys, "SplitDemoPos")));
             Assert.True((bool)Reply("VideoAllSettings")["Status"]);
             Assert.True((bool)Reply("Video_GetAutoplayStatus")["Enabled"]);
@@ -167,9 +173,11 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
             Assert.Equal(Path.Combine(Environment.GetEnvironmentVariable("WINAPI_STATE_DIR"), "DriverStore"), (string)Reply("Get_Telemetry_Info")["DriverPath"]);
             Assert.False(_tray.Send("Write_Telemetry_Data", "{}").Message.ContainsKey("response"));
 
-            const string profile = "{\"ProfileName\":\"mygame.exe\",\"GameName\":\"My Game\",\"ExecutableLocation\":\"/tmp/games/mygame.exe\",\"AntiAliasing\":1,\"AnisotropicFiltering\":1,\"AnisotropicFilteringLevel\":4,\"VerticalSync\":1}";
+            const string profile = "{\"ProfileName\":\"mygame.exe\",\"GameName\":\"My Game\",\"ExecutableLocation\":\"/tmp/games/mygame.exe\",\"AntiAliasing\":1,\"AntiAliasingType\":1,\"AnisotropicFiltering\":1,\"AnisotropicFilteringLevel\":4,\"VerticalSync\":1}";
             Assert.True((bool)Reply("D3DSetGameProfile", profile)["Status"]);
-            Assert.NotNull(SystemJobsTray.Registry("software/intel/display/igfxcui/3d", "mygame.exe"));
+            // MSAA chosen: the application's multisampling with CMAA enhancing it
+            var settings = Convert.FromBase64String(SystemJobsTray.Registry("software/intel/display/igfxcui/3d", "mygame.exe"));
+            Assert.Equal((0u, 2u), (BitConverter.ToUInt32(settings, 8), BitConverter.ToUInt32(settings, 12)));
             Assert.True((bool)Reply("D3DRemoveGameProfile", profile)["Status"]);
             Assert.Null(SystemJobsTray.Registry("software/intel/display/igfxcui/3d", "mygame.exe"));
         }

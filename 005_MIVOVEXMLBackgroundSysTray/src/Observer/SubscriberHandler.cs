@@ -56,9 +56,8 @@ namespace MIVOVEX.ML.BackgroundSysTray.Observer
             // remove.
             SubscriberInfo newInfo = new SubscriberInfo(id, name, subscriberType, subscriberSubType);
             newInfo.OperationType = operationType;
-            // Contains uses reference equality because SubscriberInfo does not override Equals, so
-            // this new instance is never found and duplicates are stored.
-            if (operationType == OperationType.Add && !_subscriberInfos.Contains(newInfo))
+            // An entry with the same id, name, type and subtype is stored once.
+            if (operationType == OperationType.Add && !_subscriberInfos.Exists(x => x.Id == id && x.Name == name && x.SubscriberType == subscriberType && x.SubscriberSubType == subscriberSubType))
             {
                 // New entry to be added
                 _subscriberInfos.Add(newInfo);

@@ -399,7 +399,6 @@ namespace MIVOVEX.ML.BackgroundSysTray.SystemInformationHandler
                         // unit.
                         _platformInfo.SysProcessorSpeed = mo["MaxClockSpeed"].ToString() + " " + localizedMHz;
                         _platformInfo.SysProcessorMfgr = mo["Manufacturer"].ToString();
-                        _platformInfo.SysProcessorMfgr = mo["SystemName"].ToString();
                     }
                 }
                 catch (Exception e)
