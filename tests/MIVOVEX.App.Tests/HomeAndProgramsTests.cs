@@ -82,6 +82,7 @@ namespace MIVOVEX.App.Tests
                 Assert.True(preferences.ShowGaming);
                 preferences.ShowGaming = false;
                 await Until(() => home.Items.Single() == home.Programs);
+                Assert.True(preferences.CorporateUser);
                 Assert.False(await ServiceLocator.GetService<Core.Service.Preferences.IPreferencesService>().GetShowGamingEnabledValue());
                 preferences.ShowGaming = true;
                 await Until(() => home.Items.Single() == home.Games);

@@ -205,6 +205,7 @@ namespace MIVOVEX.App.Tests
             Assert.Equal("Primary", ServiceLocator.GetService<IUIDialogService>().GetResult());
             FrontEnd.OnUi(() => ((Nito.Mvvm.AsyncCommand)update.DownloadCommand).ExecuteAsync(null));
             Assert.True(SpinWait.SpinUntil(() => updates.AvailableUpdates.Count == 0, 20000), "the installed update is still offered");
+            Assert.True(SpinWait.SpinUntil(() => updates.NoDriverUpdateAvailable, 20000), "the page does not say the driver is current");
 
             // The assistant's download page goes to the desktop's opener (played here).
             var opener = Path.Combine(_screen.Tmp, "xdg-open");

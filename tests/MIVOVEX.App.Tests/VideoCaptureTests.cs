@@ -72,6 +72,9 @@ namespace MIVOVEX.App.Tests
             }
         }
 
+        /// <summary>A float as the tray's registry model keeps it: its bits in a DWORD.</summary>
+        private static string Bits(float value) => BitConverter.ToInt32(BitConverter.GetBytes(value), 0).ToString();
+
         [Fact]
         public void Video_Profiles_CreateSetRenameDuplicateDeleteSelectRestore_ReadBackAfterARestart()
         {
@@ -86,7 +89,7 @@ namespace MIVOVEX.App.Tests
                 var mine = video.SelectedProfile;
                 Set(mine.Settings, "Video_color_correction_enabled", true);
                 Set(mine.Settings, "Video_brightness", 20);
-                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == "20", 20000), "the brightness was not applied");
+                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == Bits(20), 20000), "the brightness was not applied");
 
                 mine.RenamingValue = "Movie";
                 Run(mine.EndRenameCommand);
@@ -102,19 +105,19 @@ namespace MIVOVEX.App.Tests
                 Run(video.DeleteProfileCommand, mine);
                 Assert.Equal(new[] { "Default", "Custom 1" }, video.Profiles.Select(p => p.Name));
                 Set(copy.Settings, "Video_brightness", 30);
-                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == "30", 20000), "the brightness was not applied");
+                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == Bits(30), 20000), "the brightness was not applied");
             }, () =>
             {
                 var video = Page<VideoViewModel>();
                 Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Custom 1", 20000), "the active profile was not read back");
                 Assert.Equal(30f, video.SelectedProfile.Model.Brightness);
                 Run(video.SelectProfileCommand, video.InitialProfiles.First(p => p.Name == "Darken Video"));
-                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == "-15", 20000), "the brightness was not applied");
+                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == Bits(-15), 20000), "the brightness was not applied");
 
                 Run(video.RestoreToDefaults);
                 Assert.Equal(new[] { "Default" }, video.Profiles.Select(p => p.Name));
                 Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Default", 20000));
-                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == "0", 20000), "the brightness was not applied");
+                Assert.True(SpinWait.SpinUntil(() => MediaKey("ProcAmpBrightness") == Bits(0), 20000), "the brightness was not applied");
             });
         }
 
@@ -127,11 +130,10 @@ namespace MIVOVEX.App.Tests
                 Run(video.CreateProfileCommand);
                 Assert.True(SpinWait.SpinUntil(() => video.SelectedProfile?.Name == "Custom 1", 20000), "the new profile was not selected");
                 var settings = video.SelectedProfile.Settings;
-                string Bits(float value) => BitConverter.ToInt32(BitConverter.GetBytes(value), 0).ToString();
                 foreach (var (setting, value, key, stored) in new (string, object, string, string)[]
                 {
-                    ("Video_color_correction_enabled", true, "ProcAmpApplyAlways", "1"), ("Video_brightness", -40, "ProcAmpBrightness", "-40"),
-                    ("Video_contrast", 3, "ProcAmpContrast", "3"), ("Video_hue", 90, "ProcAmpHue", "90"), ("Video_saturation", 2, "ProcAmpSaturation", "2"),
+                    ("Video_color_correction_enabled", true, "ProcAmpApplyAlways", "1"), ("Video_brightness", -40, "ProcAmpBrightness", Bits(-40)),
+                    ("Video_contrast", 3, "ProcAmpContrast", Bits(3)), ("Video_hue", 90, "ProcAmpHue", Bits(90)), ("Video_saturation", 2, "ProcAmpSaturation", Bits(2)),
                     ("Video_total_color_correction_enabled", true, "EnableTCC", "1"), ("Video_red_intensity", 100, "SatFactorRed", "100"),
                     ("Video_green_intensity", 110, "SatFactorGreen", "110"), ("Video_blue_intensity", 120, "SatFactorBlue", "120"),
                     ("Video_cyan_intensity", 130, "SatFactorCyan", "130"), ("Video_magenta_intensity", 140, "SatFactorMagenta", "140"),

@@ -126,6 +126,18 @@ namespace MIVOVEX.Core.Tests
             Assert.Equal(2, raised.Count(x => x == nameof(SettingItemViewModel.Value)));
         }
 
+        [Fact]
+        public void ContainerWithoutAModelIsRefused_AndAnEmptyItemListSaysWhenItGainsItsFirstItem()
+        {
+            Assert.Throws<ArgumentNullException>(() => new SettingContainerViewModel(null));
+
+            var items = new CustomObservableCollection<SettingItemViewModel>();
+            var raised = new List<string>();
+            ((System.ComponentModel.INotifyPropertyChanged)items).PropertyChanged += (s, e) => raised.Add(e.PropertyName);
+            items.Add(Item(SettingType.Global_frame_pacing));
+            Assert.Contains(nameof(items.HasItems), raised);
+        }
+
         /// <summary>Global game settings, built as a settings service builds its container.</summary>
         private class GameSettings : SettingContainer
         {

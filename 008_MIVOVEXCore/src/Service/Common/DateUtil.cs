@@ -14,13 +14,8 @@ namespace MIVOVEX.Core.Service.Common
             var time = DateTime.Now - dt;
             if (time.Days > 365)
             {
-                // Years round up on any remainder, for example 400 days gives 1 plus 1, which is 2
-                // years.
+                // Whole years, for example 400 days gives 1 year.
                 var value = time.Days / 365;
-                if (time.Days % 365 != 0)
-                {
-                    value += 1;
-                }
                 if (value != 1)
                 {
                     response = new TranslatedText(TranslationId.ProgramSettings_Profile_Years, value).Text;

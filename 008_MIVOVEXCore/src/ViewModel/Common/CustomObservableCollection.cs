@@ -49,9 +49,9 @@ namespace MIVOVEX.Core.ViewModel.Common
             // Raised through the dispatcher, so handlers may run after this method has returned.
             ServiceLocator.GetService<IDispatcherHelper>().InvokeOnUi(()=> {
                 base.OnCollectionChanged(e);
-                // HasItems and IsEmpty are only re-notified when the collection ends up empty, not
-                // when it first gains items.
-                if (this.Count < 1)
+                // HasItems and IsEmpty are re-notified when the collection ends up empty, gains its
+                // first item, or is reset.
+                if (this.Count <= 1 || e.Action == NotifyCollectionChangedAction.Reset)
                 {
                     OnPropertyChanged(new PropertyChangedEventArgs("HasItems"));
                     OnPropertyChanged(new PropertyChangedEventArgs("IsEmpty"));

@@ -40,8 +40,8 @@ namespace MIVOVEX.Core.ViewModel.Common
         protected IDisposable _updateStream;
 
         /// <summary>
-        /// A null model is logged and thrown, but the catch below swallows it, so construction
-        /// still succeeds with empty collections and a null _model.
+        /// A null model, or a failure while adding the items, is logged and thrown on to the
+        /// caller.
         /// </summary>
         public SettingContainerViewModel(ISettingContainer model, SettingCategory category = SettingCategory.None)
         {
@@ -79,6 +79,7 @@ namespace MIVOVEX.Core.ViewModel.Common
             catch (Exception ex)
             {
                 LoggingServices.Instance.WriteLine<SettingContainerViewModel>("SettingContainerViewModel. Exception:" + ex.Message + ex.InnerException, LogLevel.Error, null);
+                throw;
             }
         }
 

@@ -240,12 +240,13 @@ namespace MIVOVEX.Core.ViewModel.Preferences
                 GetService<IPreferencesService>().SetGamingValue(value);
             }
 
+            // A user who hides gaming is a corporate user, as the home service reads it.
             if (value)
-                _corporateUser = true;
-            else
                 _corporateUser = false;
+            else
+                _corporateUser = true;
 
-            SafeRaisePropertyChanged(nameof(Promotion));
+            SafeRaisePropertyChanged(nameof(CorporateUser));
         }
         private async Task PopulateLockDisplaySetting(bool value)
         {

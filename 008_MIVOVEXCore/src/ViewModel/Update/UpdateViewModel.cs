@@ -146,12 +146,9 @@ namespace MIVOVEX.Core.ViewModel.Update
             // if there are no available updates then driver is up to date
             this.NoDriverUpdateAvailable = _availableUpdates.Count == 0;
 
-            // These assignments run after the count-based one, so the page ends each refresh with
-            // NoDSAInstalled false and NoDriverUpdateAvailable false, whatever the number of
-            // available updates.
+            // This runs after the count-based one, so the page ends each refresh with
+            // NoDSAInstalled false, whatever the number of available updates.
             this.NoDSAInstalled = false;
-
-            this.NoDriverUpdateAvailable = false;
 
             // The page-open event is recorded on every refresh, including refreshes started by an
             // UpdatesChangedMessage.
