@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using ML.CommonLibrary.Model.DataAccess;
+using ML.CommonLibrary.Model.Support;
 using MIVOVEX.DataAccessLibrary;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -78,10 +79,12 @@ namespace MIVOVEX.ML.BackgroundSysTray.Tests
         {
             var code = (string)JObject.Parse(_tray.Reply("Support_GenerateCaptcha", "{\"Alphabet\":\"ABC123\"}"))["Code"];
 
-            Assert.Matches("^[ABC123]{6}$", code);
+            // One call in fifty answers a phrase of the easter eggs, alphabet or none.
+            Assert.True(System.Text.RegularExpressions.Regex.IsMatch(code, "^[ABC123]{6}$") || SupportConstants.CaptchaEasterEggs.Contains(code), code);
             Assert.True(File.Exists(Path.Combine(_local, "Staging", "captcha.bmp")));
             Assert.Equal("{\"Status\":true}", _tray.Reply("Support_SpeakCaptcha", "{\"Code\":\"" + code + "\"}"));
-            Assert.False(_tray.Send("Support_GenerateCaptcha", "{}").Message.ContainsKey("response"));
+            var noAlphabet = _tray.Send("Support_GenerateCaptcha", "{}").Message;
+            Assert.True(!noAlphabet.ContainsKey("response") || SupportConstants.CaptchaEasterEggs.Contains((string)JObject.Parse((string)noAlphabet["response"])["Code"]));
         }
 
         [Fact]
